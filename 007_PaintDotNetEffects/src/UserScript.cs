@@ -1,0 +1,77 @@
+using PaintDotNet;
+using PaintDotNet.Effects;
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+namespace PaintDotNet.Effects
+{
+	public partial class UserScript : Effect
+	{
+		public override void Render(EffectConfigToken parameters, RenderArgs dstArgs, RenderArgs srcArgs, Rectangle[] rois, int startIndex, int length)
+		{
+			EffectConfigToken effectToken = (ThreeAmountsConfigToken)parameters;
+			Amount1 = ((TwoAmountsConfigToken)effectToken).Amount1;
+			Amount2 = ((TwoAmountsConfigToken)effectToken).Amount2;
+			Amount3 = ((ThreeAmountsConfigToken)effectToken).Amount3;
+			for (int i = startIndex; i < startIndex + length; ++i)
+			{
+				Render(dstArgs.Surface, srcArgs.Surface,  rois[i]);
+			}
+		}
+		public override EffectConfigDialog CreateConfigDialog()
+		{
+			ThreeAmountsConfigDialog configDialog = new ThreeAmountsConfigDialog();
+			//window title
+			configDialog.Text = "Tube Oblique";
+			configDialog.Amount1Label         = "Horizontal cylinder factor";					configDialog.Amount1Minimum       = -500;     configDialog.Amount1Maximum       = 500;  configDialog.Amount1Default       = 0;
+			configDialog.Amount2Label         = "Vertical cylinder factor";							configDialog.Amount2Minimum       = -500;     configDialog.Amount2Maximum       = 500;  configDialog.Amount2Default       = 0;
+			configDialog.Amount3Label        = "Centered 0=No,1=Yes";							configDialog.Amount3Minimum      = 0;    configDialog.Amount3Maximum      = 1;    configDialog.Amount3Default      = 1;
+			return configDialog;
+		}
+		private void Render(Surface dst, Surface src, Rectangle rect)
+		{
+			Rectangle selection = base.EnvironmentParameters.GetSelection(src.Bounds).GetBoundsInt();
+			long width = selection.Right - selection.Left;
+			long height = selection.Bottom - selection.Top;
+			long cy = (long)((float)width / 2f + (float)selection.Left);
+			long cx = (long)((float)height / 2f + (float)selection.Top);
+			ColorBgra pixelColor;
+			// Slider values act as percentages, e.g. Amount1 = 50 with cx = 200 gives num = -100.
+			float num = -(float)(Amount1 * cx) / 100f;
+			float num2 = (float)(Amount2 * cy) / 100f;
+			float num3 = 2f;
+			for (int y = rect.Top; y < rect.Bottom; ++y)
+			{
+				for (int x = rect.Left; x < rect.Right; ++x)
+				{
+					// The Asin argument runs from -1 at the top row of the selection to 1 at the
+					// bottom.
+					float num4 = (float)Math.Asin((double)(num3 * (float)(y - cx) / (float)height));
+					// When Amount3 is 1, num is subtracted, so the shift is zero on the middle
+					// row, where cos(asin(0)) = 1, and grows toward the top and bottom edges.
+					float num5 = (float)(Math.Cos((double)num4) * (double)num + (double)(-(float)(Amount3 * num)));
+					// IEEERemainder returns a value within half a width of zero, e.g.
+					// remainder(130, 100) = 30 and remainder(170, 100) = -30. The checks below
+					// shift it by one width at most.
+					float num6 = (float)Math.IEEERemainder((double)(num5 + (float)x), (double)width);
+					if ((double)num6 < (double)selection.Left)
+						num6 += (float)width;
+					if ((double)num6 >= (double)selection.Right)
+						num6 -= (float)width;
+					float num7 = (float)Math.Acos((double)(num3 * (float)(x - cy) / (float)width));
+					// Same centring as above: with Amount3 = 1, num2 is subtracted so the middle
+					// column is not shifted.
+					float num8 = (float)(Math.Sin((double)num7) * (double)num2 - (double)(Amount3 * num2));
+					float num9 = (float)Math.IEEERemainder((double)(num8 + (float)y), (double)height);
+					if ((double)num9 < (double)selection.Top)
+						num9 += (float)height;
+					if ((double)num9 >= (double)selection.Bottom)
+						num9 -= (float)height;
+					// Bilinear sampling blends neighbouring pixels at fractional coordinates.
+					pixelColor = src.GetBilinearSample(num6, num9);
+					dst[x, y] = pixelColor;
+				}
+			}
+		}
+	}
+}

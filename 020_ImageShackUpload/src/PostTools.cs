@@ -1,0 +1,48 @@
+using System;
+using System.Net;
+using System.IO;
+using System.Text;
+
+namespace ImageShackUpload
+{
+    public static class PostTools
+    {
+        public static string DoPost(string url, string parameters)
+        {
+            // Create web request.
+            WebRequest req = WebRequest.Create(url);
+            req.ContentType = "application/x-www-form-urlencoded";
+            req.Method = "POST";
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(parameters);
+            req.ContentLength = bytes.Length;
+            Stream os = req.GetRequestStream();
+            os.Write(bytes, 0, bytes.Length);
+            os.Close();
+
+            // Get response and stream.
+            WebResponse resp = req.GetResponse();
+            if (resp == null)
+            {
+                throw new Exception("Bad response from server.");
+            }
+
+            StreamReader sr = new StreamReader(resp.GetResponseStream());
+            string returnMe = sr.ReadToEnd();
+            sr.Close();
+
+            return returnMe;
+        }
+
+        public static string DoGet(string url)
+        {
+            return System.Text.Encoding.UTF8.GetString(PostTools.DoGetBytes(url));
+        }
+
+        public static byte[] DoGetBytes(string url)
+        {
+            var client = new WebClient();
+
+            return client.DownloadData(url);
+        }
+    }
+}

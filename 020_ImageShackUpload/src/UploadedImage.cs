@@ -1,0 +1,8 @@
+namespace ImageShackUpload
+{
+    public class UploadedImage
+    {
+        public string Hyperlink;
+        public string DirectLink;
+    }
+}

@@ -1,0 +1,6 @@
+using PaintDotNet;
+using PaintDotNet.Effects;
+
+namespace PointBlur
+{
+}
