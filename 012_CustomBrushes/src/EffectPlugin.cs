@@ -2,6 +2,7 @@ using System;
 using PaintDotNet;
 using PaintDotNet.Effects;
 using System.Drawing;
+using CustomBrushesMini;
 
 namespace CustomBrushes
 {
@@ -40,8 +41,7 @@ namespace CustomBrushes
         public override EffectConfigDialog CreateConfigDialog()
         {
             CBDraw d = new CBDraw();
-            d.primarycol = EnvironmentParameters.PrimaryColor.ToColor();
-            d.secondarycol = EnvironmentParameters.SecondaryColor.ToColor();
+            GlobalData.primarycol = EnvironmentParameters.PrimaryColor.ToColor();
             return d;
         }
 

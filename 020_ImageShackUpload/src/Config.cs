@@ -9,7 +9,7 @@ namespace ImageShackUpload
     {
         public static System.Drawing.Size[] GetResizeSizes()
         {
-            System.Drawing.Size[] res = new System.Drawing.Size[10];
+            System.Drawing.Size[] res = new System.Drawing.Size[9];
             res[0] = new System.Drawing.Size(0, 0);
             res[1] = new System.Drawing.Size(100, 75);
             res[2] = new System.Drawing.Size(150, 112);

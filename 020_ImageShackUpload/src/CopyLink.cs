@@ -35,7 +35,10 @@ namespace ImageShackUpload
 
         private void lc_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Clipboard.SetText(this.Code);
+            if (this.Code != "")
+            {
+                Clipboard.SetText(this.Code);
+            }
         }
     }
 }

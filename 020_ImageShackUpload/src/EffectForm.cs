@@ -304,10 +304,7 @@ namespace ImageShackUpload
                 if (Properties.Settings.Default.ShouldResize)
                 {
                     Size[] SizeArr = BasicConfig.GetResizeSizes();
-                    Image image = new Size(dstRect.Width, dstRect.Height).ResizeImage(PdnReflection.GetImage(EffectSourceSurface,
-                        new Rectangle(0, 0, 
-                            dstRect.Width, 
-                            dstRect.Height)),
+                    Image image = new Size(dstRect.Width, dstRect.Height).ResizeImage(PdnReflection.GetImage(EffectSourceSurface, dstRect),
                         SizeArr[Array.BinarySearch(SizeArr, new Size(Convert.ToInt32(Properties.Settings.Default.ResizeTo.Split('x')[0]), Convert.ToInt32(Properties.Settings.Default.ResizeTo.Split('x')[1])), new SizeComparer())], false);
 
                     UploadedImage img = Settings.HostingData.ParseResponse(Settings.HostingData.UploadImage(image, Settings.token));
@@ -319,12 +316,7 @@ namespace ImageShackUpload
                 }
                 else
                 {
-                    Image image = PdnReflection.GetImage(EffectSourceSurface,
-                        new Rectangle(
-                            0,
-                            0,
-                            dstRect.Width,
-                            dstRect.Height));
+                    Image image = PdnReflection.GetImage(EffectSourceSurface, dstRect);
                     UploadedImage img = Settings.HostingData.ParseResponse(Settings.HostingData.UploadImage(image,
                         Settings.token));
 

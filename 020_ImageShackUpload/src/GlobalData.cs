@@ -7,5 +7,7 @@ namespace ImageShackUpload
         /// reset it.
         /// </summary>
         public static int UploadProgress = 0;
+
+        public static bool UploadInProgress = false;
   }
 }

@@ -1,4 +1,6 @@
 using System.Collections.Specialized;
+using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Text;
 using System.Xml;
 using System.Security.Cryptography;
@@ -55,6 +57,32 @@ namespace ImageShackUpload
                 md5Hash += aBytes[i].ToString("x2").ToLower();
             }
             return md5Hash;
+        }
+
+        /// <summary>
+        /// Resizes an image of the given original size to newSize (a zero width means never resize),
+        /// stretching it unless preserveAspectRatio asks to fit it inside newSize.
+        /// </summary>
+        public static Image ResizeImage(this Size originalSize, Image image, Size newSize, bool preserveAspectRatio)
+        {
+            if (newSize.Width == 0 || newSize.Height == 0)
+            {
+                return image;
+            }
+
+            if (preserveAspectRatio)
+            {
+                float scale = System.Math.Min(newSize.Width / (float)originalSize.Width, newSize.Height / (float)originalSize.Height);
+                newSize = new Size((int)(originalSize.Width * scale), (int)(originalSize.Height * scale));
+            }
+
+            Bitmap result = new Bitmap(newSize.Width, newSize.Height);
+            using (Graphics g = Graphics.FromImage(result))
+            {
+                g.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                g.DrawImage(image, new Rectangle(Point.Empty, newSize));
+            }
+            return result;
         }
     }
 }

@@ -11,6 +11,7 @@ using CustomBrushesMini.Controls;
 using PaintDotNet;
 using PaintDotNet.Data;
 using PaintDotNet.Effects;
+using CustomBrushes;
 using Size = System.Drawing.Size;
 
 #endregion
@@ -445,7 +446,7 @@ namespace CustomBrushesMini
             // Keeps the brush size in sync with the picker's starting value, because ValueChanged
             // does not fire for the designer default.
             GlobalData.Size = (int) sizePicker.Value;
-            foreach (Mode m in ModeDirectory.GetBrushModes())
+            foreach (PBrushMode m in ModeDirectory.GetBrushModes())
             {
                 comboBoxBrushType.Items.Add(m.GetName());
             }

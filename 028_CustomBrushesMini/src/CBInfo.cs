@@ -35,8 +35,8 @@ namespace CustomBrushesMini
             if (!Directory.Exists(BrushDirectory))
             {
                 Directory.CreateDirectory(BrushDirectory);
-                CustomBrushesMini.Properties.Resources.thebrush.Save(BrushDirectory + "\\thebrush.png");
-                CustomBrushesMini.Properties.Resources.spraypaint.Save(BrushDirectory + "\\spraypaint.png");
+                CustomBrushesMini.Properties.Resources.thebrush.Save(Path.Combine(BrushDirectory, "thebrush.png"));
+                CustomBrushesMini.Properties.Resources.spraypaint.Save(Path.Combine(BrushDirectory, "spraypaint.png"));
             }
             // This is checked on its own because the thumbnail folder sits inside the brush folder
             // and can be missing even when that folder exists.

@@ -13,6 +13,7 @@ using System.Windows.Forms;
 
 using PaintDotNet;
 using PaintDotNet.Effects;
+using CustomBrushes;
 
 using CustomBrushesMini;
 #endregion

@@ -1,3 +1,5 @@
+using System;
+using System.Drawing;
 using PaintDotNet;
 using PaintDotNet.Effects;
 using Twistz.Properties;
@@ -39,6 +41,64 @@ namespace Twistz
 			ecd.Text = Strings.Twistz_Name;
 			
 			return ecd;
+		}
+
+		/// <summary>
+		/// Turns each pixel about the selection's centre: the angle is Value1 hundredths of a full turn at the
+		/// centre and falls to nothing at the edge of a circle of Value2 percent of the selection's half size.
+		/// Each pixel averages (Value3 + 1) x (Value3 + 1) samples.
+		/// </summary>
+		public override void Render(EffectConfigToken parameters, RenderArgs dstArgs, RenderArgs srcArgs, Rectangle[] rois, int startIndex, int length)
+		{
+			ThreeAmountsConfigToken token = (ThreeAmountsConfigToken)parameters;
+			this.Value1 = token.Amount1;
+			this.Value2 = token.Amount2;
+			this.Value3 = token.Amount3;
+
+			Surface dst = dstArgs.Surface;
+			Surface src = srcArgs.Surface;
+			Rectangle selection = EnvironmentParameters.GetSelection(srcArgs.Bounds).GetBoundsInt();
+			double cx = selection.Left + (selection.Width - 1) / 2.0;
+			double cy = selection.Top + (selection.Height - 1) / 2.0;
+			double radius = Math.Min(selection.Width, selection.Height) / 2.0 * this.Value2 / 100.0;
+			double twist = this.Value1 / 100.0 * 2 * Math.PI;
+			int steps = this.Value3 + 1;
+			int samples = steps * steps;
+
+			for (int i = startIndex; i < startIndex + length; ++i)
+			{
+				Rectangle rect = rois[i];
+				for (int y = rect.Top; y < rect.Bottom; ++y)
+				{
+					for (int x = rect.Left; x < rect.Right; ++x)
+					{
+						int b = 0, g = 0, r = 0, a = 0;
+						for (int sy = 0; sy < steps; ++sy)
+						{
+							for (int sx = 0; sx < steps; ++sx)
+							{
+								double dx = x + (sx + 0.5) / steps - 0.5 - cx;
+								double dy = y + (sy + 0.5) / steps - 0.5 - cy;
+								double distance = Math.Sqrt(dx * dx + dy * dy);
+								double angle = 0;
+								if (distance < radius)
+								{
+									double falloff = 1 - distance / radius;
+									angle = twist * falloff * falloff;
+								}
+								double cos = Math.Cos(angle);
+								double sin = Math.Sin(angle);
+								ColorBgra c = src.GetBilinearSampleClamped((float)(cx + dx * cos - dy * sin), (float)(cy + dx * sin + dy * cos));
+								b += c.B;
+								g += c.G;
+								r += c.R;
+								a += c.A;
+							}
+						}
+						dst[x, y] = ColorBgra.FromBgra((byte)(b / samples), (byte)(g / samples), (byte)(r / samples), (byte)(a / samples));
+					}
+				}
+			}
 		}
 
 		/// <summary>

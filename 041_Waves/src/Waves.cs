@@ -2,7 +2,7 @@ using PaintDotNet.Effects;
 using PaintDotNet;
 using System;
 using System.Drawing;
-using PaintDotNet.UserBlendOps;
+using static PaintDotNet.UserBlendOps;
 
 namespace Waves
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Drawing;
 using IxriVia.Mathematics.LinearAlgebra;
 
 namespace IxriVia.ImageProcessing
@@ -159,6 +160,113 @@ namespace IxriVia.ImageProcessing
                     src += srcBytesPerPixel;
                 }
             }
+        }
+
+        /// <summary>
+        /// Element-wise minimum: each pixel keeps the smaller of its value and the other plane's.
+        /// </summary>
+        public void Min(BitmapPlane other)
+        {
+            for (int y = 0; y < Height; y++)
+                for (int x = 0; x < Width; x++)
+                    if (other._elements[y, x] < _elements[y, x])
+                        _elements[y, x] = other._elements[y, x];
+        }
+
+        /// <summary>
+        /// Element-wise maximum: each pixel keeps the larger of its value and the other plane's.
+        /// </summary>
+        public void Max(BitmapPlane other)
+        {
+            for (int y = 0; y < Height; y++)
+                for (int x = 0; x < Width; x++)
+                    if (other._elements[y, x] > _elements[y, x])
+                        _elements[y, x] = other._elements[y, x];
+        }
+
+        public void FillRect(Rectangle rect, float value)
+        {
+            rect.Intersect(new Rectangle(0, 0, Width, Height));
+            for (int y = rect.Top; y < rect.Bottom; y++)
+                for (int x = rect.Left; x < rect.Right; x++)
+                    _elements[y, x] = value;
+        }
+
+        /// <summary>
+        /// Writes the pixels of bounds to dest, the reverse of SetPixels: 0..1 is scaled to
+        /// 0..255 and clipped. The first pixel of bounds goes to dest + destOffset.
+        /// </summary>
+        public unsafe void GetPixels(byte* dest, int destOffset, int destBytesPerPixel, int destBytesPerLine, Rectangle bounds)
+        {
+            for (int y = 0; y < bounds.Height; y++)
+            {
+                int dst = destOffset + y * destBytesPerLine;
+                for (int x = 0; x < bounds.Width; x++)
+                {
+                    float value = this[bounds.Left + x, bounds.Top + y] * 255f + 0.5f;
+                    *(dest + dst) = value <= 0 ? (byte)0 : value >= 255 ? (byte)255 : (byte)value;
+                    dst += destBytesPerPixel;
+                }
+            }
+        }
+
+        /// <summary>
+        /// As GetPixels, through a table made by BitmapGammaLookup.CreateGammaLookupFloatToByte.
+        /// </summary>
+        public unsafe void GetPixels(byte* dest, int destOffset, int destBytesPerPixel, int destBytesPerLine, Rectangle bounds, byte[] gammaLUT)
+        {
+            for (int y = 0; y < bounds.Height; y++)
+            {
+                int dst = destOffset + y * destBytesPerLine;
+                for (int x = 0; x < bounds.Width; x++)
+                {
+                    *(dest + dst) = LookupByte(this[bounds.Left + x, bounds.Top + y], gammaLUT);
+                    dst += destBytesPerPixel;
+                }
+            }
+        }
+
+        /// <summary>
+        /// As GetPixels, enlarged: each pixel of bounds becomes a scale x scale block.
+        /// </summary>
+        public unsafe void GetPixelsIncrease(byte* dest, int destOffset, int destBytesPerPixel, int destBytesPerLine, Rectangle bounds, int scale, byte[] gammaLUT)
+        {
+            for (int y = 0; y < bounds.Height * scale; y++)
+            {
+                int dst = destOffset + y * destBytesPerLine;
+                for (int x = 0; x < bounds.Width * scale; x++)
+                {
+                    *(dest + dst) = LookupByte(this[bounds.Left + x / scale, bounds.Top + y / scale], gammaLUT);
+                    dst += destBytesPerPixel;
+                }
+            }
+        }
+
+        /// <summary>
+        /// As GetPixels, reduced: only every scale-th pixel of bounds in each direction is written.
+        /// </summary>
+        public unsafe void GetPixelsReduce(byte* dest, int destOffset, int destBytesPerPixel, int destBytesPerLine, Rectangle bounds, int scale, byte[] gammaLUT)
+        {
+            for (int y = 0; y < bounds.Height / scale; y++)
+            {
+                int dst = destOffset + y * destBytesPerLine;
+                for (int x = 0; x < bounds.Width / scale; x++)
+                {
+                    *(dest + dst) = LookupByte(this[bounds.Left + x * scale, bounds.Top + y * scale], gammaLUT);
+                    dst += destBytesPerPixel;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Table entry i covers the float i / (FloatGammaLUTMax + 1); values outside are clipped.
+        /// </summary>
+        private static byte LookupByte(float value, byte[] gammaLUT)
+        {
+            int i = (int)(value * (BitmapGammaLookup.FloatGammaLUTMax + 1));
+            if (i < 0) i = 0;
+            else if (i > BitmapGammaLookup.FloatGammaLUTMax) i = BitmapGammaLookup.FloatGammaLUTMax;
+            return gammaLUT[i];
         }
 
         public void SaveToFile(string fileName)

@@ -102,6 +102,24 @@ namespace IxriVia.ImageProcessing
             }
         }
 
+        /// <summary>
+        /// Gets the colour at x, y, encoded for display (0..1) with the bitmap's gamma as
+        /// PaintToBitmap does. A single plane gives a gray colour.
+        /// </summary>
+        public PlanarPixel GetPixel(int x, int y)
+        {
+            int g = PlaneCount == 1 ? 0 : 1;
+            int b = PlaneCount == 1 ? 0 : 2;
+            var pixel = new PlanarPixel() { R = Planes[0][x, y], G = Planes[g][x, y], B = Planes[b][x, y] };
+            if (Gamma != 1)
+            {
+                pixel.R = (float)Math.Pow(Math.Max(pixel.R, 0), 1 / Gamma);
+                pixel.G = (float)Math.Pow(Math.Max(pixel.G, 0), 1 / Gamma);
+                pixel.B = (float)Math.Pow(Math.Max(pixel.B, 0), 1 / Gamma);
+            }
+            return pixel;
+        }
+
         public void New(int planeCount, double gamma)
         {
             // Existing planes are kept when the count matches, so New(width, height, ...) can

@@ -43,6 +43,11 @@ namespace ImageShackUpload.Controls
 
         private void llTitle_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
+            if (this.llTitle.Text == "about:usemethod")
+            {
+                this.SettingValue = CurrentSite.GetTokenMethod();
+                return;
+            }
             System.Diagnostics.Process.Start(this.llTitle.Text);
         }
     }

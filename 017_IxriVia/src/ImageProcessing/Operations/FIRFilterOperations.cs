@@ -24,6 +24,26 @@ namespace IxriVia.ImageProcessing.Operations
         int _h;
         float _meanScale;
 
+        /// <summary>
+        /// Fills the table from the plane; filterSize is the window width LocalMean averages.
+        /// </summary>
+        public BitmapRectSumLookup(BitmapPlane plane, int filterSize)
+        {
+            _width = plane.Width;
+            _height = plane.Height;
+            FilterSize = filterSize;
+            _sumLUT = new BitmapPlaneDouble(_width, _height);
+            for (int y = 0; y < _height; y++)
+            {
+                double rowSum = 0;
+                for (int x = 0; x < _width; x++)
+                {
+                    rowSum += plane[x, y];
+                    _sumLUT[x, y] = rowSum + (y > 0 ? _sumLUT[x, y - 1] : 0);
+                }
+            }
+        }
+
         public BitmapPlaneDouble SumLUT
         {
             get { return _sumLUT; }

@@ -83,6 +83,18 @@ namespace IxriVia.Mathematics.LinearAlgebra
         }
 
         /// <summary>
+        /// Resizes matrix and copies the single precision elements from the source.
+        /// </summary>
+        /// <param name="source">Source matrix</param>
+        public void Assign(MatrixFloat source)
+        {
+            New(source.NRows, source.NCols);
+            for (int r = 0; r < NRows; r++)
+                for (int c = 0; c < NCols; c++)
+                    _elements[r, c] = source[r, c];
+        }
+
+        /// <summary>
         /// Takes the data of the source matrix, that will be empty after this operation 
         /// </summary>
         /// <param name="source">Source matrix</param>

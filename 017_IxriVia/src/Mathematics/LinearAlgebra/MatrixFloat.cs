@@ -190,6 +190,34 @@ namespace IxriVia.Mathematics.LinearAlgebra
         }
 
         /// <summary>
+        /// Adds the elements of source to the elements of this matrix (same size).
+        /// </summary>
+        /// <param name="source">Matrix to add</param>
+        public void Add(MatrixFloat source)
+        {
+            for (int r = 0; r < NRows; r++)
+                for (int c = 0; c < NCols; c++)
+                    _elements[r, c] += source._elements[r, c];
+        }
+
+        /// <summary>
+        /// Saves the matrix as text in the form Assign(string) reads: values separated by spaces,
+        /// one row per line.
+        /// </summary>
+        /// <param name="fileName">Target file</param>
+        public void SaveToFile(string fileName)
+        {
+            var text = new System.Text.StringBuilder();
+            for (int r = 0; r < NRows; r++)
+            {
+                for (int c = 0; c < NCols; c++)
+                    text.Append(c == 0 ? "" : " ").Append(_elements[r, c].ToString("R"));
+                text.AppendLine();
+            }
+            System.IO.File.WriteAllText(fileName, text.ToString());
+        }
+
+        /// <summary>
         /// Returns the sum (p+q) of the two matrices p and q.
         /// </summary>
         /// <param name="mat1">Left matrix</param>

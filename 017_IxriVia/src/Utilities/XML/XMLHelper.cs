@@ -26,7 +26,7 @@ namespace IxriVia.Utilities.XML
         /// <param name="parentNode"></param>
         /// <param name="nodeName"></param>
         /// <returns></returns>
-        public static XmlNode FindNodeWithAttr(XmlNode parentNode, string nodeName, string attrName, string attrValue)
+        public static XmlNode FindNodeWithAttr(this XmlNode parentNode, string nodeName, string attrName, string attrValue)
         {
             foreach (XmlNode node in parentNode.ChildNodes)
                 if (node.Name == nodeName)

@@ -16,9 +16,8 @@ namespace PaintDotNet.Effects
         }
 
         /// <summary>
-        /// Rows 0 through halfHeight take the row mirrored from the bottom, Height - y - 1; lower
-        /// rows are not written. Height 10 gives halfHeight 5: row 0 reads row 9, row 5 reads row
-        /// 4.
+        /// Rows above halfHeight take the row mirrored from the bottom, Height - y - 1; lower rows
+        /// are not written. Height 10 gives halfHeight 5: row 0 reads row 9, row 4 reads row 5.
         /// </summary>
         unsafe public override void Render(EffectConfigToken parameters, PaintDotNet.RenderArgs dstArgs, PaintDotNet.RenderArgs srcArgs, Rectangle[] rois, int startIndex, int length)
         {
@@ -28,7 +27,7 @@ namespace PaintDotNet.Effects
                 Rectangle r = rois[startIndex];
                 for (int y = r.Top; y < r.Bottom; y++)
                 {
-                    if (y <= halfHeight)
+                    if (y < halfHeight)
                     {
                         // The destination pointer walks the row; each source pixel is looked up by
                         // address.

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using PaintDotNet;
@@ -19,6 +20,51 @@ namespace PaintDotNet.Effects
             return new PDNOctagonalConfigDialog();
         }
 
+        /// <summary>
+        /// Same mapping as the dialog's preview, at full size: matte keeps the source inside the
+        /// region, reshape reads the source at the texture coordinate, outside is transparent.
+        /// </summary>
+        public unsafe override void Render(EffectConfigToken parameters, RenderArgs dstArgs, RenderArgs srcArgs, Rectangle[] rois, int startIndex, int length)
+        {
+            PDNOctagonalConfigToken token = (PDNOctagonalConfigToken)parameters;
+            Surface dst = dstArgs.Surface;
+            Surface src = srcArgs.Surface;
+
+            // The region caches its last scan line, so this call gets its own copy in pixels.
+            EOPolyRgn2D rgn = new EOPolyRgn2D(token.BuildRegion(), src.Width, src.Height);
+
+            EOPolyRgn2D.Vertex surfv = new EOPolyRgn2D.Vertex();
+            EOVector2D v = new EOVector2D();
+            float wLast = src.Width - 1;
+            float hLast = src.Height - 1;
+
+            for (int ri = startIndex; ri < startIndex + length; ++ri)
+            {
+                Rectangle roi = rois[ri];
+                for (int y = roi.Top; y < roi.Bottom; ++y)
+                {
+                    ColorBgra* dstPtr = dst.GetPointAddress(roi.Left, y);
+                    for (int x = roi.Left; x < roi.Right; ++x, ++dstPtr)
+                    {
+                        v.Set(x, y);
+                        if (!rgn.IsPointIn(v, ref surfv))
+                        {
+                            *dstPtr = ColorBgra.FromBgra(0, 0, 0, 0);
+                            continue;
+                        }
+
+                        ColorBgra c;
+                        if (token.Matte) c = src.GetPoint(x, y);
+                        else c = src.GetPoint((int)(surfv.texc.x * wLast), (int)(surfv.texc.y * hLast));
+
+                        if (token.Feather)
+                            c.A = (byte)(c.A * rgn.GetPointFeatherWeight(v, token.FeatherRadius));
+
+                        *dstPtr = c;
+                    }
+                }
+            }
+        }
     }
 
     /// <summary>

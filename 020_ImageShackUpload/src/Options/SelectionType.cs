@@ -1,0 +1,4 @@
+namespace ImageShackUpload.Options
+{
+    public enum SelectionType { FULL_IMAGE, SELECTED_ONLY }
+}

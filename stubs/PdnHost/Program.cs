@@ -1,0 +1,411 @@
+// Stand-in for the host program's part (see README): it loads the plug-ins from its Effects folder and lists,
+// runs, saves and loads them, as Paint.NET itself would call them. Bad input prints one line and exits 1.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using PaintDotNet;
+using PaintDotNet.Effects;
+using PaintDotNet.IndirectUI;
+using PaintDotNet.PropertySystem;
+
+namespace PdnHost
+{
+    public static class Program
+    {
+        /// <summary>Raised when a dialog opened by --dialog is shown (tests set its controls and press OK here).</summary>
+        public static event Action<Form> DialogShown;
+
+        private static List<Type> pluginTypes;
+        private static string startDirectory;
+
+        /// <summary>A file named on the command line, relative to where the host was started.</summary>
+        private static string UserPath(string path) => Path.Combine(startDirectory, path);
+
+        private class HostException : Exception
+        {
+            public HostException(string message) : base(message) { }
+        }
+
+        private static string Root => Path.GetDirectoryName(typeof(Program).Assembly.Location);
+
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            startDirectory = Environment.CurrentDirectory;
+            Directory.SetCurrentDirectory(Root);
+            try
+            {
+                switch (args.FirstOrDefault())
+                {
+                    case "list": List(); return 0;
+                    case "run": Run(args.Skip(1).ToArray()); return 0;
+                    default:
+                        throw new HostException("usage: PdnHost list | run \"<effect>\" in.png out.png [Name=Value ...] [--dialog] [--selection x,y,w,h] [--primary #AARRGGBB] [--secondary #AARRGGBB] [--brush N]");
+                }
+            }
+            catch (HostException e)
+            {
+                Console.WriteLine(e.Message);
+                return 1;
+            }
+        }
+
+        /// <summary>Every class of the plug-in DLLs in the Effects folder, public or not.</summary>
+        private static List<Type> PluginTypes
+        {
+            get
+            {
+                if (pluginTypes != null)
+                    return pluginTypes;
+                pluginTypes = new List<Type>();
+                // Plug-ins' own dependencies load from Effects/ whatever version their resources name.
+                AppDomain.CurrentDomain.AssemblyResolve += (s, e) => AppDomain.CurrentDomain.GetAssemblies()
+                    .FirstOrDefault(a => a.GetName().Name == new AssemblyName(e.Name).Name);
+                string dir = Path.Combine(Root, "Effects");
+                foreach (string file in Directory.Exists(dir) ? Directory.GetFiles(dir, "*.dll").OrderBy(f => f).ToArray() : new string[0])
+                {
+                    try
+                    {
+                        Assembly assembly = Assembly.LoadFrom(file);
+                        try { pluginTypes.AddRange(assembly.GetTypes()); }
+                        catch (ReflectionTypeLoadException e) { pluginTypes.AddRange(e.Types.Where(t => t != null)); }
+                    }
+                    catch (BadImageFormatException) { }
+                    catch (FileLoadException) { }
+                }
+                return pluginTypes;
+            }
+        }
+
+        private static IEnumerable<Type> EffectTypes =>
+            PluginTypes.Where(t => !t.IsAbstract && typeof(Effect).IsAssignableFrom(t)
+                && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
+
+        private static Effect Create(Type type) => (Effect)Activator.CreateInstance(type, true);
+
+        private static Effect FindEffect(string nameOrClass)
+        {
+            // a class that several plug-ins declare (PaintDotNet.Effects.UserScript) is told apart as "Class, Assembly"
+            Type type = EffectTypes.FirstOrDefault(t => t.FullName + ", " + t.Assembly.GetName().Name == nameOrClass)
+                ?? EffectTypes.FirstOrDefault(t => t.FullName == nameOrClass)
+                ?? EffectTypes.FirstOrDefault(t => t.Name == nameOrClass);
+            if (type != null)
+                return Create(type);
+            List<Effect> named = new List<Effect>();
+            foreach (Type t in EffectTypes)
+            {
+                try
+                {
+                    Effect e = Create(t);
+                    if (e.Name == nameOrClass)
+                        named.Add(e);
+                }
+                catch (TargetInvocationException) { } // an effect that can't be created is not the one asked for
+            }
+            if (named.Count > 1)
+                throw new HostException($"More than one effect is named '{nameOrClass}': give its class ({string.Join(", ", named.Select(e => e.GetType().FullName + ", " + e.GetType().Assembly.GetName().Name))})");
+            if (named.Count == 0)
+                throw new HostException($"Unknown effect: {nameOrClass}");
+            return named[0];
+        }
+
+        private static string Menu(Effect effect)
+        {
+            var category = effect.GetType().GetCustomAttribute<EffectCategoryAttribute>();
+            string menu = category != null && category.Category == EffectCategory.Adjustment ? "Adjustments" : "Effects";
+            return effect.SubMenuName == null ? menu : menu + " > " + effect.SubMenuName;
+        }
+
+        private static void List()
+        {
+            foreach (Type type in EffectTypes.OrderBy(t => t.FullName))
+            {
+                Effect effect;
+                try { effect = Create(type); }
+                catch (Exception e)
+                {
+                    Console.WriteLine($"{type.FullName}: cannot be created ({e.GetBaseException().Message})");
+                    continue;
+                }
+                Console.WriteLine($"{effect.Name} [{Menu(effect)}] {type.FullName}");
+                var support = type.GetCustomAttribute<PluginSupportInfoAttribute>() ?? type.Assembly.GetCustomAttribute<PluginSupportInfoAttribute>();
+                if (support != null)
+                {
+                    try
+                    {
+                        var info = (IPluginSupportInfo)Activator.CreateInstance(support.PluginSupportInfoProvider, true);
+                        Console.WriteLine($"  support: {support.DisplayName ?? info.DisplayName}; {info.Author}; {info.Copyright}; {info.Version}; {info.WebsiteUri}");
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine($"  support: cannot be read ({e.GetBaseException().Message})");
+                    }
+                }
+                if (effect is PropertyBasedEffect pbe)
+                {
+                    using (Surface blank = new Surface(64, 64))
+                    {
+                        pbe.EnvironmentParameters = new EffectEnvironmentParameters(ColorBgra.FromBgr(0, 0, 0), ColorBgra.FromBgr(255, 255, 255), 2, null, blank);
+                        PropertyCollection props = pbe.CreatePropertyCollection();
+                        ControlInfo ui = pbe.CreateConfigUI(props);
+                        Console.WriteLine($"  window: {pbe.CreateWindowProperties()[ControlInfoPropertyNames.WindowTitle].Value}");
+                        foreach (Property p in props)
+                            Console.WriteLine($"  {p.Name} \"{ui.GetCaption(p.Name)}\" default={p.DefaultValue} {p.RangeText}".TrimEnd());
+                    }
+                }
+            }
+        }
+
+        private static ColorBgra ParseColor(string text)
+        {
+            string hex = text.TrimStart('#');
+            if (!uint.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint v) || (hex.Length != 6 && hex.Length != 8))
+                throw new HostException($"Bad colour: {text} (use #AARRGGBB)");
+            if (hex.Length == 6)
+                v |= 0xFF000000;
+            ColorBgra c = default(ColorBgra);
+            c.Bgra = v;
+            return c;
+        }
+
+        private static void Run(string[] args)
+        {
+            List<string> rest = new List<string>();
+            bool dialog = false;
+            Rectangle? selection = null;
+            ColorBgra primary = ColorBgra.FromBgr(0, 0, 0), secondary = ColorBgra.FromBgr(255, 255, 255);
+            float brush = 2;
+            for (int i = 0; i < args.Length; i++)
+            {
+                string Next() => i + 1 < args.Length ? args[++i] : throw new HostException($"{args[i]} needs a value");
+                switch (args[i])
+                {
+                    case "--dialog": dialog = true; break;
+                    case "--primary": primary = ParseColor(Next()); break;
+                    case "--secondary": secondary = ParseColor(Next()); break;
+                    case "--brush":
+                        if (!float.TryParse(Next(), NumberStyles.Float, CultureInfo.InvariantCulture, out brush))
+                            throw new HostException($"Bad brush width: {args[i]}");
+                        break;
+                    case "--selection":
+                        int[] r = Next().Split(',').Select(s => int.TryParse(s, out int n) ? n : -1).ToArray();
+                        if (r.Length != 4 || r.Any(n => n < 0) || r[2] == 0 || r[3] == 0)
+                            throw new HostException($"Bad selection: {args[i]} (use x,y,w,h)");
+                        selection = new Rectangle(r[0], r[1], r[2], r[3]);
+                        break;
+                    default: rest.Add(args[i]); break;
+                }
+            }
+            if (rest.Count < 3)
+                throw new HostException("usage: PdnHost run \"<effect>\" in.png out.png [Name=Value ...]");
+            Effect effect = FindEffect(rest[0]);
+            Surface src = LoadSurface(UserPath(rest[1]));
+            Dictionary<string, string> settings = new Dictionary<string, string>();
+            foreach (string s in rest.Skip(3))
+            {
+                int eq = s.IndexOf('=');
+                if (eq <= 0)
+                    throw new HostException($"Bad setting: {s} (use Name=Value)");
+                settings[s.Substring(0, eq)] = s.Substring(eq + 1);
+            }
+            if (selection.HasValue && !src.Bounds.Contains(selection.Value))
+                throw new HostException($"Selection {selection.Value} lies outside the {src.Width} x {src.Height} picture");
+            Rectangle selected = selection ?? src.Bounds;
+            effect.EnvironmentParameters = new EffectEnvironmentParameters(primary, secondary, brush,
+                selection.HasValue ? new PdnRegion(selected) : null, src);
+
+            EffectConfigToken token = MakeToken(effect, src, selected, settings, dialog, out bool cancelled);
+            Surface dst = new Surface(src.Width, src.Height);
+            dst.CopySurface(src);
+            if (!cancelled)
+                Render(effect, token, src, dst, selected);
+            Save(dst, UserPath(rest[2]));
+            Console.WriteLine(cancelled ? $"Cancelled: {rest[2]} is the picture unchanged" : $"Rendered {effect.Name} to {rest[2]}");
+        }
+
+        private static Surface LoadSurface(string path)
+        {
+            try
+            {
+                using (Bitmap bitmap = new Bitmap(path))
+                    return Surface.CopyFromBitmap(bitmap);
+            }
+            catch (Exception e) when (e is ArgumentException || e is IOException || e is ExternalException)
+            {
+                throw new HostException($"Cannot read picture: {path}");
+            }
+        }
+
+        private static void Save(Surface surface, string path)
+        {
+            try
+            {
+                using (Bitmap alias = surface.CreateAliasedBitmap())
+                using (Bitmap copy = new Bitmap(alias))
+                    copy.Save(path, ImageFormat.Png);
+            }
+            catch (Exception e) when (e is ArgumentException || e is IOException || e is ExternalException)
+            {
+                throw new HostException($"Cannot write picture: {path}");
+            }
+        }
+
+        private static EffectConfigToken MakeToken(Effect effect, Surface src, Rectangle selected, Dictionary<string, string> settings, bool showDialog, out bool cancelled)
+        {
+            cancelled = false;
+            if (effect is PropertyBasedEffect pbe)
+            {
+                if (showDialog)
+                    throw new HostException($"{effect.Name} has no dialog of its own: give its settings as Name=Value");
+                PropertyCollection props = pbe.CreatePropertyCollection();
+                pbe.CreateConfigUI(props);
+                foreach (var setting in settings)
+                {
+                    if (!props.TryGet(setting.Key, out Property p))
+                        throw new HostException($"Unknown property: {setting.Key}");
+                    try { p.Value = ParsePropertyValue(p, setting.Value); }
+                    catch (Exception e) when (!(e is HostException))
+                    {
+                        throw new HostException($"Bad value for {setting.Key}: {setting.Value}");
+                    }
+                }
+                return new PropertyBasedEffectConfigToken(props);
+            }
+
+            EffectConfigDialog dialog = (effect.EffectFlags & EffectFlags.Configurable) != 0 || showDialog ? effect.CreateConfigDialog() : null;
+            if (dialog == null)
+            {
+                if (showDialog)
+                    throw new HostException($"{effect.Name} has no dialog");
+                if (settings.Count > 0)
+                    throw new HostException($"Unknown property: {settings.Keys.First()}");
+                return null;
+            }
+            dialog.Effect = effect;
+            dialog.EffectSourceSurface = src;
+            dialog.EffectSourceRectangle = selected;
+            EffectConfigToken token = dialog.EffectToken;
+            foreach (var setting in settings)
+                SetMember(token, setting.Key, setting.Value);
+            dialog.EffectToken = token;
+            if (showDialog)
+            {
+                // as behind Paint.NET's dialogs, each change starts a preview with the effect's render info (025's dialog takes its picture from it)
+                RenderArgs previewSrc = new RenderArgs(src), previewDst = new RenderArgs(new Surface(src.Width, src.Height));
+                dialog.EffectTokenChanged += (s, e) => effect.SetRenderInfo((EffectConfigToken)dialog.EffectToken?.Clone(), previewDst, previewSrc);
+                dialog.Shown += (s, e) => DialogShown?.Invoke(dialog);
+                cancelled = dialog.ShowDialog() != DialogResult.OK;
+                token = dialog.EffectToken;
+            }
+            // the dialog keeps its window until the render is done: an effect may Invoke on it (025)
+            IntPtr handle = dialog.Handle;
+            return token;
+        }
+
+        private static object ParsePropertyValue(Property p, string text)
+        {
+            switch (p)
+            {
+                case Int32Property _:
+                    return text.StartsWith("#") ? ColorBgra.ToOpaqueInt32(ParseColor(text)) : int.Parse(text, CultureInfo.InvariantCulture);
+                case DoubleProperty _:
+                    return double.Parse(text, CultureInfo.InvariantCulture);
+                case BooleanProperty _:
+                    return bool.Parse(text);
+                case StaticListChoiceProperty list:
+                    object choice = list.ValueChoices.FirstOrDefault(c => string.Equals(c.ToString(), text, StringComparison.OrdinalIgnoreCase))
+                        ?? (int.TryParse(text, out int index) && index >= 0 && index < list.ValueChoices.Length ? list.ValueChoices[index] : null);
+                    if (choice == null)
+                        throw new HostException($"Bad value for {p.Name}: {text} (one of {list.RangeText})");
+                    return choice;
+                case DoubleVectorProperty _:
+                    double[] xy = text.Split(',').Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+                    return Pair.Create(xy[0], xy[1]);
+                default:
+                    return text;
+            }
+        }
+
+        /// <summary>Sets a field or property of a dialog's token by name, public or not.</summary>
+        private static void SetMember(object token, string name, string text)
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type t = token?.GetType(); t != null; t = t.BaseType)
+            {
+                PropertyInfo property = t.GetProperties(all).FirstOrDefault(m => m.Name == name && m.GetIndexParameters().Length == 0);
+                FieldInfo field = t.GetFields(all).FirstOrDefault(m => m.Name == name)
+                    ?? t.GetField($"<{name}>k__BackingField", all);
+                Type type = property?.PropertyType ?? field?.FieldType;
+                if (type == null)
+                    continue;
+                object value;
+                try { value = ConvertText(text, type); }
+                catch (Exception e) when (!(e is HostException))
+                {
+                    throw new HostException($"Bad value for {name}: {text}");
+                }
+                if (property != null && property.GetSetMethod(true) != null)
+                    property.SetValue(token, value);
+                else if (field != null)
+                    field.SetValue(token, value);
+                else
+                    continue;
+                return;
+            }
+            throw new HostException($"Unknown property: {name}");
+        }
+
+        private static object ConvertText(string text, Type type)
+        {
+            if (type == typeof(string))
+                return text;
+            if (type == typeof(ColorBgra))
+                return ParseColor(text);
+            if (type == typeof(Color))
+                return ParseColor(text).ToColor();
+            if (type.IsEnum)
+                return Enum.Parse(type, text, true);
+            if (type == typeof(PointF) || type == typeof(Point))
+            {
+                float[] xy = text.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+                return type == typeof(Point) ? (object)new Point((int)xy[0], (int)xy[1]) : new PointF(xy[0], xy[1]);
+            }
+            if (typeof(IConvertible).IsAssignableFrom(type))
+                return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+            return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(text);
+        }
+
+        /// <summary>Renders the selection in bands, as the host splits its work, and keeps the pixels outside it.</summary>
+        private static void Render(Effect effect, EffectConfigToken token, Surface src, Surface dst, Rectangle selected)
+        {
+            const int band = 8;
+            List<Rectangle> rois = new List<Rectangle>();
+            for (int y = selected.Top; y < selected.Bottom; y += band)
+                rois.Add(new Rectangle(selected.Left, y, selected.Width, Math.Min(band, selected.Bottom - y)));
+            using (RenderArgs dstArgs = new RenderArgs(dst))
+            using (RenderArgs srcArgs = new RenderArgs(src))
+            {
+                effect.SetRenderInfo(token, dstArgs, srcArgs);
+                Rectangle[] array = rois.ToArray();
+                for (int i = 0; i < array.Length; i++)
+                    effect.Render(token, dstArgs, srcArgs, array, i, 1);
+            }
+            if (selected != src.Bounds)
+            {
+                // the host keeps every pixel outside the selection
+                for (int y = 0; y < src.Height; y++)
+                    for (int x = 0; x < src.Width; x++)
+                        if (!selected.Contains(x, y))
+                            dst[x, y] = src[x, y];
+            }
+        }
+    }
+}
