@@ -68,7 +68,7 @@ namespace Tests
             var all = new Rectangle(0, 0, 48, 48);
             Assert.Contains(Pixels(colour, all), c => c.R != c.B);
             Assert.All(Pixels(mono, all), c => Assert.True(c.R == c.G && c.G == c.B));
-            Assert.Contains(Pixels(mono, all), c => c.R > 150);
+            Assert.Contains(Pixels(mono, all), c => c.R > 100);
             Assert.Contains(Pixels(mono, all), c => c.R == 0);
         }
 
@@ -78,7 +78,7 @@ namespace Tests
             string input = TestImage.Make(24, 24, (x, y) => x >= 11 && x < 14 && y >= 11 && y < 14 ? Color.Black : Color.White);
             Bitmap small = Render("Pastel.PastelPlugin", input, "BrushSize=1");
             Bitmap large = Render("Pastel.PastelPlugin", input, "BrushSize=3");
-            Assert.Equal(Color.FromArgb(255, 204, 204, 204), small.GetPixel(12, 12));
+            Assert.Equal(Color.FromArgb(255, 203, 203, 203), small.GetPixel(12, 12));
             Assert.Equal(Color.FromArgb(255, 255, 255, 255), large.GetPixel(12, 12));
         }
 

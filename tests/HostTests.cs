@@ -60,7 +60,7 @@ namespace Tests
             Bitmap flat = Render("Perspective", input);
             Bitmap tilted = Render("Perspective", input, "Amount1=0.5", "Amount2=2");
             Assert.Equal(TestImage.Load(input).GetPixel(20, 20), flat.GetPixel(20, 20));
-            Assert.NotEqual(flat.GetPixel(20, 5), tilted.GetPixel(20, 5));
+            Assert.NotEqual(flat.GetPixel(5, 5), tilted.GetPixel(5, 5));
         }
 
         [Fact]

@@ -50,10 +50,10 @@ namespace PaintDotNet.Effects
 					// When Amount3 is 1, num is subtracted, so the shift is zero on the middle
 					// row, where cos(asin(0)) = 1, and grows toward the top and bottom edges.
 					float num5 = (float)(Math.Cos((double)num4) * (double)num + (double)(-(float)(Amount3 * num)));
-					// IEEERemainder returns a value within half a width of zero, e.g.
-					// remainder(130, 100) = 30 and remainder(170, 100) = -30. The checks below
-					// shift it by one width at most.
-					float num6 = (float)Math.IEEERemainder((double)(num5 + (float)x), (double)width);
+					// Measured from the selection's left edge, IEEERemainder keeps the column within
+					// half a width of it, e.g. remainder(130, 100) = 30 and remainder(170, 100) = -30.
+					// The checks below shift it by one width at most.
+					float num6 = (float)Math.IEEERemainder((double)(num5 + (float)(x - selection.Left)), (double)width) + selection.Left;
 					if ((double)num6 < (double)selection.Left)
 						num6 += (float)width;
 					if ((double)num6 >= (double)selection.Right)
@@ -62,7 +62,7 @@ namespace PaintDotNet.Effects
 					// Same centring as above: with Amount3 = 1, num2 is subtracted so the middle
 					// column is not shifted.
 					float num8 = (float)(Math.Sin((double)num7) * (double)num2 - (double)(Amount3 * num2));
-					float num9 = (float)Math.IEEERemainder((double)(num8 + (float)y), (double)height);
+					float num9 = (float)Math.IEEERemainder((double)(num8 + (float)(y - selection.Top)), (double)height) + selection.Top;
 					if ((double)num9 < (double)selection.Top)
 						num9 += (float)height;
 					if ((double)num9 >= (double)selection.Bottom)

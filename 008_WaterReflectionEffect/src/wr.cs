@@ -297,10 +297,8 @@ List<Property> props = new List<Property>();
                             zzz = (float)(zz - xa);
                         }
 
-                         // The column is tested against aOuts.Bottom, a vertical bound, not the
-                         // selection's right edge; GetBilinearSampleClamped limits any remaining
-                         // out-of-range coordinate.
-                         if (zzz >= aOuts.Bottom)
+                         // Past the selection's right edge the shift is applied the other way too.
+                         if (zzz >= aOuts.Right)
                         {
                             zzz = (float)(zz - xa);
                         }

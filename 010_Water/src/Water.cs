@@ -108,13 +108,13 @@ namespace Water
                                     u = (float)(o * level - j + T);
                                     if (u < 0)
                                     {
-                                        // Rows that fall outside the ROI's bottom edge are wrapped
-                                        // back by r.Bottom.
-                                        u = r.Bottom + u;
+                                        // Rows that fall outside the image are wrapped back by
+                                        // its height.
+                                        u = dst.Height + u;
                                     }
-                                    if (u >= r.Bottom)
+                                    if (u >= dst.Height)
                                     {
-                                        u = u - r.Bottom;
+                                        u = u - dst.Height;
                                     }
 
                                     v = i1 + S;
@@ -123,7 +123,7 @@ namespace Water
                                     {
                                         v = i1 - S;
                                     }
-                                    if (v >= r.Bottom)
+                                    if (v >= dst.Width)
                                     {
                                         v = i1 - S;
                                     }

@@ -78,19 +78,19 @@ public partial class UserScript : Effect
 							if (color.R > brightR) {
 								brightR = color.R;
 							}
-							else if (color.R < darkR0) {
+							if (color.R < darkR0) {
 								darkR0 = color.R;
 							}
 							if (color.G > brightG) {
 								brightG = color.G;
 							}
-							else if (color.G < darkG0) {
+							if (color.G < darkG0) {
 								darkG0 = color.G;
 							}
 							if (color.B > brightB) {
 								brightB = color.B;
 							}
-							else if (color.B < darkB0) {
+							if (color.B < darkB0) {
 								darkB0 = color.B;
 							}
 						}

@@ -387,11 +387,10 @@ namespace hsv_kill_colorEffect
 				int xx = (int)Math.Floor(x);
 				int yy = (int)Math.Floor(y);
 				int width = src.Width + 1;
-				double u = x - xx;
-				double v = y - yy;
-				// The weights are swapped against textbook bilinear: the sample at (xx, yy) gets
-				// u*v, so at u = v = 0 the result comes entirely from the diagonal neighbour
-				// (xx+1, yy+1).
+				// u and v weigh the column xx and the row yy, so at whole coordinates the result
+				// is the sample at (xx, yy) itself.
+				double u = 1 - (x - xx);
+				double v = 1 - (y - yy);
 				l = cache_l[xx + yy * width] * u * v + cache_l[xx + 1 + yy * width] * (1 - u) * v + cache_l[xx + (yy + 1) * width] * u * (1 - v) + cache_l[xx + 1 + (yy + 1) * width] * (1 - u) * (1 - v);
 				a = cache_a[xx + yy * width] * u * v + cache_a[xx + 1 + yy * width] * (1 - u) * v + cache_a[xx + (yy + 1) * width] * u * (1 - v) + cache_a[xx + 1 + (yy + 1) * width] * (1 - u) * (1 - v);
 				b = cache_b[xx + yy * width] * u * v + cache_b[xx + 1 + yy * width] * (1 - u) * v + cache_b[xx + (yy + 1) * width] * u * (1 - v) + cache_b[xx + 1 + (yy + 1) * width] * (1 - u) * (1 - v);
@@ -414,8 +413,8 @@ namespace hsv_kill_colorEffect
 			{
 				int xx = (int)Math.Floor(x);
 				int yy = (int)Math.Floor(y);
-				double u = x - xx;
-				double v = y - yy;
+				double u = 1 - (x - xx);
+				double v = 1 - (y - yy);
 				double l1, l2, l3, l4;
 				double a1, a2, a3, a4;
 				double b1, b2, b3, b4;

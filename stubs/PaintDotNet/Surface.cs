@@ -122,8 +122,16 @@ namespace PaintDotNet
 
         private static byte ToByte(double v) => (byte)(v < 0 ? 0 : (v > 255 ? 255 : (int)(v + 0.5)));
 
-        public Bitmap CreateAliasedBitmap() =>
-            new Bitmap(width, height, Stride, PixelFormat.Format32bppArgb, scan0);
+        /// <summary>GDI+ on Mono draws into caller-owned memory only in the premultiplied format. A surface that
+        /// holds nothing but transparent black reads the same in both, so its alias is the premultiplied one, which
+        /// a Graphics paints into (028 paints its layer so; translucent pixels drawn there keep premultiplied colour).</summary>
+        public Bitmap CreateAliasedBitmap()
+        {
+            long* p = (long*)scan0, end = p + (long)width * height / 2;
+            while (p < end && *p == 0) p++;
+            bool blank = p == end && ((long)width * height % 2 == 0 || *(int*)p == 0);
+            return new Bitmap(width, height, Stride, blank ? PixelFormat.Format32bppPArgb : PixelFormat.Format32bppArgb, scan0);
+        }
 
         public static Surface CopyFromBitmap(Bitmap bitmap)
         {

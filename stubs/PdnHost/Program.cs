@@ -302,6 +302,15 @@ namespace PdnHost
                 RenderArgs previewSrc = new RenderArgs(src), previewDst = new RenderArgs(new Surface(src.Width, src.Height));
                 dialog.EffectTokenChanged += (s, e) => effect.SetRenderInfo((EffectConfigToken)dialog.EffectToken?.Clone(), previewDst, previewSrc);
                 dialog.Shown += (s, e) => DialogShown?.Invoke(dialog);
+                // the live preview: every change of the dialog's token renders the effect again
+                dialog.EffectTokenChanged += (s, e) =>
+                {
+                    using (Surface preview = new Surface(src.Width, src.Height))
+                    {
+                        preview.CopySurface(src);
+                        Render(effect, dialog.EffectToken, src, preview, selected);
+                    }
+                };
                 cancelled = dialog.ShowDialog() != DialogResult.OK;
                 token = dialog.EffectToken;
             }
