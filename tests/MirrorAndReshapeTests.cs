@@ -46,7 +46,7 @@ namespace Tests
             string input = TestImage.Make(10, 4, (x, y) => Color.FromArgb(255, x * 20, 0, 0));
             Bitmap b = Render("MirrorOverLineEffect", input, "Point1=0.5,0", "Point2=0.5,1", "BOverA=true");
             Assert.Equal(new[] { 0, 20, 80, 100, 80, 60, 40 },
-                new[] { b.GetPixel(0, 1).R, b.GetPixel(1, 1).R, b.GetPixel(4, 1).R, b.GetPixel(5, 1).R, b.GetPixel(6, 1).R, b.GetPixel(7, 1).R, b.GetPixel(8, 1).R });
+                new int[] { b.GetPixel(0, 1).R, b.GetPixel(1, 1).R, b.GetPixel(4, 1).R, b.GetPixel(5, 1).R, b.GetPixel(6, 1).R, b.GetPixel(7, 1).R, b.GetPixel(8, 1).R });
         }
 
         [Fact]
@@ -54,7 +54,7 @@ namespace Tests
         {
             string input = TestImage.Make(16, 16, (x, y) => Color.FromArgb(255, 50, 100, 150));
             Bitmap b = Render("PDNOctagonal", input, "Feather=true", "FeatherRadius=4");
-            Assert.Equal(new[] { 0, 127, 255, 63 }, new[] { b.GetPixel(0, 8).A, b.GetPixel(2, 8).A, b.GetPixel(8, 8).A, b.GetPixel(15, 8).A });
+            Assert.Equal(new[] { 0, 127, 255, 63 }, new int[] { b.GetPixel(0, 8).A, b.GetPixel(2, 8).A, b.GetPixel(8, 8).A, b.GetPixel(15, 8).A });
             Assert.Equal(Color.FromArgb(255, 50, 100, 150), b.GetPixel(8, 8));
         }
 
@@ -65,21 +65,19 @@ namespace Tests
             Action<Form> setQuad = form =>
             {
                 ((RadioButton)form.Controls.Find("ReshapeRBtn", true)[0]).Checked = true;
-                // as dragging the right-hand corners to the middle does
+                // as dragging the bottom right corner to the middle of the bottom edge does
                 object token = form.GetType().GetProperty("EffectToken").GetValue(form);
-                foreach (int i in new[] { 1, 2 })
-                {
-                    object v = ((Array)token.GetType().GetField("verts").GetValue(token)).GetValue(i);
-                    v.GetType().GetField("x").SetValue(v, 0.5f);
-                }
+                object v = ((Array)token.GetType().GetField("verts").GetValue(token)).GetValue(2);
+                v.GetType().GetField("x").SetValue(v, 0.5f);
                 ((Button)form.AcceptButton).PerformClick();
             };
             PdnHost.Program.DialogShown += setQuad;
             try
             {
                 Bitmap b = Render("PDNOctagonal", input, "--dialog");
-                Assert.Equal(Color.FromArgb(255, 204, 0, 0), b.GetPixel(9, 5));
-                Assert.Equal(0, b.GetPixel(12, 5).A);
+                // row 5 of the quad spans x = 0 to 15 (the slanted edge) and holds the whole source row
+                Assert.Equal(Color.FromArgb(255, 204, 0, 0), b.GetPixel(14, 5));
+                Assert.Equal(0, b.GetPixel(16, 5).A);
             }
             finally
             {

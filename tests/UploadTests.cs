@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Windows.Forms;
 using ImageShackUpload;
 using ImageShackUpload.UploadSites;
@@ -44,7 +43,7 @@ namespace Tests
             }
 
             private static Process Start(string args) => Process.Start(new ProcessStartInfo("/usr/bin/python3", args)
-                { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+                { UseShellExecute = false, RedirectStandardOutput = true });
 
             private static int FreePort()
             {
@@ -61,14 +60,6 @@ namespace Tests
                 ftp.Kill();
             }
         }
-
-        /// <summary>The plug-in and PhotobucketNet live in build/Effects, where PdnHost loads them from.</summary>
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void FindPluginsInEffects() => AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
-        {
-            string dll = Path.Combine(Path.GetDirectoryName(typeof(UploadTests).Assembly.Location), "Effects", new AssemblyName(e.Name).Name + ".dll");
-            return File.Exists(dll) ? Assembly.LoadFrom(dll) : null;
-        };
 
         private readonly Servers servers;
         private Bitmap Picture => servers.Picture;
@@ -184,9 +175,4 @@ namespace Tests
             Assert.Equal(new[] { "ftp.example.org", "pdn", "secret", "img", "files.example.org" }, shown);
         }
     }
-}
-
-namespace System.Runtime.CompilerServices
-{
-    internal sealed class ModuleInitializerAttribute : Attribute { }
 }

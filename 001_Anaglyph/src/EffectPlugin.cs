@@ -124,8 +124,10 @@ namespace Anaglyph
                             ColorBgra cBgra = srcArgs.Surface[x, y];
 
                             // A pixel is covered only where the left picture, shifted by X0 and
-                            // Y0, lies over it; everything else takes the white branch.
-                            if (x < token.BmpLeft.Width + token.X0 && y < token.BmpLeft.Height + token.Y0 && x >= token.X0 && y >= token.Y0)
+                            // Y0, and the right picture both lie over it; everything else takes
+                            // the white branch.
+                            if (x < token.BmpLeft.Width + token.X0 && y < token.BmpLeft.Height + token.Y0 && x >= token.X0 && y >= token.Y0
+                                && x < token.BmpRight.Width && y < token.BmpRight.Height)
                             {
                                 // Rows are addressed through the stride, which can include
                                 // padding, not through width times three; 24bpp data is stored

@@ -383,6 +383,7 @@ namespace CustomBrushesMini
 
         public void Index()
         {
+            ClearBrushes();
             ErrorBrushes = "";
             // The configured brush folder is scanned outside the try, so a failure there reaches
             // the caller. The folder under the current directory is optional, and any error while
@@ -474,7 +475,8 @@ namespace CustomBrushesMini
                 // rather than the parent's.
                 if (Dir.Name[0] == '_')
                 {
-                    comboBoxCat.Items.Add(Dir.Name);
+                    if (!comboBoxCat.Items.Contains(Dir.Name))
+                        comboBoxCat.Items.Add(Dir.Name);
                     ScanDir(Dir.FullName, Dir.Name);
                 }
             }

@@ -60,9 +60,9 @@ namespace LowColor
                 if (ExportImage.Palette.Entries[i].A == 0) { ImageTransparency = i; i = Settings.CustomColors; }
             }
                         
-            // 16 colour and larger images don't need to make all these byte shifts,
+            // Images over 16 colours don't need to make all these byte shifts,
             // so override these variables to not make any position changes.
-            if ((Settings.CustomColors >= 16))
+            if ((Settings.CustomColors > 16))
             {
                 // 768 bytes is a full 256 entry palette of 3 bytes each, so nothing is skipped.
                 PaletteSize = 768;
@@ -111,7 +111,7 @@ namespace LowColor
             Wr.Write((byte)IO2.ReadByte());
             Wr.Write((byte)IO2.ReadByte());
 
-            // Copy the palette: 768 bytes for 16 colours and over, 6 for 2 colours, and 48 otherwise.
+            // Copy the palette: 768 bytes over 16 colours, 6 for 2 colours, and 48 otherwise.
             for (int i = 0; i < PaletteSize; i++) { b = IO2.ReadByte(); Wr.Write((byte)b); }
 
             // There's some white space now until the end of the colour megastream data. 

@@ -122,15 +122,33 @@ namespace PaintDotNet
 
         private static byte ToByte(double v) => (byte)(v < 0 ? 0 : (v > 255 ? 255 : (int)(v + 0.5)));
 
-        /// <summary>GDI+ on Mono draws into caller-owned memory only in the premultiplied format. A surface that
-        /// holds nothing but transparent black reads the same in both, so its alias is the premultiplied one, which
-        /// a Graphics paints into (028 paints its layer so; translucent pixels drawn there keep premultiplied colour).</summary>
+        /// <summary>GDI+ on Mono paints a straight-alpha bitmap in a premultiplied buffer of its own and copies that
+        /// into the memory only while the bitmap is locked. The alias made while the surface is blank is taken as
+        /// the one painted in (028 paints its layer so): it is locked to bring its painting in before another
+        /// alias is made, and around CopySurface into the surface, so that its buffer takes up what is copied.</summary>
+        private Bitmap painted;
+
+        private BitmapData LockPainted()
+        {
+            try { return painted?.LockBits(Bounds, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb); }
+            catch (ArgumentException) { painted = null; return null; } // disposed
+        }
+
+        private void UnlockPainted(BitmapData data)
+        {
+            if (data != null)
+                painted.UnlockBits(data);
+        }
+
         public Bitmap CreateAliasedBitmap()
         {
-            long* p = (long*)scan0, end = p + (long)width * height / 2;
+            UnlockPainted(LockPainted());
+            Bitmap alias = new Bitmap(width, height, Stride, PixelFormat.Format32bppArgb, scan0);
+            int* p = (int*)scan0, end = p + (long)width * height;
             while (p < end && *p == 0) p++;
-            bool blank = p == end && ((long)width * height % 2 == 0 || *(int*)p == 0);
-            return new Bitmap(width, height, Stride, blank ? PixelFormat.Format32bppPArgb : PixelFormat.Format32bppArgb, scan0);
+            if (painted == null && p == end)
+                painted = alias;
+            return alias;
         }
 
         public static Surface CopyFromBitmap(Bitmap bitmap)
@@ -158,12 +176,15 @@ namespace PaintDotNet
             sourceRoi.Intersect(source.Bounds);
             Rectangle dst = new Rectangle(dstOffset, sourceRoi.Size);
             dst.Intersect(Bounds);
+            source.UnlockPainted(source.LockPainted());
+            BitmapData locked = LockPainted();
             for (int y = dst.Top; y < dst.Bottom; y++)
             {
                 ColorBgra* s = source.GetPointAddressUnchecked(sourceRoi.Left + dst.Left - dstOffset.X, sourceRoi.Top + y - dstOffset.Y);
                 ColorBgra* d = GetPointAddressUnchecked(dst.Left, y);
                 Buffer.MemoryCopy(s, d, (long)dst.Width * 4, (long)dst.Width * 4);
             }
+            UnlockPainted(locked);
         }
 
         public void CopySurface(Surface source, Rectangle[] rois, int startIndex, int length)

@@ -63,7 +63,7 @@ namespace PaintDotNet.Effects
             for (int i = 0; i < 3; i++)
             {
                 int n = i;
-                captions[i] = new Label { Location = new Point(10, 10 + 75 * i), Size = new Size(380, 18) };
+                captions[i] = new Label { Location = new Point(10, 10 + 75 * i), Size = new Size(380, 18), UseMnemonic = false };
                 sliders[i] = new TrackBar { Name = "amount" + (i + 1) + "Slider", Location = new Point(10, 30 + 75 * i), Size = new Size(310, 45), Minimum = 0, Maximum = 100 };
                 values[i] = new Label { Location = new Point(330, 35 + 75 * i), Size = new Size(60, 18), Text = "0" };
                 sliders[i].ValueChanged += (s, e) => OnSliderChanged(n);

@@ -47,8 +47,10 @@ namespace PdnHost
                 {
                     case "list": List(); return 0;
                     case "run": Run(args.Skip(1).ToArray()); return 0;
+                    case "save": SaveAs(args.Skip(1).ToArray()); return 0;
+                    case "load": LoadFrom(args.Skip(1).ToArray()); return 0;
                     default:
-                        throw new HostException("usage: PdnHost list | run \"<effect>\" in.png out.png [Name=Value ...] [--dialog] [--selection x,y,w,h] [--primary #AARRGGBB] [--secondary #AARRGGBB] [--brush N]");
+                        throw new HostException("usage: PdnHost list | run \"<effect>\" in.png out.png [Name=Value ...] [--dialog] [--selection x,y,w,h] [--primary #AARRGGBB] [--secondary #AARRGGBB] [--brush N] | save \"<file type>\" in.png out.ext [Name=Value ...] | load \"<file type>\" in.ext out.png");
                 }
             }
             catch (HostException e)
@@ -81,12 +83,21 @@ namespace PdnHost
                     catch (BadImageFormatException) { }
                     catch (FileLoadException) { }
                 }
+                // a class built on a framework this machine lacks (021's WPF dialog) can't be loaded: skip it
+                pluginTypes.RemoveAll(t => { try { return !typeof(object).IsAssignableFrom(t); } catch (TypeLoadException) { return true; } });
                 return pluginTypes;
             }
         }
 
+        /// <summary>Whether a plug-in class is a kind of the host's type; one that can't be loaded (021's WPF dialog under Mono) is not.</summary>
+        private static bool Is(Type type, Type hostType)
+        {
+            try { return !type.IsAbstract && hostType.IsAssignableFrom(type); }
+            catch (Exception e) when (e is TypeLoadException || e is IOException) { return false; }
+        }
+
         private static IEnumerable<Type> EffectTypes =>
-            PluginTypes.Where(t => !t.IsAbstract && typeof(Effect).IsAssignableFrom(t)
+            PluginTypes.Where(t => Is(t, typeof(Effect))
                 && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
 
         private static Effect Create(Type type) => (Effect)Activator.CreateInstance(type, true);
@@ -162,6 +173,79 @@ namespace PdnHost
                     }
                 }
             }
+            foreach (FileType fileType in FileTypes)
+            {
+                Console.WriteLine($"{fileType.Name} ({string.Join(", ", fileType.Extensions)}) [File type: {fileType.Flags}] {fileType.GetType().FullName}");
+                if (fileType is PropertyBasedFileType saver)
+                {
+                    PropertyCollection props = saver.OnCreateSavePropertyCollection();
+                    saver.OnCreateSaveConfigUI(props);
+                    foreach (Property p in props)
+                        Console.WriteLine($"  {p.Name} default={p.DefaultValue} {p.RangeText}".TrimEnd());
+                }
+            }
+        }
+
+        /// <summary>The file types the plug-ins' factories offer, as the host registers them.</summary>
+        private static IEnumerable<FileType> FileTypes =>
+            PluginTypes.Where(t => Is(t, typeof(IFileTypeFactory)))
+                .SelectMany(t => ((IFileTypeFactory)Activator.CreateInstance(t, true)).GetFileTypeInstances());
+
+        private static FileType FindFileType(string name) =>
+            FileTypes.FirstOrDefault(f => f.Name == name || f.GetType().FullName == name)
+            ?? throw new HostException($"Unknown file type: {name}");
+
+        private static void SaveAs(string[] args)
+        {
+            if (args.Length < 3)
+                throw new HostException("usage: PdnHost save \"<file type>\" in.png out.ext [Name=Value ...]");
+            if (!(FindFileType(args[0]) is PropertyBasedFileType fileType) || (fileType.Flags & FileTypeFlags.SupportsSaving) == 0)
+                throw new HostException($"{args[0]} can't save");
+            Document document = new Document(LoadSurface(UserPath(args[1])));
+            PropertyCollection props = fileType.OnCreateSavePropertyCollection();
+            foreach (string setting in args.Skip(3))
+            {
+                int eq = setting.IndexOf('=');
+                if (eq <= 0 || !props.TryGet(setting.Substring(0, eq), out Property p))
+                    throw new HostException(eq <= 0 ? $"Bad setting: {setting} (use Name=Value)" : $"Unknown property: {setting.Substring(0, eq)}");
+                try { p.Value = ParsePropertyValue(p, setting.Substring(eq + 1)); }
+                catch (Exception e) when (!(e is HostException))
+                {
+                    throw new HostException($"Bad value for {setting}");
+                }
+            }
+            try
+            {
+                using (FileStream output = File.Create(UserPath(args[2])))
+                    fileType.Save(document, output, new PropertyBasedSaveConfigToken(props), null);
+            }
+            catch (IOException)
+            {
+                throw new HostException($"Cannot write file: {args[2]}");
+            }
+            Console.WriteLine($"Saved {args[2]} as {fileType.Name}");
+        }
+
+        private static void LoadFrom(string[] args)
+        {
+            if (args.Length < 3)
+                throw new HostException("usage: PdnHost load \"<file type>\" in.ext out.png");
+            FileType fileType = FindFileType(args[0]);
+            Document document;
+            try
+            {
+                using (FileStream input = File.OpenRead(UserPath(args[1])))
+                    document = fileType.Load(input);
+            }
+            catch (Exception e) when (e is IOException || e is ArgumentException || e is ExternalException)
+            {
+                throw new HostException($"Cannot read file: {args[1]}");
+            }
+            Surface flat = new Surface(document.Surface.Width, document.Surface.Height);
+            using (RenderArgs args2 = new RenderArgs(flat))
+                document.Render(args2, true);
+            Save(flat, UserPath(args[2]));
+            Console.WriteLine($"Loaded {args[1]} as {fileType.Name} into {args[2]}");
         }
 
         private static ColorBgra ParseColor(string text)
@@ -298,9 +382,6 @@ namespace PdnHost
             dialog.EffectToken = token;
             if (showDialog)
             {
-                // as behind Paint.NET's dialogs, each change starts a preview with the effect's render info (025's dialog takes its picture from it)
-                RenderArgs previewSrc = new RenderArgs(src), previewDst = new RenderArgs(new Surface(src.Width, src.Height));
-                dialog.EffectTokenChanged += (s, e) => effect.SetRenderInfo((EffectConfigToken)dialog.EffectToken?.Clone(), previewDst, previewSrc);
                 dialog.Shown += (s, e) => DialogShown?.Invoke(dialog);
                 // the live preview: every change of the dialog's token renders the effect again
                 dialog.EffectTokenChanged += (s, e) =>

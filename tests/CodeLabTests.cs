@@ -1,0 +1,109 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The CodeLab scripts 004 007 014 015 029 037 and their three-slider dialog, run through PdnHost.</summary>
+    public class CodeLabTests
+    {
+        private static Bitmap Render(string input, params string[] args)
+        {
+            string output = TestImage.Temp("out.png");
+            var (code, text) = TestImage.Run(new[] { "run", args[0], input, output }.Concat(args.Skip(1)).ToArray());
+            Assert.True(code == 0, text);
+            return TestImage.Load(output);
+        }
+
+        [Fact]
+        public void GradientBarsRunFromPrimaryAtTheTopToSecondary()
+        {
+            using (Bitmap b = Render(TestImage.Make(10, 20, (x, y) => Color.Gray), "Gradient Bars", "Amount1=0", "Amount2=100", "Amount3=5", "--primary", "#FFFF0000", "--secondary", "#FF0000FF"))
+            {
+                Assert.All(Enumerable.Range(0, 10), x => Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), b.GetPixel(x, 0).ToArgb()));
+                Assert.All(Enumerable.Range(0, 10), x => Assert.True(b.GetPixel(x, 19).B > 200));
+            }
+        }
+
+        [Fact]
+        public void TubeObliqueLeavesTheMiddleRowOfAnOffsetSelection()
+        {
+            string input = TestImage.Make(30, 30, (x, y) => Color.FromArgb(x * 8, y * 8, 100));
+            using (Bitmap src = TestImage.Load(input))
+            using (Bitmap b = Render(input, "Tube Oblique", "Amount1=50", "Amount2=0", "Amount3=1", "--selection", "10,10,16,16"))
+            {
+                Assert.All(Enumerable.Range(10, 16), x => Assert.Equal(src.GetPixel(x, 18), b.GetPixel(x, 18)));
+                Assert.NotEqual(src.GetPixel(12, 10), b.GetPixel(12, 10));
+            }
+        }
+
+        [Fact]
+        public void VibratoBrightensTheDiagonalByAmount3()
+        {
+            using (Bitmap b = Render(TestImage.Make(21, 21, (x, y) => Color.FromArgb(50, 50, 50)), "Vibrato", "Amount1=10", "Amount2=10", "Amount3=50"))
+                Assert.Equal(50 + 64, b.GetPixel(3, 3).R);
+        }
+
+        [Fact]
+        public void ScanLinesBlackenEveryAmount1thRow()
+        {
+            using (Bitmap b = Render(TestImage.Make(8, 12, (x, y) => Color.White), "Scan Lines", "Amount1=4", "Amount2=1", "Amount3=0"))
+            {
+                Assert.Equal(Color.Black.ToArgb(), b.GetPixel(3, 8).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), b.GetPixel(3, 9).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void MajorityAboveToleranceTakesTheWindowsDarkest()
+        {
+            // every pixel is above the tolerance, so each one becomes the darkest of its window,
+            // the window's first pixel included
+            using (Bitmap b = Render(TestImage.Make(12, 8, (x, y) => Color.FromArgb(130 + 5 * x + 10 * y, 0, 0)), "Majority", "Amount1=0", "Amount2=2", "Amount3=127"))
+            {
+                Assert.Equal(160, b.GetPixel(0, 5).R);
+                Assert.Equal(175, b.GetPixel(5, 5).R);
+            }
+        }
+
+        [Fact]
+        public void PowerStretchMovesPixelsInsideItsRadiusOnly()
+        {
+            string input = TestImage.Make(21, 21, (x, y) => Color.FromArgb(x * 12, y * 12, 100));
+            using (Bitmap src = TestImage.Load(input))
+            using (Bitmap b = Render(input, "PowerStretch", "Amount1=100", "Amount2=40", "Amount3=0"))
+            {
+                Assert.Equal(src.GetPixel(0, 0), b.GetPixel(0, 0));
+                Assert.NotEqual(src.GetPixel(13, 10), b.GetPixel(13, 10));
+            }
+        }
+
+        [Fact]
+        public void DialogGivesItsDefaultsAndRangesAndRendersTheChosenValue()
+        {
+            string[] seen = null;
+            void Shown(Form form)
+            {
+                TrackBar[] sliders = Enumerable.Range(1, 3).Select(n => (TrackBar)form.Controls.Find("amount" + n + "Slider", true)[0]).ToArray();
+                seen = sliders.Select(s => $"{s.Minimum}..{s.Maximum}={s.Value}").ToArray();
+                sliders[0].Value = 3;
+                ((Button)form.AcceptButton).PerformClick();
+            }
+            PdnHost.Program.DialogShown += Shown;
+            try
+            {
+                using (Bitmap b = Render(TestImage.Make(8, 12, (x, y) => Color.White), "Scan Lines", "--dialog"))
+                {
+                    Assert.Equal(new[] { "2..25=5", "1..5=1", "0..1=0" }, seen);
+                    Assert.Equal(Color.Black.ToArgb(), b.GetPixel(3, 9).ToArgb());
+                    Assert.Equal(Color.White.ToArgb(), b.GetPixel(3, 10).ToArgb());
+                }
+            }
+            finally
+            {
+                PdnHost.Program.DialogShown -= Shown;
+            }
+        }
+    }
+}
