@@ -134,13 +134,6 @@ namespace SelriRio.Effects.RoundedRectangle
             }
             this.parameters = parameters;
 
-            // With neither fill nor outline there is nothing to draw, so the method returns before
-            // the buffer is touched.
-            if (!this.parameters.fill && !this.parameters.outline)
-            {
-                return;
-            }
-
             try
             {
                 // The previous buffer is released before a new one of the source size is
@@ -151,6 +144,13 @@ namespace SelriRio.Effects.RoundedRectangle
                 // Drawing starts from a copy of the source, so every pixel the shape doesn't cover
                 // keeps its original value.
                 buffer_render_args.Surface.CopySurface(srcArgs.Surface);
+
+                // With neither fill nor outline there is nothing to draw, so the buffer stays a
+                // copy of the source.
+                if (!this.parameters.fill && !this.parameters.outline)
+                {
+                    return;
+                }
 
                 // The outline stroke width comes from the host's current brush width.
                 float pen_width =
