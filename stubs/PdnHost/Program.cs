@@ -364,7 +364,19 @@ namespace PdnHost
                 return new PropertyBasedEffectConfigToken(props);
             }
 
-            EffectConfigDialog dialog = (effect.EffectFlags & EffectFlags.Configurable) != 0 || showDialog ? effect.CreateConfigDialog() : null;
+            EffectConfigDialog dialog;
+            try { dialog = (effect.EffectFlags & EffectFlags.Configurable) != 0 || showDialog ? effect.CreateConfigDialog() : null; }
+            catch (Exception e) when (e is TypeLoadException || e is FileNotFoundException)
+            {
+                // a dialog built on a framework this machine lacks (021's WPF): the effect renders with its own token
+                Type[] own = PluginTypes.Where(t => t.Assembly == effect.GetType().Assembly && typeof(EffectConfigToken).IsAssignableFrom(t) && !t.IsAbstract).ToArray();
+                if (showDialog || own.Length != 1)
+                    throw new HostException($"{effect.Name}'s dialog can't be created here: {e.Message}");
+                EffectConfigToken ownToken = (EffectConfigToken)Activator.CreateInstance(own[0], true);
+                foreach (var setting in settings)
+                    SetMember(ownToken, setting.Key, setting.Value);
+                return ownToken;
+            }
             if (dialog == null)
             {
                 if (showDialog)
