@@ -16,7 +16,6 @@ namespace PaintDotNet.Effects
 
         public EffectConfigDialog()
         {
-            StartPosition = FormStartPosition.CenterScreen;
             InitialInitToken();
         }
 

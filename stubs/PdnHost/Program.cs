@@ -89,12 +89,7 @@ namespace PdnHost
             }
         }
 
-        /// <summary>Whether a plug-in class is a kind of the host's type; one that can't be loaded (021's WPF dialog under Mono) is not.</summary>
-        private static bool Is(Type type, Type hostType)
-        {
-            try { return !type.IsAbstract && hostType.IsAssignableFrom(type); }
-            catch (Exception e) when (e is TypeLoadException || e is IOException) { return false; }
-        }
+        private static bool Is(Type type, Type hostType) => !type.IsAbstract && hostType.IsAssignableFrom(type);
 
         private static IEnumerable<Type> EffectTypes =>
             PluginTypes.Where(t => Is(t, typeof(Effect))
@@ -395,13 +390,14 @@ namespace PdnHost
             if (showDialog)
             {
                 dialog.Shown += (s, e) => DialogShown?.Invoke(dialog);
-                // the live preview: every change of the dialog's token renders the effect again
+                // the live preview: every change of the dialog's token renders the effect again, with a copy of the
+                // token, as the dialog goes on changing its own (047 keeps the last token it drew to compare)
                 dialog.EffectTokenChanged += (s, e) =>
                 {
                     using (Surface preview = new Surface(src.Width, src.Height))
                     {
                         preview.CopySurface(src);
-                        Render(effect, dialog.EffectToken, src, preview, selected);
+                        Render(effect, (EffectConfigToken)dialog.EffectToken.Clone(), src, preview, selected);
                     }
                 };
                 cancelled = dialog.ShowDialog() != DialogResult.OK;
