@@ -397,7 +397,7 @@ namespace PdnHost
                     using (Surface preview = new Surface(src.Width, src.Height))
                     {
                         preview.CopySurface(src);
-                        Render(effect, (EffectConfigToken)dialog.EffectToken.Clone(), src, preview, selected);
+                        Render(effect, (EffectConfigToken)dialog.EffectToken?.Clone(), src, preview, selected);
                     }
                 };
                 cancelled = dialog.ShowDialog() != DialogResult.OK;
