@@ -8,13 +8,7 @@ namespace Tests
     /// <summary>The CodeLab scripts 004 007 014 015 029 037 and their three-slider dialog, run through PdnHost.</summary>
     public class CodeLabTests
     {
-        private static Bitmap Render(string input, params string[] args)
-        {
-            string output = TestImage.Temp("out.png");
-            var (code, text) = TestImage.Run(new[] { "run", args[0], input, output }.Concat(args.Skip(1)).ToArray());
-            Assert.True(code == 0, text);
-            return TestImage.Load(output);
-        }
+        private static Bitmap Render(string input, params string[] args) => TestImage.Render(args[0], input, args.Skip(1).ToArray());
 
         [Fact]
         public void GradientBarsRunFromPrimaryAtTheTopToSecondary()
@@ -90,19 +84,11 @@ namespace Tests
                 sliders[0].Value = 3;
                 ((Button)form.AcceptButton).PerformClick();
             }
-            PdnHost.Program.DialogShown += Shown;
-            try
+            using (Bitmap b = TestImage.Render(Shown, "Scan Lines", TestImage.Make(8, 12, (x, y) => Color.White)))
             {
-                using (Bitmap b = Render(TestImage.Make(8, 12, (x, y) => Color.White), "Scan Lines", "--dialog"))
-                {
-                    Assert.Equal(new[] { "2..25=5", "1..5=1", "0..1=0" }, seen);
-                    Assert.Equal(Color.Black.ToArgb(), b.GetPixel(3, 9).ToArgb());
-                    Assert.Equal(Color.White.ToArgb(), b.GetPixel(3, 10).ToArgb());
-                }
-            }
-            finally
-            {
-                PdnHost.Program.DialogShown -= Shown;
+                Assert.Equal(new[] { "2..25=5", "1..5=1", "0..1=0" }, seen);
+                Assert.Equal(Color.Black.ToArgb(), b.GetPixel(3, 9).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), b.GetPixel(3, 10).ToArgb());
             }
         }
     }

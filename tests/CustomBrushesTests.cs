@@ -35,7 +35,7 @@ namespace Tests
         [Fact]
         public void AStampPaintedInTheWindowIsRenderedOverThePictureOnOk()
         {
-            string input = TestImage.Make(40, 40, (x, y) => Color.White), output = TestImage.Temp("out.png");
+            string input = TestImage.Make(40, 40, (x, y) => Color.White);
             Action<Form> paint = f =>
             {
                 ListBox brushes = (ListBox)Field(Field(f, "brushList1"), "brushListMain");
@@ -47,17 +47,7 @@ namespace Tests
                 Mouse(canvas, "Up", MouseButtons.Left, 10, 10);
                 ((Button)Field(f, "btnOk")).PerformClick();
             };
-            PdnHost.Program.DialogShown += paint;
-            try
-            {
-                var (code, text) = TestImage.Run("run", "CustomBrushesMini.CustomBrushesMiniEffect", input, output, "--dialog");
-                Assert.True(code == 0, text);
-            }
-            finally
-            {
-                PdnHost.Program.DialogShown -= paint;
-            }
-            Bitmap result = TestImage.Load(output);
+            Bitmap result = TestImage.Render(paint, "CustomBrushesMini.CustomBrushesMiniEffect", input);
             Assert.Equal(Color.FromArgb(255, 0, 0, 0), result.GetPixel(10, 10));
             Assert.Equal(Color.FromArgb(255, 255, 255, 255), result.GetPixel(30, 30));
         }

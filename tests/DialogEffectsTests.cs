@@ -13,28 +13,8 @@ namespace Tests
     {
         private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true)[0];
 
-        private static Bitmap RunDialog(Action<Form> set, params string[] args)
-        {
-            Action<Form> shown = form =>
-            {
-                set(form);
-                Find<Button>(form, "buttonOK").PerformClick();
-            };
-            PdnHost.Program.DialogShown += shown;
-            try
-            {
-                string output = TestImage.Temp("out.png");
-                List<string> all = new List<string> { "run", args[0], args[1], output, "--dialog" };
-                all.AddRange(args.Skip(2));
-                var (code, text) = TestImage.Run(all.ToArray());
-                Assert.True(code == 0, text);
-                return TestImage.Load(output);
-            }
-            finally
-            {
-                PdnHost.Program.DialogShown -= shown;
-            }
-        }
+        private static Bitmap RunDialog(Action<Form> set, params string[] args) =>
+            TestImage.Render(form => { set(form); Find<Button>(form, "buttonOK").PerformClick(); }, args[0], args[1], args.Skip(2).ToArray());
 
         [Fact]
         public void AnaglyphTakesRedFromTheShiftedLeftPictureAndLeavesWhiteWhereTheRightOneEnds()

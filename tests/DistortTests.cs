@@ -7,13 +7,7 @@ namespace Tests
     /// <summary>The three-slider Distort / Adjust effects 010 013 022 035 039 041, run through PdnHost.</summary>
     public class DistortTests
     {
-        private static Bitmap Render(string input, params string[] args)
-        {
-            string output = TestImage.Temp("out.png");
-            var (code, text) = TestImage.Run(new[] { "run", args[0], input, output }.Concat(args.Skip(1)).ToArray());
-            Assert.True(code == 0, text);
-            return TestImage.Load(output);
-        }
+        private static Bitmap Render(string input, params string[] args) => TestImage.Render(args[0], input, args.Skip(1).ToArray());
 
         private static string Ramp(int w, int h) => TestImage.Make(w, h, (x, y) => Color.FromArgb(x * 8, y * 8, 100));
 

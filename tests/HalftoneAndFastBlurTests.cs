@@ -8,19 +8,11 @@ namespace Tests
     /// <summary>005: the two halftone dithers and Fast Blur, through PdnHost.</summary>
     public class HalftoneAndFastBlurTests
     {
-        private static Bitmap Run(params string[] args)
-        {
-            string output = TestImage.Temp("out.png");
-            var (code, text) = TestImage.Run(new[] { "run", args[0], args[1], output }.Concat(args.Skip(2)).ToArray());
-            Assert.True(code == 0, text);
-            return TestImage.Load(output);
-        }
-
         [Fact]
         public void AtkinsonDithersToThePrimaryAndSecondaryColours()
         {
             string input = TestImage.Make(24, 24, (x, y) => Color.FromArgb(255, x * 10, x * 10, x * 10));
-            Bitmap result = Run("Dither - Atkinson Halftone", input, "--primary", "#FF0000FF", "--secondary", "#FFFFFF00");
+            Bitmap result = TestImage.Render("Dither - Atkinson Halftone", input, "--primary", "#FF0000FF", "--secondary", "#FFFFFF00");
             var colours = Enumerable.Range(0, 24 * 24).Select(i => result.GetPixel(i % 24, i / 24).ToArgb()).Distinct().OrderBy(c => c).ToArray();
             Assert.Equal(new[] { Color.Blue.ToArgb(), Color.Yellow.ToArgb() }.OrderBy(c => c), colours);
         }
@@ -30,7 +22,7 @@ namespace Tests
         {
             // left half black, right half 75% grey: every grey column is about three quarters white
             string input = TestImage.Make(8, 64, (x, y) => x < 4 ? Color.Black : Color.FromArgb(255, 191, 191, 191));
-            Bitmap result = Run("Dither - Floyd-Steinberg Halftone", input);
+            Bitmap result = TestImage.Render("Dither - Floyd-Steinberg Halftone", input);
             for (int x = 0; x < 8; x++)
             {
                 int white = Enumerable.Range(0, 64).Count(y => result.GetPixel(x, y).ToArgb() == Color.White.ToArgb());
@@ -47,14 +39,12 @@ namespace Tests
         public void FastBlurBlursByItsRadiusAlsoAfterThePreview()
         {
             string input = TestImage.Make(32, 32, (x, y) => x < 16 ? Color.Black : Color.White);
-            Assert.Equal(0, Run("Fast Blur", input, "Amount=1").GetPixel(12, 5).R);
-            Assert.InRange(Run("Fast Blur", input, "Amount=8").GetPixel(12, 5).R, 10, 120);
+            Assert.Equal(0, TestImage.Render("Fast Blur", input, "Amount=1").GetPixel(12, 5).R);
+            Assert.InRange(TestImage.Render("Fast Blur", input, "Amount=8").GetPixel(12, 5).R, 10, 120);
 
             // the dialog's preview renders first; OK then renders the same radius again
-            void Ok(Form f) { f.DialogResult = DialogResult.OK; f.Close(); }
-            PdnHost.Program.DialogShown += Ok;
-            try { Assert.InRange(Run("Fast Blur", input, "--dialog").GetPixel(12, 5).R, 10, 120); }
-            finally { PdnHost.Program.DialogShown -= Ok; }
+            Bitmap ok = TestImage.Render(f => { f.DialogResult = DialogResult.OK; f.Close(); }, "Fast Blur", input);
+            Assert.InRange(ok.GetPixel(12, 5).R, 10, 120);
         }
     }
 }

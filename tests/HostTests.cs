@@ -8,16 +8,6 @@ namespace Tests
     {
         private static string Gradient() => TestImage.Make(40, 40, (x, y) => Color.FromArgb(255, x * 6, y * 6, 100));
 
-        private static Bitmap Render(string effect, string input, params string[] settings)
-        {
-            string output = TestImage.Temp("out.png");
-            var args = new System.Collections.Generic.List<string> { "run", effect, input, output };
-            args.AddRange(settings);
-            var (code, text) = TestImage.Run(args.ToArray());
-            Assert.True(code == 0, text);
-            return TestImage.Load(output);
-        }
-
         [Fact]
         public void ListNamesEachEffectWithItsCaptions()
         {
@@ -47,9 +37,9 @@ namespace Tests
         public void InputToOutputCopiesTheReadChannelIntoTheWrittenOne()
         {
             string input = TestImage.Make(8, 8, (x, y) => Color.FromArgb(255, 10, 200, 30));
-            Bitmap same = Render("Input To Output", input);
+            Bitmap same = TestImage.Render("Input To Output", input);
             Assert.Equal(10, same.GetPixel(3, 3).R);
-            Bitmap greenIntoRed = Render("Input To Output", input, "Amount1=Amount1Option1", "Amount2=Amount2Option2");
+            Bitmap greenIntoRed = TestImage.Render("Input To Output", input, "Amount1=Amount1Option1", "Amount2=Amount2Option2");
             Assert.Equal(Color.FromArgb(255, 200, 200, 30), greenIntoRed.GetPixel(3, 3));
         }
 
@@ -57,8 +47,8 @@ namespace Tests
         public void PerspectiveRatiosChangeTheResult()
         {
             string input = Gradient();
-            Bitmap flat = Render("Perspective", input);
-            Bitmap tilted = Render("Perspective", input, "Amount1=0.5", "Amount2=2");
+            Bitmap flat = TestImage.Render("Perspective", input);
+            Bitmap tilted = TestImage.Render("Perspective", input, "Amount1=0.5", "Amount2=2");
             Assert.Equal(TestImage.Load(input).GetPixel(20, 20), flat.GetPixel(20, 20));
             Assert.NotEqual(flat.GetPixel(5, 5), tilted.GetPixel(5, 5));
         }
@@ -67,9 +57,9 @@ namespace Tests
         public void ExtendBorderRepeatsTheEdgeOfTheKeptArea()
         {
             string input = Gradient();
-            Bitmap none = Render("Extend border", input, "Left=0", "Top=0", "Right=0", "Bottom=0");
+            Bitmap none = TestImage.Render("Extend border", input, "Left=0", "Top=0", "Right=0", "Bottom=0");
             Assert.Equal(TestImage.Load(input).GetPixel(2, 2), none.GetPixel(2, 2));
-            Bitmap wide = Render("Extend border", input, "Left=50", "Top=0", "Right=0", "Bottom=0");
+            Bitmap wide = TestImage.Render("Extend border", input, "Left=50", "Top=0", "Right=0", "Bottom=0");
             Assert.Equal(wide.GetPixel(20, 7), wide.GetPixel(0, 7));
             Assert.Equal(wide.GetPixel(20, 7), wide.GetPixel(19, 7));
             Assert.NotEqual(none.GetPixel(0, 7), wide.GetPixel(0, 7));
@@ -79,9 +69,9 @@ namespace Tests
         public void PointBlurLengthBlursAndSelectionKeepsTheRest()
         {
             string input = TestImage.Make(40, 40, (x, y) => x % 4 < 2 ? Color.White : Color.Black);
-            Bitmap sharp = Render("Point Blur", input, "Length=0");
+            Bitmap sharp = TestImage.Render("Point Blur", input, "Length=0");
             Assert.Equal(Color.FromArgb(255, 255, 255, 255), sharp.GetPixel(5, 30));
-            Bitmap blurred = Render("Point Blur", input, "Length=20", "--selection", "0,0,40,20");
+            Bitmap blurred = TestImage.Render("Point Blur", input, "Length=20", "--selection", "0,0,40,20");
             Color c = blurred.GetPixel(5, 10);
             Assert.InRange(c.R, 1, 254);
             Assert.Equal(Color.FromArgb(255, 255, 255, 255), blurred.GetPixel(5, 30));
@@ -91,8 +81,8 @@ namespace Tests
         public void StrangeBulgerAngleChangesTheResult()
         {
             string input = Gradient();
-            Bitmap a = Render("UntitledEffect.UntitledEffectPlugin", input, "Amount1=45");
-            Bitmap b = Render("UntitledEffect.UntitledEffectPlugin", input, "Amount1=-90");
+            Bitmap a = TestImage.Render("UntitledEffect.UntitledEffectPlugin", input, "Amount1=45");
+            Bitmap b = TestImage.Render("UntitledEffect.UntitledEffectPlugin", input, "Amount1=-90");
             Assert.NotEqual(a.GetPixel(10, 10), b.GetPixel(10, 10));
         }
     }

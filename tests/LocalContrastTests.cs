@@ -14,15 +14,7 @@ namespace Tests
         private static string Dot(int background, int dot) => TestImage.Make(16, 16, (x, y) =>
             x == 8 && y == 8 ? Color.FromArgb(255, dot, dot, dot) : Color.FromArgb(255, background, background, background));
 
-        private static Bitmap Render(string input, params string[] settings)
-        {
-            string output = TestImage.Temp("out.png");
-            var args = new System.Collections.Generic.List<string> { "run", Effect, input, output };
-            args.AddRange(settings);
-            var (code, text) = TestImage.Run(args.ToArray());
-            Assert.True(code == 0, text);
-            return TestImage.Load(output);
-        }
+        private static Bitmap Render(string input, params string[] settings) => TestImage.Render(Effect, input, settings);
 
         private static void AssertNear(Color expected, Color actual)
         {

@@ -8,21 +8,11 @@ namespace Tests
     /// <summary>034_PaintDotNet: Conditional Hue/Saturation, the mirrors and the octagonal reshape, through PdnHost.</summary>
     public class MirrorAndReshapeTests
     {
-        private static Bitmap Render(string effect, string input, params string[] settings)
-        {
-            string output = TestImage.Temp("out.png");
-            var args = new System.Collections.Generic.List<string> { "run", effect, input, output };
-            args.AddRange(settings);
-            var (code, text) = TestImage.Run(args.ToArray());
-            Assert.True(code == 0, text);
-            return TestImage.Load(output);
-        }
-
         [Fact]
         public void ConditionalHueSetsOnlyHuesInsideTheRange()
         {
             string input = TestImage.Make(8, 4, (x, y) => x < 4 ? Color.FromArgb(255, 255, 0, 0) : Color.FromArgb(255, 0, 0, 255));
-            Bitmap b = Render("CondHSAdjustment", input, "HueAction=2", "HueParam=120", "LHueRange=200", "UHueRange=260");
+            Bitmap b = TestImage.Render("CondHSAdjustment", input, "HueAction=2", "HueParam=120", "LHueRange=200", "UHueRange=260");
             Assert.Equal(Color.FromArgb(255, 255, 0, 0), b.GetPixel(1, 1));
             Assert.Equal(Color.FromArgb(255, 0, 255, 0), b.GetPixel(6, 1));
         }
@@ -31,8 +21,8 @@ namespace Tests
         public void MirrorHalvesOnAnEvenHeightWriteOnlyTheirHalf()
         {
             string input = TestImage.Make(2, 10, (x, y) => Color.FromArgb(255, y * 20, 0, 0));
-            Bitmap top = Render("MirrorTopOverBottom", input);
-            Bitmap bottom = Render("MirrorBottomOverTop", input);
+            Bitmap top = TestImage.Render("MirrorTopOverBottom", input);
+            Bitmap bottom = TestImage.Render("MirrorBottomOverTop", input);
             for (int y = 0; y < 10; y++)
             {
                 Assert.Equal((y < 5 ? y : 9 - y) * 20, top.GetPixel(0, y).R);
@@ -44,7 +34,7 @@ namespace Tests
         public void MirrorOverLineReflectsTheChosenSide()
         {
             string input = TestImage.Make(10, 4, (x, y) => Color.FromArgb(255, x * 20, 0, 0));
-            Bitmap b = Render("MirrorOverLineEffect", input, "Point1=0.5,0", "Point2=0.5,1", "BOverA=true");
+            Bitmap b = TestImage.Render("MirrorOverLineEffect", input, "Point1=0.5,0", "Point2=0.5,1", "BOverA=true");
             Assert.Equal(new[] { 0, 20, 80, 100, 80, 60, 40 },
                 new int[] { b.GetPixel(0, 1).R, b.GetPixel(1, 1).R, b.GetPixel(4, 1).R, b.GetPixel(5, 1).R, b.GetPixel(6, 1).R, b.GetPixel(7, 1).R, b.GetPixel(8, 1).R });
         }
@@ -53,7 +43,7 @@ namespace Tests
         public void OctagonalFeathersTheMatteEdges()
         {
             string input = TestImage.Make(16, 16, (x, y) => Color.FromArgb(255, 50, 100, 150));
-            Bitmap b = Render("PDNOctagonal", input, "Feather=true", "FeatherRadius=4");
+            Bitmap b = TestImage.Render("PDNOctagonal", input, "Feather=true", "FeatherRadius=4");
             Assert.Equal(new[] { 0, 127, 255, 63 }, new int[] { b.GetPixel(0, 8).A, b.GetPixel(2, 8).A, b.GetPixel(8, 8).A, b.GetPixel(15, 8).A });
             Assert.Equal(Color.FromArgb(255, 50, 100, 150), b.GetPixel(8, 8));
         }
@@ -71,18 +61,10 @@ namespace Tests
                 v.GetType().GetField("x").SetValue(v, 0.5f);
                 ((Button)form.AcceptButton).PerformClick();
             };
-            PdnHost.Program.DialogShown += setQuad;
-            try
-            {
-                Bitmap b = Render("PDNOctagonal", input, "--dialog");
-                // row 5 of the quad spans x = 0 to 15 (the slanted edge) and holds the whole source row
-                Assert.Equal(Color.FromArgb(255, 204, 0, 0), b.GetPixel(14, 5));
-                Assert.Equal(0, b.GetPixel(16, 5).A);
-            }
-            finally
-            {
-                PdnHost.Program.DialogShown -= setQuad;
-            }
+            Bitmap b = TestImage.Render(setQuad, "PDNOctagonal", input);
+            // row 5 of the quad spans x = 0 to 15 (the slanted edge) and holds the whole source row
+            Assert.Equal(Color.FromArgb(255, 204, 0, 0), b.GetPixel(14, 5));
+            Assert.Equal(0, b.GetPixel(16, 5).A);
         }
     }
 }

@@ -12,23 +12,9 @@ namespace Tests
     {
         private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true)[0];
 
-        private static Bitmap Render(Action<Form> shown, params string[] args)
-        {
-            string output = TestImage.Temp("out.png");
-            if (shown != null)
-                PdnHost.Program.DialogShown += shown;
-            try
-            {
-                var (code, text) = TestImage.Run(new[] { "run", args[0], args[1], output }.Concat(args.Skip(2)).ToArray());
-                Assert.True(code == 0, text);
-                return TestImage.Load(output);
-            }
-            finally
-            {
-                if (shown != null)
-                    PdnHost.Program.DialogShown -= shown;
-            }
-        }
+        private static Bitmap Render(Action<Form> shown, params string[] args) => shown == null
+            ? TestImage.Render(args[0], args[1], args.Skip(2).ToArray())
+            : TestImage.Render(shown, args[0], args[1], args.Skip(2).ToArray());
 
         // top half red, bottom half blue; (85,32) lies 4.6 degrees below the centre's right, in the first wedge
         private static string Halves() => TestImage.Make(120, 60, (x, y) => y < 30 ? Color.Red : Color.Blue);
@@ -53,7 +39,7 @@ namespace Tests
             {
                 Find<NumericUpDown>(f, "angleUpDown").Value = 10;
                 Find<Button>(f, "buttonOK").PerformClick();
-            }, "Kaleidoscope", Halves(), "--dialog"))
+            }, "Kaleidoscope", Halves()))
                 Assert.Equal(Color.Red.ToArgb(), b.GetPixel(85, 32).ToArgb());
         }
 
@@ -84,7 +70,7 @@ namespace Tests
                 Find<RadioButton>(f, "radioButtonFillPrimaryColour").Checked = true;
                 Find<TextBox>(f, "textBoxTopLeftX").Text = "";
                 Find<Button>(f, "buttonOK").PerformClick();
-            }, new[] { "Rounded Rectangle", input, "--dialog" }.Concat(Colours).ToArray()))
+            }, new[] { "Rounded Rectangle", input }.Concat(Colours).ToArray()))
                 Assert.Equal(Color.Red.ToArgb(), b.GetPixel(0, 0).ToArgb());
         }
 
@@ -119,7 +105,7 @@ namespace Tests
                 {
                     Find<Button>(f, "buttonCancel").PerformClick();
                 }
-            }, "Rounded Rectangle", TestImage.Make(8, 8, (x, y) => Color.Gray), "--dialog").Dispose();
+            }, "Rounded Rectangle", TestImage.Make(8, 8, (x, y) => Color.Gray)).Dispose();
             Assert.Equal(new[] { false, true, true, false, true, true, false, true, false }, refused);
         }
 

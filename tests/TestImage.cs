@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -46,6 +48,29 @@ namespace Tests
             {
                 Console.SetOut(old);
                 Environment.CurrentDirectory = cwd;
+            }
+        }
+
+        /// <summary>Runs an effect on the picture through PdnHost and gives the picture it wrote.</summary>
+        public static Bitmap Render(string effect, string input, params string[] settings)
+        {
+            string output = Temp("out.png");
+            var (code, text) = Run(new[] { "run", effect, input, output }.Concat(settings).ToArray());
+            Assert.True(code == 0, text);
+            return Load(output);
+        }
+
+        /// <summary>The same with --dialog: shown works on the dialog as a user would and closes it.</summary>
+        public static Bitmap Render(Action<Form> shown, string effect, string input, params string[] settings)
+        {
+            PdnHost.Program.DialogShown += shown;
+            try
+            {
+                return Render(effect, input, settings.Concat(new[] { "--dialog" }).ToArray());
+            }
+            finally
+            {
+                PdnHost.Program.DialogShown -= shown;
             }
         }
 

@@ -138,15 +138,7 @@ namespace Tests
                     direct = all.OfType<CopyLink>().First(c => c.Label == "Direct image link:").Code;
                     form.DialogResult = DialogResult.OK;
                 };
-                PdnHost.Program.DialogShown += click;
-                try
-                {
-                    Assert.Equal(0, TestImage.Run("run", "ImageShackUpload.EffectPlugin", input, TestImage.Temp("out.png"), "--dialog", "--selection", "3,2,6,5").Code);
-                }
-                finally
-                {
-                    PdnHost.Program.DialogShown -= click;
-                }
+                TestImage.Render(click, "ImageShackUpload.EffectPlugin", input, "--selection", "3,2,6,5").Dispose();
                 using (var web = new WebClient())
                     AssertSame(Picture, selection ? new Rectangle(3, 2, 6, 5) : new Rectangle(0, 0, 12, 9), web.DownloadData(direct));
             }
