@@ -29,6 +29,7 @@ namespace Tests
             {
                 Assert.All(Enumerable.Range(10, 16), x => Assert.Equal(src.GetPixel(x, 18), b.GetPixel(x, 18)));
                 Assert.NotEqual(src.GetPixel(12, 10), b.GetPixel(12, 10));
+                Assert.Equal(25 * 8, b.GetPixel(12, 25).G);
             }
         }
 

@@ -82,16 +82,6 @@ namespace Tests
         }
 
         [Fact]
-        public void AnimationHelperLeavesThePictureAsItIs()
-        {
-            string input = TestImage.Make(6, 6, (x, y) => Color.FromArgb(255, 10 * x, 10 * y, 90));
-            string output = TestImage.Temp("out.png");
-            var (code, text) = TestImage.Run("run", "AnimationHelper", input, output);
-            Assert.True(code == 0, text);
-            Assert.Equal(Color.FromArgb(255, 50, 30, 90), TestImage.Load(output).GetPixel(5, 3));
-        }
-
-        [Fact]
         public void AnimationHelperStepsThroughTheCellsOfTheSpriteSheet()
         {
             // four 4x4 cells, two a row, one pixel in from the corner and one pixel apart

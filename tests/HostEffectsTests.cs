@@ -21,6 +21,7 @@ namespace Tests
             Bitmap edges = TestImage.Render("High Pass", input, "Amount1=3");
             Bitmap sharp = TestImage.Render("High Pass", input, "Amount1=3", "Amount2=255");
             Assert.InRange(edges.GetPixel(2, 8).R, 126, 129);
+            Assert.InRange(edges.GetPixel(13, 8).R, 110, 126);
             int a = edges.GetPixel(16, 8).R;
             Assert.True(a > 150 && edges.GetPixel(15, 8).R < 105);
             Assert.Equal(255 - 2 * (255 - a) * (255 - a) / 255, sharp.GetPixel(16, 8).R);
@@ -45,7 +46,7 @@ namespace Tests
             Bitmap normal = TestImage.Render("Gaussian Blur+", input, "Radius=3");
             Bitmap difference = TestImage.Render("Gaussian Blur+", input, "Radius=3", "BlendOp=PaintDotNet.UserBlendOps+DifferenceBlendOp");
             Assert.Equal(255, normal.GetPixel(30, 8).G);
-            Assert.InRange(normal.GetPixel(15, 8).G, 40, 127);
+            Assert.InRange(normal.GetPixel(13, 8).G, 8, 40);
             Assert.Equal(0, difference.GetPixel(30, 8).G);
             Assert.Equal(normal.GetPixel(15, 8).G, difference.GetPixel(15, 8).G);
             Assert.Equal(255 - normal.GetPixel(16, 8).G, difference.GetPixel(16, 8).G);

@@ -40,11 +40,17 @@ namespace Tests
         }
 
         [Fact]
-        public void OctagonalFeathersTheMatteEdges()
+        public void OctagonalFeathersTheMatteEdgesOnceWhereItsEightPointsLieOnThem()
         {
             string input = TestImage.Make(16, 16, (x, y) => Color.FromArgb(255, 50, 100, 150));
-            Bitmap b = TestImage.Render("PDNOctagonal", input, "Feather=true", "FeatherRadius=4");
-            Assert.Equal(new[] { 0, 127, 255, 63 }, new int[] { b.GetPixel(0, 8).A, b.GetPixel(2, 8).A, b.GetPixel(8, 8).A, b.GetPixel(15, 8).A });
+            Action<Form> eight = form =>
+            {
+                ((RadioButton)form.Controls.Find("EightRBtn", true)[0]).Checked = true;
+                ((Button)form.AcceptButton).PerformClick();
+            };
+            // the top and right midpoints join their sides' ends into one edge each
+            Bitmap b = TestImage.Render(eight, "PDNOctagonal", input, "Feather=true", "FeatherRadius=4");
+            Assert.Equal(new[] { 0, 127, 255, 63 }, new int[] { b.GetPixel(0, 8).A, b.GetPixel(8, 2).A, b.GetPixel(8, 8).A, b.GetPixel(15, 8).A });
             Assert.Equal(Color.FromArgb(255, 50, 100, 150), b.GetPixel(8, 8));
         }
 
@@ -61,10 +67,12 @@ namespace Tests
                 v.GetType().GetField("x").SetValue(v, 0.5f);
                 ((Button)form.AcceptButton).PerformClick();
             };
-            Bitmap b = TestImage.Render(setQuad, "PDNOctagonal", input);
-            // row 5 of the quad spans x = 0 to 15 (the slanted edge) and holds the whole source row
-            Assert.Equal(Color.FromArgb(255, 204, 0, 0), b.GetPixel(14, 5));
+            Bitmap b = TestImage.Render(setQuad, "PDNOctagonal", input, "Feather=true", "FeatherRadius=4");
+            // row 5 of the quad spans x = 0 to 15 (the slanted edge) and holds the whole source row: x = 9 shows 11
+            Assert.Equal(Color.FromArgb(255, 132, 0, 0), b.GetPixel(9, 5));
             Assert.Equal(0, b.GetPixel(16, 5).A);
+            // (6,9) is 1 from the bottom edge; the slanted edge ends at (10,10), 4.1 away, out of the radius
+            Assert.Equal(63, b.GetPixel(6, 9).A);
         }
     }
 }

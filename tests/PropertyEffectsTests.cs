@@ -9,39 +9,35 @@ namespace Tests
     {
         private static readonly Color Gray = Color.FromArgb(255, 128, 128, 128);
 
-        private static Color At(string effect, string input, int x, int y, params string[] settings)
-        {
-            string output = TestImage.Temp("out.png");
-            var args = new List<string> { "run", effect, input, output };
-            args.AddRange(settings);
-            var (code, text) = TestImage.Run(args.ToArray());
-            Assert.True(code == 0, text);
-            return TestImage.Load(output).GetPixel(x, y);
-        }
-
         [Fact]
         public void ButtonsFillsAnEllipseOfTheGivenSizeAndColour()
         {
             string input = TestImage.Make(64, 64, (x, y) => Gray);
-            Assert.Equal(Color.FromArgb(255, 0, 0, 255), At("Buttons", input, 16, 31, "textBox=", "tfond=#0000FF", "ttailleXBouton=40", "ttailleYBouton=40"));
-            Assert.Equal(Gray, At("Buttons", input, 16, 31, "textBox=", "tfond=#FF0000", "ttailleXBouton=20", "ttailleYBouton=20"));
-            Assert.Equal(Color.FromArgb(255, 255, 0, 0), At("Buttons", input, 25, 32, "textBox=", "tfond=#FF0000", "ttailleXBouton=20", "ttailleYBouton=20"));
+            Assert.Equal(Color.FromArgb(255, 0, 0, 255), TestImage.Render("Buttons", input, "textBox=", "tfond=#0000FF", "ttailleXBouton=40", "ttailleYBouton=40").GetPixel(16, 31));
+            Bitmap small = TestImage.Render("Buttons", input, "textBox=", "tfond=#FF0000", "ttailleXBouton=20", "ttailleYBouton=20");
+            Assert.Equal(Gray, small.GetPixel(16, 31));
+            Assert.Equal(Color.FromArgb(255, 255, 0, 0), small.GetPixel(25, 32));
         }
 
         [Fact]
         public void WaterReflectionMirrorsWhatLiesAboveTheWaterline()
         {
             string input = TestImage.Make(64, 64, (x, y) => y < 32 ? Color.Red : Color.Blue);
-            Assert.Equal(Color.FromArgb(255, 255, 0, 0), At("Water Reflection", input, 10, 40, "Distance=50"));
-            Assert.Equal(Color.FromArgb(255, 0, 0, 255), At("Water Reflection", input, 10, 40, "Distance=100"));
+            Assert.Equal(Color.FromArgb(255, 255, 0, 0), TestImage.Render("Water Reflection", input, "Distance=50").GetPixel(10, 40));
+            Assert.Equal(Color.FromArgb(255, 0, 0, 255), TestImage.Render("Water Reflection", input, "Distance=100").GetPixel(10, 40));
+            // the waves' sideways shift turns back only at the selection's right edge, not at its bottom row
+            string stripes = TestImage.Make(96, 64, (x, y) => x % 4 < 2 ? Color.Black : Color.White);
+            Bitmap whole = TestImage.Render("Water Reflection", stripes), part = TestImage.Render("Water Reflection", stripes, "--selection", "0,0,96,60");
+            for (int x = 60; x < 64; x++)
+                Assert.Equal(whole.GetPixel(x, 45), part.GetPixel(x, 45));
         }
 
         [Fact]
         public void BasicAdjustmentsSaturationAndWhiteLevel()
         {
             string input = TestImage.Make(8, 8, (x, y) => Color.FromArgb(255, 200, 100, 50));
-            Assert.Equal(Color.FromArgb(255, 124, 124, 124), At("Basic Adjustments", input, 3, 3, "Amount9=0"));
-            Assert.Equal(Color.FromArgb(255, 0, 0, 0), At("Basic Adjustments", input, 3, 3, "Amount5=-100"));
+            Assert.Equal(Color.FromArgb(255, 124, 124, 124), TestImage.Render("Basic Adjustments", input, "Amount9=0").GetPixel(3, 3));
+            Assert.Equal(Color.FromArgb(255, 0, 0, 0), TestImage.Render("Basic Adjustments", input, "Amount5=-100").GetPixel(3, 3));
         }
 
         [Fact]
@@ -49,8 +45,8 @@ namespace Tests
         {
             // the primary and secondary colours are the chart's white and black patch as photographed
             string input = TestImage.Make(16, 8, (x, y) => x < 8 ? Color.FromArgb(255, 200, 190, 180) : Color.FromArgb(255, 20, 25, 30));
-            Assert.Equal(Color.FromArgb(255, 241, 240, 234), At("Chart White Balance", input, 2, 2, "--primary", "#FFC8BEB4", "--secondary", "#FF14191E"));
-            Assert.Equal(Color.FromArgb(255, 46, 45, 44), At("Chart White Balance", input, 12, 2, "--primary", "#FFC8BEB4", "--secondary", "#FF14191E", "ChartName=QP201", "UseSecondary=true"));
+            Assert.Equal(Color.FromArgb(255, 241, 240, 234), TestImage.Render("Chart White Balance", input, "--primary", "#FFC8BEB4", "--secondary", "#FF14191E").GetPixel(2, 2));
+            Assert.Equal(Color.FromArgb(255, 46, 45, 44), TestImage.Render("Chart White Balance", input, "--primary", "#FFC8BEB4", "--secondary", "#FF14191E", "ChartName=QP201", "UseSecondary=true").GetPixel(12, 2));
         }
 
         [Theory]
@@ -65,10 +61,7 @@ namespace Tests
         {
             var colours = new Dictionary<string, Color> { ["red"] = Color.FromArgb(255, 255, 0, 0), ["blue"] = Color.FromArgb(255, 0, 0, 255), ["gray"] = Gray, ["mean"] = Color.FromArgb(255, 127, 0, 127) };
             string input = TestImage.Make(40, 40, (x, y) => Gray);
-            string output = TestImage.Temp("out.png");
-            var (code, text) = TestImage.Run("run", "Frames", input, output, "Choice=" + mode, "Width1=5", "Width2=5", "Width3=5", "--primary", "#FFFF0000", "--secondary", "#FF0000FF");
-            Assert.True(code == 0, text);
-            Bitmap result = TestImage.Load(output);
+            Bitmap result = TestImage.Render("Frames", input, "Choice=" + mode, "Width1=5", "Width2=5", "Width3=5", "--primary", "#FFFF0000", "--secondary", "#FF0000FF");
             Assert.Equal(new[] { colours[leftOuter], colours[leftInner], colours[topOuter] }, new[] { result.GetPixel(2, 38), result.GetPixel(7, 20), result.GetPixel(20, 2) });
         }
 
@@ -76,17 +69,17 @@ namespace Tests
         public void BlackAndWhiteConverterGreyOrChannelMixer()
         {
             string input = TestImage.Make(8, 8, (x, y) => Color.FromArgb(255, 200, 100, 50));
-            Assert.Equal(Color.FromArgb(255, 124, 124, 124), At("Black and White Converter", input, 3, 3));
-            Assert.Equal(Color.FromArgb(255, 199, 199, 199), At("Black and White Converter", input, 3, 3, "Amount1=#FF0000", "Amount2=true"));
+            Assert.Equal(Color.FromArgb(255, 124, 124, 124), TestImage.Render("Black and White Converter", input).GetPixel(3, 3));
+            Assert.Equal(Color.FromArgb(255, 199, 199, 199), TestImage.Render("Black and White Converter", input, "Amount1=#FF0000", "Amount2=true").GetPixel(3, 3));
         }
 
         [Fact]
         public void KillColorReplacesOnlyTheChosenColour()
         {
             string input = TestImage.Make(24, 24, (x, y) => x >= 8 && x < 16 && y >= 8 && y < 16 ? Color.Red : Gray);
-            Color killed = At("Kill Color", input, 12, 12, "--primary", "#FFFF0000");
+            Color killed = TestImage.Render("Kill Color", input, "--primary", "#FFFF0000").GetPixel(12, 12);
             Assert.InRange(killed.R - killed.G, -16, 16);
-            Assert.Equal(Color.FromArgb(255, 255, 0, 0), At("Kill Color", input, 12, 12, "Amount1=#00FF00"));
+            Assert.Equal(Color.FromArgb(255, 255, 0, 0), TestImage.Render("Kill Color", input, "Amount1=#00FF00").GetPixel(12, 12));
         }
     }
 }

@@ -18,7 +18,7 @@ namespace LowColor
         /// </summary>
         internal static Bitmap createLowColor(Surface SourceSurface, int CustomColors, string ColorMode, int DitherLevel, bool Transparency, ProgressEventHandler progressCallback, FileType fileType)
         {
-            ProgressCallBack = progressCallback ?? delegate { };
+            ProgressCallBack = progressCallback;
             ColorOptions option = (ColorOptions)Array.IndexOf(ColorModes, ColorMode);
             int quantizeColours = Math.Max(CustomColors, PDN_MINIMUM_COLS);
             customPercent = quantizeColours != CustomColors;

@@ -394,7 +394,7 @@ namespace hsv_kill_colorEffect
 				l = cache_l[xx + yy * width] * u * v + cache_l[xx + 1 + yy * width] * (1 - u) * v + cache_l[xx + (yy + 1) * width] * u * (1 - v) + cache_l[xx + 1 + (yy + 1) * width] * (1 - u) * (1 - v);
 				a = cache_a[xx + yy * width] * u * v + cache_a[xx + 1 + yy * width] * (1 - u) * v + cache_a[xx + (yy + 1) * width] * u * (1 - v) + cache_a[xx + 1 + (yy + 1) * width] * (1 - u) * (1 - v);
 				b = cache_b[xx + yy * width] * u * v + cache_b[xx + 1 + yy * width] * (1 - u) * v + cache_b[xx + (yy + 1) * width] * u * (1 - v) + cache_b[xx + 1 + (yy + 1) * width] * (1 - u) * (1 - v);
-				// Alpha is interpolated with the same swapped weights and clamped to 0..255 before
+				// Alpha is interpolated with the same weights and clamped to 0..255 before
 				// narrowing to a byte.
 				alpha = (byte)(Math.Min(255, Math.Max(0, cache_alpha[xx + yy * width] * u * v + cache_alpha[xx + 1 + yy * width] * (1 - u) * v + cache_alpha[xx + (yy + 1) * width] * u * (1 - v) + cache_alpha[xx + 1 + (yy + 1) * width] * (1 - u) * (1 - v))));
 				return;

@@ -13,15 +13,14 @@ namespace PDNPalette
         private const int PaletteSize = 96;
 
         /// <summary>The palettes folder of the host's user files (PDN_USER_DATA overrides where they are).</summary>
-        public static string PalettesFolder =>
+        private static string PalettesFolder =>
             Path.Combine(Environment.GetEnvironmentVariable("PDN_USER_DATA")
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "paint.net User Files"), "Palettes");
 
         /// <summary>
-        /// Saves the palette's first 96 colours and returns the
-        /// file's path. With newFile, the file gets a name not yet taken; without it, "Palette.txt" is overwritten.
+        /// Saves the palette's first 96 colours. With newFile, the file gets a name not yet taken; without it, "Palette.txt" is overwritten.
         /// </summary>
-        public string SavePalette(ColorPalette palette, bool newFile)
+        public void SavePalette(ColorPalette palette, bool newFile)
         {
             var colours = palette.Entries.Take(PaletteSize);
             Directory.CreateDirectory(PalettesFolder);
@@ -29,7 +28,6 @@ namespace PDNPalette
             for (int n = 1; newFile && File.Exists(path); n++)
                 path = Path.Combine(PalettesFolder, $"Palette {n}.txt");
             File.WriteAllLines(path, new[] { "; Palette from image" }.Concat(colours.Select(c => c.ToArgb().ToString("X8"))));
-            return path;
         }
     }
 }

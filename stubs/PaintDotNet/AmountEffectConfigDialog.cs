@@ -23,7 +23,6 @@ namespace PaintDotNet.Effects
         private readonly TrackBar slider = new TrackBar { Location = new Point(10, 35), Width = 220, TickStyle = TickStyle.None };
         private readonly NumericUpDown number = new NumericUpDown { Location = new Point(235, 35), Width = 60 };
         private readonly Label units = new Label { Location = new Point(300, 37), AutoSize = true };
-        private string sliderLabel = "Amount";
 
         public AmountEffectConfigDialog()
         {
@@ -54,8 +53,8 @@ namespace PaintDotNet.Effects
 
         public string SliderLabel
         {
-            get => sliderLabel;
-            set { sliderLabel = value; label.Text = value; }
+            get => label.Text;
+            set => label.Text = value;
         }
 
         public string SliderUnitsName

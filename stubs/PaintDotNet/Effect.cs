@@ -107,8 +107,6 @@ namespace PaintDotNet.Effects
 
     public abstract class Effect
     {
-        private volatile bool cancelRequested;
-
         protected Effect(string name, Image image, string subMenuName, EffectFlags flags)
         {
             Name = name;
@@ -145,9 +143,8 @@ namespace PaintDotNet.Effects
 
         public EffectEnvironmentParameters EnvironmentParameters { get; set; } = EffectEnvironmentParameters.DefaultParameters;
 
-        protected bool IsCancelRequested => cancelRequested;
-
-        internal void SignalCancelRequest() => cancelRequested = true;
+        /// <summary>This host never cancels a render.</summary>
+        protected bool IsCancelRequested => false;
 
         public virtual EffectConfigDialog CreateConfigDialog() => null;
 

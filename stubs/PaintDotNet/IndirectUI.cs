@@ -33,11 +33,7 @@ namespace PaintDotNet.IndirectUI
         RadioButton,
         AngleChooser,
         IncrementButton,
-        MultiLineText,
-        PanAndZoom,
-        CheckBox,
-        DropDown,
-        TextBox
+        MultiLineText
     }
 
     public class PropertyControlInfo

@@ -212,7 +212,7 @@ namespace PdnHost
             try
             {
                 using (FileStream output = File.Create(UserPath(args[2])))
-                    fileType.Save(document, output, new PropertyBasedSaveConfigToken(props), null);
+                    fileType.Save(document, output, new PropertyBasedSaveConfigToken(props), (s, e) => { }); // the host always follows the progress
             }
             catch (IOException)
             {
