@@ -70,7 +70,7 @@ namespace Tests
             using (Bitmap b = Render(input, "PowerStretch", "Amount1=100", "Amount2=40", "Amount3=0"))
             {
                 Assert.Equal(src.GetPixel(0, 0), b.GetPixel(0, 0));
-                Assert.NotEqual(src.GetPixel(13, 10), b.GetPixel(13, 10));
+                Assert.True(b.GetPixel(10, 10).R < src.GetPixel(10, 10).R - 20);
             }
         }
 

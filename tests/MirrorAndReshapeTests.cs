@@ -40,7 +40,7 @@ namespace Tests
         }
 
         [Fact]
-        public void OctagonalFeathersTheMatteEdgesOnceWhereItsEightPointsLieOnThem()
+        public void OctagonalFeathersTheMatteEdgesOfItsEightPoints()
         {
             string input = TestImage.Make(16, 16, (x, y) => Color.FromArgb(255, 50, 100, 150));
             Action<Form> eight = form =>
@@ -68,7 +68,7 @@ namespace Tests
                 ((Button)form.AcceptButton).PerformClick();
             };
             Bitmap b = TestImage.Render(setQuad, "PDNOctagonal", input, "Feather=true", "FeatherRadius=4");
-            // row 5 of the quad spans x = 0 to 15 (the slanted edge) and holds the whole source row: x = 9 shows 11
+            // row 5 of the quad spans x = 0 to 15 (the slanted edge) and holds the whole source row: x = 9 shows source x = 11
             Assert.Equal(Color.FromArgb(255, 132, 0, 0), b.GetPixel(9, 5));
             Assert.Equal(0, b.GetPixel(16, 5).A);
             // (6,9) is 1 from the bottom edge; the slanted edge ends at (10,10), 4.1 away, out of the radius

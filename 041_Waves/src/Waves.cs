@@ -25,7 +25,7 @@ namespace Waves
             ThreeAmountsConfigToken paramsLib = (ThreeAmountsConfigToken)parameters;
             // Slider values are hundredths. The default 600 gives an amplitude of 6.0, and 400
             // gives a period of 4.0.
-            float amplitude = paramsLib.Amount1 / 50f;
+            float amplitude = paramsLib.Amount1 / 100f;
             // Periods are divisors in the wave formula. The dialog minimum of 1 keeps them at 0.01
             // or more, so they are never zero.
             float cosPeriod = paramsLib.Amount2 / 100f;

@@ -77,21 +77,21 @@ namespace PaintDotNet.Effects
             CancelButton = cancel;
         }
 
-        public string Amount1Label { get => captions[0].Text; set => captions[0].Text = value; }
-        public string Amount2Label { get => captions[1].Text; set => captions[1].Text = value; }
-        public string Amount3Label { get => captions[2].Text; set => captions[2].Text = value; }
+        public string Amount1Label { set => captions[0].Text = value; }
+        public string Amount2Label { set => captions[1].Text = value; }
+        public string Amount3Label { set => captions[2].Text = value; }
 
-        public int Amount1Minimum { get => sliders[0].Minimum; set => SetRange(0, value, Math.Max(value, sliders[0].Maximum)); }
-        public int Amount2Minimum { get => sliders[1].Minimum; set => SetRange(1, value, Math.Max(value, sliders[1].Maximum)); }
-        public int Amount3Minimum { get => sliders[2].Minimum; set => SetRange(2, value, Math.Max(value, sliders[2].Maximum)); }
+        public int Amount1Minimum { set => SetRange(0, value, Math.Max(value, sliders[0].Maximum)); }
+        public int Amount2Minimum { set => SetRange(1, value, Math.Max(value, sliders[1].Maximum)); }
+        public int Amount3Minimum { set => SetRange(2, value, Math.Max(value, sliders[2].Maximum)); }
 
-        public int Amount1Maximum { get => sliders[0].Maximum; set => SetRange(0, Math.Min(value, sliders[0].Minimum), value); }
-        public int Amount2Maximum { get => sliders[1].Maximum; set => SetRange(1, Math.Min(value, sliders[1].Minimum), value); }
-        public int Amount3Maximum { get => sliders[2].Maximum; set => SetRange(2, Math.Min(value, sliders[2].Minimum), value); }
+        public int Amount1Maximum { set => SetRange(0, Math.Min(value, sliders[0].Minimum), value); }
+        public int Amount2Maximum { set => SetRange(1, Math.Min(value, sliders[1].Minimum), value); }
+        public int Amount3Maximum { set => SetRange(2, Math.Min(value, sliders[2].Minimum), value); }
 
-        public int Amount1Default { get => Amount(0); set => SetDefault(0, value); }
-        public int Amount2Default { get => Amount(1); set => SetDefault(1, value); }
-        public int Amount3Default { get => Amount(2); set => SetDefault(2, value); }
+        public int Amount1Default { set => SetDefault(0, value); }
+        public int Amount2Default { set => SetDefault(1, value); }
+        public int Amount3Default { set => SetDefault(2, value); }
 
         protected override void InitialInitToken()
         {
@@ -114,12 +114,6 @@ namespace PaintDotNet.Effects
             SetSlider(1, token.Amount2);
             SetSlider(2, token.Amount3);
             updating = false;
-        }
-
-        private int Amount(int i)
-        {
-            ThreeAmountsConfigToken token = (ThreeAmountsConfigToken)theEffectToken;
-            return i == 0 ? token.Amount1 : (i == 1 ? token.Amount2 : token.Amount3);
         }
 
         private void SetRange(int i, int minimum, int maximum)
