@@ -29,7 +29,7 @@ namespace Tests
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
                 Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
                 Directory.CreateDirectory(Path.Combine(FtpRoot, "img"));
-                Picture = TestImage.Load(TestImage.Make(12, 9, (x, y) => Color.FromArgb(255, x * 20, y * 25, 90)));
+                Picture = TestImage.Load(TestImage.Make(12, 9, (x, y) => Color.FromArgb(40 + x * 15, x * 20, y * 25, 90)));
 
                 upload = Start(Path.Combine(build, "..", "stubs", "UploadServer", "upload_server.py") + " --port 0 --store " + TestImage.Temp("store"));
                 string port = upload.StandardOutput.ReadLine().Split(':', ',')[1];

@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using PaintDotNet;
 
@@ -12,14 +11,10 @@ namespace ImageShackUpload
         /// </summary>
         public static Image GetImage(Surface surface, Rectangle rect)
         {
-            Bitmap image = new Bitmap(rect.Width, rect.Height, PixelFormat.Format32bppArgb);
             using (Bitmap whole = surface.CreateAliasedBitmap())
-            using (Graphics g = Graphics.FromImage(image))
             {
-                g.CompositingMode = CompositingMode.SourceCopy;
-                g.DrawImage(whole, new Rectangle(0, 0, rect.Width, rect.Height), rect, GraphicsUnit.Pixel);
+                return whole.Clone(rect, PixelFormat.Format32bppArgb);
             }
-            return image;
         }
     }
 }

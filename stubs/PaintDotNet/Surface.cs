@@ -176,7 +176,6 @@ namespace PaintDotNet
             sourceRoi.Intersect(source.Bounds);
             Rectangle dst = new Rectangle(dstOffset, sourceRoi.Size);
             dst.Intersect(Bounds);
-            source.UnlockPainted(source.LockPainted());
             BitmapData locked = LockPainted();
             for (int y = dst.Top; y < dst.Bottom; y++)
             {

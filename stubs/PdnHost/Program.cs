@@ -328,7 +328,7 @@ namespace PdnHost
             try
             {
                 using (Bitmap alias = surface.CreateAliasedBitmap())
-                using (Bitmap copy = new Bitmap(alias))
+                using (Bitmap copy = alias.Clone(surface.Bounds, PixelFormat.Format32bppArgb))
                     copy.Save(path, ImageFormat.Png);
             }
             catch (Exception e) when (e is ArgumentException || e is IOException || e is ExternalException)
