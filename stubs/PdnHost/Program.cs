@@ -198,17 +198,7 @@ namespace PdnHost
                 throw new HostException($"{args[0]} can't save");
             Document document = new Document(LoadSurface(UserPath(args[1])));
             PropertyCollection props = fileType.OnCreateSavePropertyCollection();
-            foreach (string setting in args.Skip(3))
-            {
-                int eq = setting.IndexOf('=');
-                if (eq <= 0 || !props.TryGet(setting.Substring(0, eq), out Property p))
-                    throw new HostException(eq <= 0 ? $"Bad setting: {setting} (use Name=Value)" : $"Unknown property: {setting.Substring(0, eq)}");
-                try { p.Value = ParsePropertyValue(p, setting.Substring(eq + 1)); }
-                catch (Exception e) when (!(e is HostException))
-                {
-                    throw new HostException($"Bad value for {setting}");
-                }
-            }
+            SetProperties(props, Settings(args.Skip(3)));
             try
             {
                 using (FileStream output = File.Create(UserPath(args[2])))
@@ -287,14 +277,7 @@ namespace PdnHost
                 throw new HostException("usage: PdnHost run \"<effect>\" in.png out.png [Name=Value ...]");
             Effect effect = FindEffect(rest[0]);
             Surface src = LoadSurface(UserPath(rest[1]));
-            Dictionary<string, string> settings = new Dictionary<string, string>();
-            foreach (string s in rest.Skip(3))
-            {
-                int eq = s.IndexOf('=');
-                if (eq <= 0)
-                    throw new HostException($"Bad setting: {s} (use Name=Value)");
-                settings[s.Substring(0, eq)] = s.Substring(eq + 1);
-            }
+            Dictionary<string, string> settings = Settings(rest.Skip(3));
             if (selection.HasValue && !src.Bounds.Contains(selection.Value))
                 throw new HostException($"Selection {selection.Value} lies outside the {src.Width} x {src.Height} picture");
             Rectangle selected = selection ?? src.Bounds;
@@ -346,16 +329,7 @@ namespace PdnHost
                     throw new HostException($"{effect.Name} has no dialog of its own: give its settings as Name=Value");
                 PropertyCollection props = pbe.CreatePropertyCollection();
                 pbe.CreateConfigUI(props);
-                foreach (var setting in settings)
-                {
-                    if (!props.TryGet(setting.Key, out Property p))
-                        throw new HostException($"Unknown property: {setting.Key}");
-                    try { p.Value = ParsePropertyValue(p, setting.Value); }
-                    catch (Exception e) when (!(e is HostException))
-                    {
-                        throw new HostException($"Bad value for {setting.Key}: {setting.Value}");
-                    }
-                }
+                SetProperties(props, settings);
                 return new PropertyBasedEffectConfigToken(props);
             }
 
@@ -406,6 +380,33 @@ namespace PdnHost
             // the dialog keeps its window until the render is done: an effect may Invoke on it (025)
             IntPtr handle = dialog.Handle;
             return token;
+        }
+
+        private static Dictionary<string, string> Settings(IEnumerable<string> items)
+        {
+            Dictionary<string, string> settings = new Dictionary<string, string>();
+            foreach (string s in items)
+            {
+                int eq = s.IndexOf('=');
+                if (eq <= 0)
+                    throw new HostException($"Bad setting: {s} (use Name=Value)");
+                settings[s.Substring(0, eq)] = s.Substring(eq + 1);
+            }
+            return settings;
+        }
+
+        private static void SetProperties(PropertyCollection props, Dictionary<string, string> settings)
+        {
+            foreach (var setting in settings)
+            {
+                if (!props.TryGet(setting.Key, out Property p))
+                    throw new HostException($"Unknown property: {setting.Key}");
+                try { p.Value = ParsePropertyValue(p, setting.Value); }
+                catch (Exception e) when (!(e is HostException))
+                {
+                    throw new HostException($"Bad value for {setting.Key}: {setting.Value}");
+                }
+            }
         }
 
         private static object ParsePropertyValue(Property p, string text)
