@@ -56,6 +56,7 @@ namespace Tests
             using (Bitmap right = Render(input, "Twistz", "Amount1=-20", "Amount2=100", "Amount3=1"))
             {
                 Assert.Equal(src.GetPixel(0, 0), left.GetPixel(0, 0));
+                Assert.Equal(src.GetPixel(0, 0), right.GetPixel(0, 0));
                 Assert.True(left.GetPixel(10, 8).R > src.GetPixel(10, 8).R);
                 Assert.True(right.GetPixel(10, 8).R < src.GetPixel(10, 8).R);
             }

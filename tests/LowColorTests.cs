@@ -13,10 +13,10 @@ namespace Tests
         private static readonly Color[] Colours = { Color.Red, Color.Lime, Color.Blue, Color.Yellow, Color.Cyan, Color.Magenta, Color.White, Color.FromArgb(255, 64, 64, 64) };
         private static string Picture() => TestImage.Make(32, 16, (x, y) => Colours[x / 8 + 4 * (y / 8)]);
 
-        private static (byte[] File, Bitmap Back) SaveAndLoad(string type, string ext, params string[] settings)
+        private static (byte[] File, Bitmap Back) SaveAndLoad(string picture, string type, string ext, params string[] settings)
         {
             string file = TestImage.Temp("low." + ext), back = TestImage.Temp("back.png");
-            var (code, text) = TestImage.Run(new[] { "save", type, Picture(), file }.Concat(settings).ToArray());
+            var (code, text) = TestImage.Run(new[] { "save", type, picture, file }.Concat(settings).ToArray());
             Assert.True(code == 0, text);
             (code, text) = TestImage.Run("load", type, file, back);
             Assert.True(code == 0, text);
@@ -29,7 +29,7 @@ namespace Tests
         [Fact]
         public void BitmapOfSixteenColoursIsFourBitAndKeepsTheColours()
         {
-            var (file, back) = SaveAndLoad("Bitmap (Low color)", "bmp", "ColorMode=16 color", "Dither=0");
+            var (file, back) = SaveAndLoad(Picture(), "Bitmap (Low color)", "bmp", "ColorMode=16 color", "Dither=0");
             Assert.Equal(4, BitConverter.ToInt16(file, 28));
             Assert.Equal(Colours.Select(c => c.ToArgb()).OrderBy(c => c), ColoursOf(back));
         }
@@ -37,18 +37,21 @@ namespace Tests
         [Fact]
         public void GifKeepsTheChosenPaletteSize()
         {
-            var (file, back) = SaveAndLoad("GIF (Low color)", "gif", "ColorMode=16 color", "Dither=0");
+            var (file, back) = SaveAndLoad(Picture(), "GIF (Low color)", "gif", "ColorMode=16 color", "Dither=0");
             Assert.Equal(16, 2 << (file[10] & 7));
             Assert.Equal(Colours.Select(c => c.ToArgb()).OrderBy(c => c), ColoursOf(back));
-            (file, back) = SaveAndLoad("GIF (Low color)", "gif", "ColorMode=Black and white", "Dither=0");
+            (file, back) = SaveAndLoad(Picture(), "GIF (Low color)", "gif", "ColorMode=Black and white", "Dither=0");
             Assert.Equal(2, 2 << (file[10] & 7));
             Assert.Equal(new[] { Color.Black.ToArgb(), Color.White.ToArgb() }, ColoursOf(back));
+            // dithered against black and white, a flat grey of 64 comes out a quarter white
+            back = SaveAndLoad(TestImage.Make(16, 16, (x, y) => Color.FromArgb(64, 64, 64)), "GIF (Low color)", "gif", "ColorMode=Black and white", "Dither=8").Back;
+            Assert.InRange(Enumerable.Range(0, 256).Count(i => back.GetPixel(i % 16, i / 16).ToArgb() == Color.White.ToArgb()), 60, 68);
         }
 
         [Fact]
         public void PngOfACustomCountHasNoMoreColours()
         {
-            var (file, back) = SaveAndLoad("PNG (Low color)", "png", "ColorMode=Custom (2-256)", "CustomColors=3", "Dither=0");
+            var (file, back) = SaveAndLoad(Picture(), "PNG (Low color)", "png", "ColorMode=Custom (2-256)", "CustomColors=3", "Dither=0");
             Assert.Equal(3, file[25]); // colour type: palette
             Assert.InRange(ColoursOf(back).Length, 2, 3);
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Xunit;
@@ -60,9 +61,15 @@ namespace Tests
         public void FramesDrawsEachModesBands(string mode, string leftOuter, string leftInner, string topOuter)
         {
             var colours = new Dictionary<string, Color> { ["red"] = Color.FromArgb(255, 255, 0, 0), ["blue"] = Color.FromArgb(255, 0, 0, 255), ["gray"] = Gray, ["mean"] = Color.FromArgb(255, 127, 0, 127) };
-            string input = TestImage.Make(40, 40, (x, y) => Gray);
-            Bitmap result = TestImage.Render("Frames", input, "Choice=" + mode, "Width1=5", "Width2=5", "Width3=5", "--primary", "#FFFF0000", "--secondary", "#FF0000FF");
+            Func<int, int, Bitmap> frame = (left, top) => TestImage.Render("Frames", TestImage.Make(40 + left, 40 + top, (x, y) => Gray), "Choice=" + mode, "Width1=5", "Width2=5", "Width3=5",
+                "--primary", "#FFFF0000", "--secondary", "#FF0000FF", "--selection", left + "," + top + ",40,40");
+            Bitmap result = frame(0, 0);
             Assert.Equal(new[] { colours[leftOuter], colours[leftInner], colours[topOuter] }, new[] { result.GetPixel(2, 38), result.GetPixel(7, 20), result.GetPixel(20, 2) });
+            // the same frame in a selection that does not start at (0,0)
+            Bitmap part = frame(7, 5);
+            for (int y = 0; y < 40; y++)
+                for (int x = 0; x < 40; x++)
+                    Assert.Equal(result.GetPixel(x, y), part.GetPixel(x + 7, y + 5));
         }
 
         [Fact]

@@ -46,7 +46,7 @@ namespace Twistz
 		/// <summary>
 		/// Turns each pixel about the selection's centre: the angle is Value1 hundredths of a full turn at the
 		/// centre and falls to nothing at the edge of a circle of Value2 percent of the selection's half size.
-		/// Each pixel averages (Value3 + 1) x (Value3 + 1) samples.
+		/// Each pixel averages (Value3 + 1) x (Value3 + 1) samples; a sample outside the circle takes the pixel as it is.
 		/// </summary>
 		public override void Render(EffectConfigToken parameters, RenderArgs dstArgs, RenderArgs srcArgs, Rectangle[] rois, int startIndex, int length)
 		{
@@ -88,7 +88,7 @@ namespace Twistz
 								}
 								double cos = Math.Cos(angle);
 								double sin = Math.Sin(angle);
-								ColorBgra c = src.GetBilinearSampleClamped((float)(cx + dx * cos - dy * sin), (float)(cy + dx * sin + dy * cos));
+								ColorBgra c = distance < radius ? src.GetBilinearSampleClamped((float)(cx + dx * cos - dy * sin), (float)(cy + dx * sin + dy * cos)) : src[x, y];
 								b += c.B;
 								g += c.G;
 								r += c.R;

@@ -214,10 +214,8 @@ namespace FramesEffect
             // Choices 0 to 4 (PC to FR2) draw at most two bands, so the third width only matters
             // for FR3 and FR4. For the other modes it is tied to the second width.
             if (iChoice < 5) iWidth3 = iWidth2;
-            // sizex and sizey are the selection's width and height. The x and y tested in the
-            // loops below are image coordinates, not offsets into the selection.
-            int sizex = selection.Right - selection.Left;
-            int sizey = selection.Bottom - selection.Top;
+            // The x and y tested in the loops below are image coordinates; the corner diagonals
+            // measure them from the selection's edges (lx1, ty1, rx1, by1).
             // Each side has five edges stepping inward: the selection edge, then margin, band 1,
             // band 2 and band 3. Example: Left = 0, Distance = 5 and all widths 10 give lx = 0, 5,
             // 15, 25, 35.
@@ -369,21 +367,21 @@ namespace FramesEffect
                             // FR1 splits each band's side strips along a diagonal, giving the
                             // two-tone bevel. The inner band (369 to 372) uses the opposite
                             // colours, so the two rings look reversed against each other.
-                            if (x >= lx2 && x < lx3 && y >= ty2 && y < by2) { if (x <= y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
+                            if (x >= lx2 && x < lx3 && y >= ty2 && y < by2) { if (x - lx1 <= y - ty1) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
                             // The right and bottom strips mirror the diagonal test by measuring
-                            // from sizex and sizey instead of from zero.
-                            if (x >= rx3 && x < rx2 && y >= ty2 && y < by2) { if (sizex - x <= sizey - y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
+                            // from rx1 and by1 instead of from lx1 and ty1.
+                            if (x >= rx3 && x < rx2 && y >= ty2 && y < by2) { if (rx1 - x <= by1 - y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
                             // The top and bottom strips of FR1 run from lx3 to rx3, not lx2 to
                             // rx2. The corner squares are therefore left to the side strips and
                             // their diagonal rule.
-                            if (x >= lx3 && x < rx3 && y >= ty2 && y < ty3) { if (sizex - x < y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
-                            if (x >= lx3 && x < rx3 && y >= by3 && y < by2) { if (x < sizey - y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
+                            if (x >= lx3 && x < rx3 && y >= ty2 && y < ty3) { if (rx1 - x < y - ty1) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
+                            if (x >= lx3 && x < rx3 && y >= by3 && y < by2) { if (x - lx1 < by1 - y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
                             // This band is assigned after band 1. In any overlap when the widths
                             // exceed the selection, the inner colours win.
-                            if (x >= lx3 && x < lx4 && y >= ty3 && y < by3) { if (x <= y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
-                            if (x >= rx4 && x < rx3 && y >= ty3 && y < by3) { if (sizex - x <= sizey - y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
-                            if (x >= lx4 && x < rx4 && y >= ty3 && y < ty4) { if (sizex - x < y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
-                            if (x >= lx4 && x < rx4 && y >= by4 && y < by3) { if (x < sizey - y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
+                            if (x >= lx3 && x < lx4 && y >= ty3 && y < by3) { if (x - lx1 <= y - ty1) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
+                            if (x >= rx4 && x < rx3 && y >= ty3 && y < by3) { if (rx1 - x <= by1 - y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
+                            if (x >= lx4 && x < rx4 && y >= ty3 && y < ty4) { if (rx1 - x < y - ty1) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
+                            if (x >= lx4 && x < rx4 && y >= by4 && y < by3) { if (x - lx1 < by1 - y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
                             if (iLines == true)
                             {
                                 if (x == lx2 || x == rx2 - 1) { if (y >= ty2 && y < by2) { CurrentPixel = MyColorO; } }
@@ -409,17 +407,17 @@ namespace FramesEffect
                         {
                             ColorBgra CurrentPixel = src[x, y];
 
-                            // FR2 adds a second condition to the left strip (x < by1 - y), so the
+                            // FR2 adds a second condition to the left strip (x - lx1 < by1 - y), so the
                             // split changes at both the top and the bottom corner. All four
                             // corners of each ring get a diagonal.
-                            if (x >= lx2 && x < lx3 && y >= ty2 && y < by2) { if (x <= y && x < by1 - y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
-                            if (x >= rx3 && x < rx2 && y >= ty2 && y < by2) { if (sizex - x <= sizey - y && sizex - x - 1 <= y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
+                            if (x >= lx2 && x < lx3 && y >= ty2 && y < by2) { if (x - lx1 <= y - ty1 && x - lx1 < by1 - y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
+                            if (x >= rx3 && x < rx2 && y >= ty2 && y < by2) { if (rx1 - x <= by1 - y && rx1 - x - 1 <= y - ty1) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
                             // In FR2 the top and bottom strips are solid: primary on the outer
                             // ring and secondary on the inner ring.
                             if (x >= lx3 && x < rx3 && y >= ty2 && y < ty3) CurrentPixel = PrimaryColor;
                             if (x >= lx3 && x < rx3 && y >= by3 && y < by2) CurrentPixel = PrimaryColor;
-                            if (x >= lx3 && x < lx4 && y >= ty3 && y < by3) { if (x <= y && x < by1 - y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
-                            if (x >= rx4 && x < rx3 && y >= ty3 && y < by3) { if (sizex - x <= sizey - y && sizex - x - 1 <= y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
+                            if (x >= lx3 && x < lx4 && y >= ty3 && y < by3) { if (x - lx1 <= y - ty1 && x - lx1 < by1 - y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
+                            if (x >= rx4 && x < rx3 && y >= ty3 && y < by3) { if (rx1 - x <= by1 - y && rx1 - x - 1 <= y - ty1) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
                             if (x >= lx4 && x < rx4 && y >= ty3 && y < ty4) CurrentPixel = SecondaryColor;
                             if (x >= lx4 && x < rx4 && y >= by4 && y < by3) CurrentPixel = SecondaryColor;
                             if (iLines == true)
@@ -449,8 +447,8 @@ namespace FramesEffect
 
                             // FR3 uses three rings. The outer and inner rings are bevelled, and
                             // the middle ring (435 to 438) is a flat band of the averaged colour.
-                            if (x >= lx2 && x < lx3 && y >= ty2 && y < by2) { if (x > y || x < by1 - y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
-                            if (x >= rx3 && x < rx2 && y >= ty2 && y < by2) { if (sizex - x > sizey - y || sizex - x - 1 <= y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
+                            if (x >= lx2 && x < lx3 && y >= ty2 && y < by2) { if (x - lx1 > y - ty1 || x - lx1 < by1 - y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
+                            if (x >= rx3 && x < rx2 && y >= ty2 && y < by2) { if (rx1 - x > by1 - y || rx1 - x - 1 <= y - ty1) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
                             // In FR3 the outer top strip is secondary and the outer bottom strip
                             // is primary. The inner ring at 441 and 442 swaps these.
                             if (x >= lx3 && x < rx3 && y >= ty2 && y < ty3) CurrentPixel = SecondaryColor;
@@ -464,8 +462,8 @@ namespace FramesEffect
                             if (x >= lx3 && x < rx3 && y >= by4 && y < by3) CurrentPixel = MyColorG;
                             // The inner ring uses the opposite colours from the outer ring on each
                             // side, so its bevel looks reversed.
-                            if (x >= lx4 && x < lx5 && y >= ty4 && y < by4) { if (x > y || x < by1 - y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
-                            if (x >= rx5 && x < rx4 && y >= ty4 && y < by4) { if (sizex - x > sizey - y || sizex - x - 1 <= y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
+                            if (x >= lx4 && x < lx5 && y >= ty4 && y < by4) { if (x - lx1 > y - ty1 || x - lx1 < by1 - y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
+                            if (x >= rx5 && x < rx4 && y >= ty4 && y < by4) { if (rx1 - x > by1 - y || rx1 - x - 1 <= y - ty1) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
                             if (x >= lx5 && x < rx5 && y >= ty4 && y < ty5) CurrentPixel = PrimaryColor;
                             if (x >= lx5 && x < rx5 && y >= by5 && y < by4) CurrentPixel = SecondaryColor;
                             if (iLines == true)
@@ -500,8 +498,8 @@ namespace FramesEffect
 
                             // The same diagonal test as FR2, so all four corners of the outer ring
                             // are split.
-                            if (x >= lx2 && x < lx3 && y >= ty2 && y < by2) { if (x <= y && x < by1 - y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
-                            if (x >= rx3 && x < rx2 && y >= ty2 && y < by2) { if (sizex - x <= sizey - y && sizex - x - 1 <= y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
+                            if (x >= lx2 && x < lx3 && y >= ty2 && y < by2) { if (x - lx1 <= y - ty1 && x - lx1 < by1 - y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
+                            if (x >= rx3 && x < rx2 && y >= ty2 && y < by2) { if (rx1 - x <= by1 - y && rx1 - x - 1 <= y - ty1) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
                             if (x >= lx3 && x < rx3 && y >= ty2 && y < ty3) CurrentPixel = PrimaryColor;
                             if (x >= lx3 && x < rx3 && y >= by3 && y < by2) CurrentPixel = PrimaryColor;
                             if (x >= lx3 && x < lx4 && y >= ty3 && y < by3) CurrentPixel = MyColorG;
@@ -510,8 +508,8 @@ namespace FramesEffect
                             if (x >= lx3 && x < rx3 && y >= by4 && y < by3) CurrentPixel = MyColorG;
                             // The inner ring reverses the outer ring's colours, and its top and
                             // bottom strips are secondary.
-                            if (x >= lx4 && x < lx5 && y >= ty4 && y < by4) { if (x <= y && x < by1 - y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
-                            if (x >= rx5 && x < rx4 && y >= ty4 && y < by4) { if (sizex - x <= sizey - y && sizex - x - 1 <= y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
+                            if (x >= lx4 && x < lx5 && y >= ty4 && y < by4) { if (x - lx1 <= y - ty1 && x - lx1 < by1 - y) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
+                            if (x >= rx5 && x < rx4 && y >= ty4 && y < by4) { if (rx1 - x <= by1 - y && rx1 - x - 1 <= y - ty1) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
                             if (x >= lx5 && x < rx5 && y >= ty4 && y < ty5) CurrentPixel = SecondaryColor;
                             if (x >= lx5 && x < rx5 && y >= by5 && y < by4) CurrentPixel = SecondaryColor;
                             if (iLines == true)
