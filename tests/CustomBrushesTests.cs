@@ -36,6 +36,20 @@ namespace Tests
         public void AStampPaintedInTheWindowIsRenderedOverThePictureOnOk()
         {
             string input = TestImage.Make(40, 40, (x, y) => Color.White);
+            // an unreadable brush beside the starter brushes: its message comes before the window has a layer
+            new CBDraw().Dispose();
+            File.WriteAllText(Path.Combine(PdnInfo.UserDataPath, "Custom Brushes", "broken.png"), "not a picture");
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToArray())
+                {
+                    // the window behind the message repaints its canvas, then the user presses OK
+                    ((Control)Field(box.Owner, "pictureBoxCanvas")).Refresh();
+                    box.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                }
+            };
+            timer.Start();
             Action<Form> paint = f =>
             {
                 ListBox brushes = (ListBox)Field(Field(f, "brushList1"), "brushListMain");
@@ -48,6 +62,7 @@ namespace Tests
                 ((Button)Field(f, "btnOk")).PerformClick();
             };
             Bitmap result = TestImage.Render(paint, "CustomBrushesMini.CustomBrushesMiniEffect", input);
+            timer.Dispose();
             Assert.Equal(Color.FromArgb(255, 0, 0, 0), result.GetPixel(10, 10));
             Assert.Equal(Color.FromArgb(255, 255, 255, 255), result.GetPixel(30, 30));
         }

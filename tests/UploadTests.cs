@@ -126,6 +126,11 @@ namespace Tests
         public void Form_uploads_the_whole_picture_or_the_selection()
         {
             string input = TestImage.Make(12, 9, (x, y) => Picture.GetPixel(x, y));
+            // "Resize image" ticked in an earlier session with no size picked, which Mono stores as an empty size
+            var settings = (System.Configuration.SettingsBase)typeof(EffectForm).Assembly
+                .GetType("ImageShackUpload.Properties.Settings").GetProperty("Default").GetValue(null);
+            settings["ShouldResize"] = true;
+            settings["ResizeTo"] = "";
             foreach (bool selection in new[] { false, true })
             {
                 string direct = null;

@@ -50,7 +50,7 @@ namespace ImageShackUpload
             outputsite.BackColor = ColorTranslator.FromHtml("#131313");
             outputsite.ForeColor = ColorTranslator.FromHtml("#EFEFEF");
             outputsite.Items.AddRange(ParseUploadSites.GetSiteNames());
-            outputsite.SelectedIndex = 0;
+            outputsite.SelectedIndex = Properties.Settings.Default.LastSite == "" ? 0 : ParseUploadSites.GetUploadSites().FindIndex(delegate(ISite site) { return site.Name() == Properties.Settings.Default.LastSite; });
             this.Controls.Add(outputsite);
             outputsite.SelectedIndexChanged += delegate(object sender, EventArgs e)
             {

@@ -530,6 +530,10 @@ namespace CustomBrushesMini
 
         private void pictureBox1_Paint(object sender, PaintEventArgs e)
         {
+            if (GlobalData.image == null)
+            {
+                return;
+            }
             e.Graphics.DrawImage(new Bitmap(GlobalData.image.CreateAliasedBitmap()), 0, 0, pictureBoxCanvas.Width,
                                  pictureBoxCanvas.Height);
         }

@@ -50,8 +50,8 @@ namespace CustomBrushesMini
         }
 
         /// <summary>
-        /// Starts a new window: default settings, no brush, empty history, and no handlers left
-        /// from an earlier window.
+        /// Starts a new window: default settings, no brush, no layer, empty history, and no handlers
+        /// left from an earlier window.
         /// </summary>
         public static void InitVars()
         {
@@ -59,6 +59,7 @@ namespace CustomBrushesMini
             rcspacing = 50;
             BrushType = 0;
             CurrentBrush = null;
+            image = null;
             ModeBrushes = new SizeBrush[ModeDirectory.GetBrushModes().Length];
             History = new List<string>();
             HistoryPos = -1;

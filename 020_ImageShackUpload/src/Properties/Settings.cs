@@ -3,6 +3,12 @@ namespace ImageShackUpload.Properties {
 
     internal sealed partial class Settings {
 
+        // An empty stored value (Mono stores one for a setting never set) reads as the default, as nothing stored does.
+        public override object this[string propertyName] {
+            get { object value = base[propertyName]; return value as string == "" ? Properties[propertyName].DefaultValue : value; }
+            set { base[propertyName] = value; }
+        }
+
         [UserScopedSetting()]
         [DefaultSettingValue("")]
         public string LastSite {

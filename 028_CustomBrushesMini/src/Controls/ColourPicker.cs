@@ -13,7 +13,7 @@ namespace CustomBrushesMini.Controls
     {
         private const int SwatchHeight = 24;
         private Color selectedColour = Color.Black;
-        private Bitmap field;
+        private Bitmap fieldImage;
 
         public event EventHandler ColourChanged;
 
@@ -37,9 +37,9 @@ namespace CustomBrushesMini.Controls
             get
             {
                 int w = Math.Max(1, Width), h = Math.Max(1, Height - SwatchHeight);
-                if (field == null || field.Width != w || field.Height != h)
+                if (fieldImage == null || fieldImage.Width != w || fieldImage.Height != h)
                 {
-                    field = new Bitmap(w, h);
+                    fieldImage = new Bitmap(w, h);
                     for (int x = 0; x < w; x++)
                     {
                         float hue = x * 6f / w;
@@ -47,11 +47,11 @@ namespace CustomBrushesMini.Controls
                         for (int y = 0; y < h; y++)
                         {
                             float light = 1 - (float)y / h;
-                            field.SetPixel(x, y, Color.FromArgb(Mix(r, light), Mix(g, light), Mix(b, light)));
+                            fieldImage.SetPixel(x, y, Color.FromArgb(Mix(r, light), Mix(g, light), Mix(b, light)));
                         }
                     }
                 }
-                return field;
+                return fieldImage;
             }
         }
 
