@@ -34,10 +34,12 @@ namespace Tests
         }
 
         [Fact]
-        public void VibratoBrightensTheDiagonalByAmount3()
+        public void VibratoBrightensByItsPolynomialOfTheThreeAmounts()
         {
-            using (Bitmap b = Render(TestImage.Make(21, 21, (x, y) => Color.FromArgb(50, 50, 50)), "Vibrato", "Amount1=10", "Amount2=10", "Amount3=50"))
-                Assert.Equal(50 + 64, b.GetPixel(3, 3).R);
+            // (15,10) of 21x21: X = 0.5, Y = 0; x_fact 1, y_fact 2, z_fact 0.2:
+            // 0.5 + (0.5 - 0) * (0.5 - 1) * (0.5 + 1) * (0 - 2) * (0 + 2) = 2, brightened by 256 * 2 * 0.2 = 102
+            using (Bitmap b = Render(TestImage.Make(21, 21, (x, y) => Color.FromArgb(50, 50, 50)), "Vibrato", "Amount1=10", "Amount2=20", "Amount3=20"))
+                Assert.Equal(50 + 102, b.GetPixel(15, 10).R);
         }
 
         [Fact]

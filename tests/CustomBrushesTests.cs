@@ -32,8 +32,10 @@ namespace Tests
             typeof(Control).GetMethod("OnMouse" + what, BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(c, new object[] { new MouseEventArgs(button, 1, x, y, 0) });
 
-        [Fact]
-        public void AStampPaintedInTheWindowIsRenderedOverThePictureOnOk()
+        [Theory]
+        [InlineData("CustomBrushesMini.CustomBrushesMiniEffect")]
+        [InlineData("Draw With Custom Brush")]
+        public void AStampPaintedInTheWindowIsRenderedOverThePictureOnOk(string effect)
         {
             string input = TestImage.Make(40, 40, (x, y) => Color.White);
             Action<Form> paint = f =>
@@ -47,7 +49,7 @@ namespace Tests
                 Mouse(canvas, "Up", MouseButtons.Left, 10, 10);
                 ((Button)Field(f, "btnOk")).PerformClick();
             };
-            Bitmap result = TestImage.Render(paint, "CustomBrushesMini.CustomBrushesMiniEffect", input);
+            Bitmap result = TestImage.Render(paint, effect, input);
             Assert.Equal(Color.FromArgb(255, 0, 0, 0), result.GetPixel(10, 10));
             Assert.Equal(Color.FromArgb(255, 255, 255, 255), result.GetPixel(30, 30));
         }

@@ -11,10 +11,14 @@ namespace Tests
         [Fact]
         public void AtkinsonDithersToThePrimaryAndSecondaryColours()
         {
-            string input = TestImage.Make(24, 24, (x, y) => Color.FromArgb(255, x * 10, x * 10, x * 10));
+            // left half 25% grey, right half 75%: about a quarter and three quarters of each half is light
+            // (Atkinson passes on only part of the error: a little less and a little more)
+            string input = TestImage.Make(16, 64, (x, y) => x < 8 ? Color.FromArgb(255, 64, 64, 64) : Color.FromArgb(255, 191, 191, 191));
             Bitmap result = TestImage.Render("Dither - Atkinson Halftone", input, "--primary", "#FF0000FF", "--secondary", "#FFFFFF00");
-            var colours = Enumerable.Range(0, 24 * 24).Select(i => result.GetPixel(i % 24, i / 24).ToArgb()).Distinct().OrderBy(c => c).ToArray();
-            Assert.Equal(new[] { Color.Blue.ToArgb(), Color.Yellow.ToArgb() }.OrderBy(c => c), colours);
+            var colours = Enumerable.Range(0, 16 * 64).Select(i => result.GetPixel(i % 16, i / 16).ToArgb()).ToArray();
+            Assert.All(colours, c => Assert.Contains(c, new[] { Color.Blue.ToArgb(), Color.Yellow.ToArgb() }));
+            Assert.InRange(colours.Where((c, i) => i % 16 < 8 && c == Color.Yellow.ToArgb()).Count(), 60, 190);
+            Assert.InRange(colours.Where((c, i) => i % 16 >= 8 && c == Color.Yellow.ToArgb()).Count(), 320, 450);
         }
 
         [Fact]

@@ -88,7 +88,7 @@ namespace Tests
         public void SpiralTextDrawsTheTextInThePrimaryColourAroundTheCentre()
         {
             string input = TestImage.Make(48, 48, (x, y) => Color.White);
-            Bitmap result = TestImage.Render("Spiral Text v1.1", input, "Amount1=WWW", "Amount3=12", "Amount9=10", "--primary", "#FF0000");
+            Bitmap result = TestImage.Render("Spiral Text v1.1", input, "Amount1=WWW", "Amount2=[FontFamily: Name=DejaVu Sans]", "Amount3=12", "Amount9=10", "--primary", "#FF0000");
             Assert.Contains(Pixels(result, new Rectangle(8, 8, 32, 32)), c => c.R > 200 && c.G < 60);
             Assert.Equal(Color.FromArgb(255, 255, 255, 255), result.GetPixel(1, 1));
         }
@@ -97,8 +97,8 @@ namespace Tests
         public void SpeechBubbleFillsItsShapeInTheSecondaryColourWithTheTextOnIt()
         {
             string input = TestImage.Make(96, 96, (x, y) => Color.Gray);
-            Bitmap box = TestImage.Render("Speech Bubble", input, "Amount2=-1,-1", "Amount6=Hi", "--secondary", "#FFFF00");
-            Bitmap oval = TestImage.Render("Speech Bubble", input, "Amount2=-1,-1", "Amount6=Hi", "Amount1=Amount1Option2", "--secondary", "#FFFF00");
+            Bitmap box = TestImage.Render("Speech Bubble", input, "Amount2=-1,-1", "Amount6=Hi", "Amount7=[FontFamily: Name=DejaVu Sans]", "--secondary", "#FFFF00");
+            Bitmap oval = TestImage.Render("Speech Bubble", input, "Amount2=-1,-1", "Amount6=Hi", "Amount7=[FontFamily: Name=DejaVu Sans]", "Amount1=Amount1Option2", "--secondary", "#FFFF00");
             Assert.Equal(Color.FromArgb(255, 255, 255, 0), box.GetPixel(6, 6));
             Assert.Equal(Color.Gray.ToArgb(), oval.GetPixel(6, 6).ToArgb());
             Assert.Equal(Color.FromArgb(255, 255, 255, 0), oval.GetPixel(60, 30));

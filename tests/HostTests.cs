@@ -50,7 +50,10 @@ namespace Tests
             Bitmap flat = TestImage.Render("Perspective", input);
             Bitmap tilted = TestImage.Render("Perspective", input, "Amount1=0.5", "Amount2=2");
             Assert.Equal(TestImage.Load(input).GetPixel(20, 20), flat.GetPixel(20, 20));
-            Assert.NotEqual(flat.GetPixel(5, 5), tilted.GetPixel(5, 5));
+            // row 20: r = 1 / (0.5 + 1.5 * 20 / 40) = 0.8, so x 5 reads 0.8 * (5 - 20) + 20 = 8;
+            // row 5: r = 1 / 0.6875, x 5 reads -1.8, outside the picture
+            Assert.Equal(TestImage.Load(input).GetPixel(8, 20), tilted.GetPixel(5, 20));
+            Assert.Equal(0, tilted.GetPixel(5, 5).A);
         }
 
         [Fact]
@@ -83,7 +86,10 @@ namespace Tests
             string input = Gradient();
             Bitmap a = TestImage.Render("UntitledEffect.UntitledEffectPlugin", input, "Amount1=45");
             Bitmap b = TestImage.Render("UntitledEffect.UntitledEffectPlugin", input, "Amount1=-90");
-            Assert.NotEqual(a.GetPixel(10, 10), b.GetPixel(10, 10));
+            // (10,10), centre (20,20): both offsets bend to 10 * 10 / 20 = 5; at 45 degrees x reads
+            // 10 + (5 + 5) * 0.707 = 17, then y reads 10 + (10 - 17 + 5) * 0.707 = 8; at -90, (5,5)
+            Assert.Equal(TestImage.Load(input).GetPixel(17, 8), a.GetPixel(10, 10));
+            Assert.Equal(TestImage.Load(input).GetPixel(5, 5), b.GetPixel(10, 10));
         }
     }
 }

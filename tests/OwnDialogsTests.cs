@@ -26,8 +26,10 @@ namespace Tests
             using (Bitmap plain = Render(null, "Kaleidoscope", input))
             using (Bitmap opposite = Render(null, "Kaleidoscope", input, "SelPce=8"))
             {
-                Assert.Equal(Color.Blue.ToArgb(), plain.GetPixel(85, 32).ToArgb());
-                Assert.Equal(Color.Red.ToArgb(), plain.GetPixel(1, 1).ToArgb());
+                // 16 wedges about (60,30): (62,10) in wedge 12 and (62,50) in wedge 4 are turned back
+                // into the first wedge, to (80,32) below its axis and (80,28) above it
+                Assert.Equal(Color.Blue.ToArgb(), plain.GetPixel(62, 10).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), plain.GetPixel(62, 50).ToArgb());
                 Assert.Equal(Color.Red.ToArgb(), opposite.GetPixel(85, 32).ToArgb());
             }
         }
@@ -49,14 +51,15 @@ namespace Tests
         public void RoundedRectangleFillsAndOutlinesTheSelectionAndLeavesItWhenBothAreOff()
         {
             string input = TestImage.Make(40, 40, (x, y) => Color.Gray);
-            using (Bitmap fill = Render(null, new[] { "Rounded Rectangle", input, "fill_brush_type=SolidPrimary" }.Concat(Colours).ToArray()))
-            using (Bitmap outline = Render(null, new[] { "Rounded Rectangle", input, "fill=false", "outline=true", "outline_brush_type=SolidSecondary" }.Concat(Colours).ToArray()))
+            string[] selected = Colours.Concat(new[] { "--selection", "8,8,28,28" }).ToArray();
+            using (Bitmap fill = Render(null, new[] { "Rounded Rectangle", input, "fill_brush_type=SolidPrimary" }.Concat(selected).ToArray()))
+            using (Bitmap outline = Render(null, new[] { "Rounded Rectangle", input, "fill=false", "outline=true", "outline_brush_type=SolidSecondary" }.Concat(selected).ToArray()))
             using (Bitmap none = Render(null, "Rounded Rectangle", input, "fill=false", "outline=false"))
             {
-                Assert.Equal(Color.Red.ToArgb(), fill.GetPixel(20, 20).ToArgb());
-                Assert.Equal(Color.Gray.ToArgb(), fill.GetPixel(0, 0).ToArgb());
-                Assert.Equal(Color.Blue.ToArgb(), outline.GetPixel(1, 20).ToArgb());
-                Assert.Equal(Color.Gray.ToArgb(), outline.GetPixel(20, 20).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), fill.GetPixel(22, 22).ToArgb());
+                Assert.Equal(Color.Gray.ToArgb(), fill.GetPixel(9, 9).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), outline.GetPixel(9, 22).ToArgb());
+                Assert.Equal(Color.Gray.ToArgb(), outline.GetPixel(22, 22).ToArgb());
                 Assert.Equal(Color.Gray.ToArgb(), none.GetPixel(20, 20).ToArgb());
             }
         }
