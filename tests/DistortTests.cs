@@ -28,6 +28,17 @@ namespace Tests
         }
 
         [Fact]
+        public void WaterTakesAnAmountBelowItsSliderAsTheSliderHoldsIt()
+        {
+            string input = Ramp(24, 30);
+            using (Bitmap zero = Render(input, "Water", "Amount1=50", "Amount2=0", "Amount3=1"))
+            using (Bitmap one = Render(input, "Water", "Amount1=50", "Amount2=1", "Amount3=1"))
+                for (int y = 0; y < 30; y++)
+                    for (int x = 0; x < 24; x++)
+                        Assert.Equal(one.GetPixel(x, y), zero.GetPixel(x, y));
+        }
+
+        [Fact]
         public void ColorBalanceIsAnAdjustmentThatShiftsTheChannels()
         {
             Assert.Contains("Color Balance [Adjustments]", TestImage.Run("list").Output);

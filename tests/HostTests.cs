@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.IO;
 using Xunit;
 
 namespace Tests
@@ -31,6 +32,10 @@ namespace Tests
             (code, text) = TestImage.Run("run", "Extend border", TestImage.Temp("missing.png"), TestImage.Temp("o.png"));
             Assert.Equal(1, code);
             Assert.StartsWith("Cannot read picture", text);
+            // an exception of the effect (here its token's picture) is one line too, and writes no picture
+            string output = TestImage.Temp("o.png");
+            (code, text) = TestImage.Run("run", "Anaglyph from scratch", input, output, "LeftFile=/no/such.png", "RightFile=" + input);
+            Assert.Equal((1, "Anaglyph from scratch failed: /no/such.png", false), (code, text.Trim(), File.Exists(output)));
         }
 
         [Fact]

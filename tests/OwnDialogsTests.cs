@@ -43,6 +43,22 @@ namespace Tests
                 Assert.Equal(Color.Red.ToArgb(), b.GetPixel(85, 32).ToArgb());
         }
 
+        [Fact]
+        public void KaleidoscopeDialogOpensWithTheGivenSettings()
+        {
+            // 036 loads its Helper box first, whose handler writes the other boxes back into the token
+            decimal[] shown = null;
+            bool reversed = false;
+            Render(f =>
+            {
+                shown = new[] { "nud_NbPce", "nud_RadAdj", "nud_ColorAdj" }.Select(n => Find<NumericUpDown>(f, n).Value).ToArray();
+                reversed = Find<RadioButton>(f, "rb_RefAll").Checked;
+                Find<Button>(f, "buttonOK").PerformClick();
+            }, "Kaleidoscope", Halves(), "NbPce=2", "RadAdj=80", "DisplayOption=3", "ColorAdj=2", "Helper=true").Dispose();
+            Assert.Equal(new[] { 2m, 80m, 2m }, shown);
+            Assert.True(reversed);
+        }
+
         private static readonly string[] Colours = { "--primary", "#FFFF0000", "--secondary", "#FF0000FF", "--brush", "4" };
 
         [Fact]

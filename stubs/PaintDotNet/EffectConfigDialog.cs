@@ -7,7 +7,8 @@ namespace PaintDotNet.Effects
 {
     /// <summary>
     /// Life cycle: the constructor calls InitialInitToken; the host sets Effect, EffectSourceSurface and
-    /// EffectToken; on load InitDialogFromToken, then FinishTokenUpdate; the host reads EffectToken after OK.
+    /// EffectToken; on load InitDialogFromToken with a copy of the token, then FinishTokenUpdate; the host reads
+    /// EffectToken after OK.
     /// </summary>
     public class EffectConfigDialog : Form
     {
@@ -31,7 +32,7 @@ namespace PaintDotNet.Effects
             {
                 theEffectToken = value;
                 if (loaded)
-                    InitDialogFromToken(value);
+                    InitDialogFromToken((EffectConfigToken)value?.Clone());
             }
         }
 
@@ -54,9 +55,16 @@ namespace PaintDotNet.Effects
         {
             base.OnLoad(e);
             loaded = true;
+            // the controls load from a copy: a control's handler may write into the token before the others are loaded
             if (theEffectToken != null)
-                InitDialogFromToken(theEffectToken);
+                InitDialogFromToken((EffectConfigToken)theEffectToken.Clone());
             FinishTokenUpdate();
         }
+
+        /// <summary>
+        /// For a dialog the host does not show: what the dialog does on load, so the token holds only what the
+        /// dialog can.
+        /// </summary>
+        internal void LoadWithoutShowing() => OnLoad(EventArgs.Empty);
     }
 }

@@ -10,6 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Threading;
 using System.Windows.Forms;
 using PaintDotNet;
 using PaintDotNet.Effects;
@@ -100,13 +101,13 @@ namespace PdnHost
         private static Effect FindEffect(string nameOrClass)
         {
             // a class that several plug-ins declare (PaintDotNet.Effects.UserScript) is told apart as "Class, Assembly"
-            Type type = EffectTypes.FirstOrDefault(t => t.FullName + ", " + t.Assembly.GetName().Name == nameOrClass)
-                ?? EffectTypes.FirstOrDefault(t => t.FullName == nameOrClass)
-                ?? EffectTypes.FirstOrDefault(t => t.Name == nameOrClass);
-            if (type != null)
-                return Create(type);
-            List<Effect> named = new List<Effect>();
-            foreach (Type t in EffectTypes)
+            Type[] types = EffectTypes.Where(t => t.FullName + ", " + t.Assembly.GetName().Name == nameOrClass).ToArray();
+            if (types.Length == 0)
+                types = EffectTypes.Where(t => t.FullName == nameOrClass).ToArray();
+            if (types.Length == 0)
+                types = EffectTypes.Where(t => t.Name == nameOrClass).ToArray();
+            List<Effect> named = types.Select(Create).ToList();
+            foreach (Type t in types.Length == 0 ? EffectTypes : new Type[0])
             {
                 try
                 {
@@ -284,11 +285,20 @@ namespace PdnHost
             effect.EnvironmentParameters = new EffectEnvironmentParameters(primary, secondary, brush,
                 selection.HasValue ? new PdnRegion(selected) : null, src);
 
-            EffectConfigToken token = MakeToken(effect, src, selected, settings, dialog, out bool cancelled);
             Surface dst = new Surface(src.Width, src.Height);
             dst.CopySurface(src);
-            if (!cancelled)
-                Render(effect, token, src, dst, selected);
+            bool cancelled;
+            try
+            {
+                EffectConfigToken token = MakeToken(effect, src, selected, settings, dialog, out cancelled);
+                if (!cancelled)
+                    Render(effect, token, src, dst, selected);
+            }
+            catch (Exception e) when (!(e is HostException))
+            {
+                // an exception of the effect, its token or its dialog: one line, and no picture
+                throw new HostException(Failed(effect, e));
+            }
             Save(dst, UserPath(rest[2]));
             Console.WriteLine(cancelled ? $"Cancelled: {rest[2]} is the picture unchanged" : $"Rendered {effect.Name} to {rest[2]}");
         }
@@ -314,8 +324,9 @@ namespace PdnHost
                 using (Bitmap copy = alias.Clone(surface.Bounds, PixelFormat.Format32bppArgb))
                     copy.Save(path, ImageFormat.Png);
             }
-            catch (Exception e) when (e is ArgumentException || e is IOException || e is ExternalException)
+            catch (Exception e) when (e is ArgumentException || e is IOException || e is ExternalException || e.GetType() == typeof(Exception))
             {
+                // libgdiplus reports a file it cannot create as a plain Exception ("Generic Error")
                 throw new HostException($"Cannot write picture: {path}");
             }
         }
@@ -371,16 +382,29 @@ namespace PdnHost
                     using (Surface preview = new Surface(src.Width, src.Height))
                     {
                         preview.CopySurface(src);
-                        Render(effect, (EffectConfigToken)dialog.EffectToken?.Clone(), src, preview, selected);
+                        // a preview that fails says so and leaves the dialog open
+                        try { Render(effect, (EffectConfigToken)dialog.EffectToken?.Clone(), src, preview, selected); }
+                        catch (Exception ex) { Console.WriteLine(Failed(effect, ex)); }
                     }
                 };
-                cancelled = dialog.ShowDialog() != DialogResult.OK;
-                token = dialog.EffectToken;
+                // an exception in one of the dialog's own handlers closes it, and the run fails with it
+                Exception failure = null;
+                ThreadExceptionEventHandler fail = (s, e) => { failure = failure ?? e.Exception; dialog.Close(); };
+                Application.ThreadException += fail;
+                try { cancelled = dialog.ShowDialog() != DialogResult.OK; }
+                finally { Application.ThreadException -= fail; }
+                if (failure != null)
+                    throw failure;
             }
+            else
+                dialog.LoadWithoutShowing(); // Render gets only what the dialog's controls hold
+            token = dialog.EffectToken;
             // the dialog keeps its window until the render is done: an effect may Invoke on it (025)
             IntPtr handle = dialog.Handle;
             return token;
         }
+
+        private static string Failed(Effect effect, Exception e) => $"{effect.Name} failed: {e.GetBaseException().Message}";
 
         private static Dictionary<string, string> Settings(IEnumerable<string> items)
         {
