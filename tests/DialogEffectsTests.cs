@@ -89,37 +89,27 @@ namespace Tests
             string input = TestImage.Make(11, 11, (x, y) =>
                 x % 5 == 0 || y % 5 == 0 ? Color.Black : cells[(x / 5) + 2 * (y / 5)]);
             List<Color> seen = new List<Color>();
-            // the settings saved on OK go to a folder of the test's own, not to the user's user.config
-            string data = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", TestImage.Temp("data"));
-            try
+            RunDialog(f =>
             {
-                RunDialog(f =>
+                Find<NumericUpDown>(f, "nudZoom").Value = 2;
+                Find<NumericUpDown>(f, "nudCellWidth").Value = 4;
+                Find<NumericUpDown>(f, "nudCellHeight").Value = 4;
+                Find<NumericUpDown>(f, "nudOffsetX").Value = 1;
+                Find<NumericUpDown>(f, "nudOffsetY").Value = 1;
+                Find<NumericUpDown>(f, "nudBorder").Value = 1;
+                Find<NumericUpDown>(f, "nudColumns").Value = 2;
+                Find<NumericUpDown>(f, "nudFrames").Value = 4;
+                // the player's timer ticks here one by one, not against the clock
+                Timer timer = (Timer)f.GetType().GetField("timer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+                PictureBox picture = Find<PictureBox>(f, "pictureBox");
+                for (int i = 0; i < 5; i++)
                 {
-                    Find<NumericUpDown>(f, "nudZoom").Value = 2;
-                    Find<NumericUpDown>(f, "nudCellWidth").Value = 4;
-                    Find<NumericUpDown>(f, "nudCellHeight").Value = 4;
-                    Find<NumericUpDown>(f, "nudOffsetX").Value = 1;
-                    Find<NumericUpDown>(f, "nudOffsetY").Value = 1;
-                    Find<NumericUpDown>(f, "nudBorder").Value = 1;
-                    Find<NumericUpDown>(f, "nudColumns").Value = 2;
-                    Find<NumericUpDown>(f, "nudFrames").Value = 4;
-                    // the player's timer ticks here one by one, not against the clock
-                    Timer timer = (Timer)f.GetType().GetField("timer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
-                    PictureBox picture = Find<PictureBox>(f, "pictureBox");
-                    for (int i = 0; i < 5; i++)
-                    {
-                        Bitmap frame = (Bitmap)picture.Image;
-                        Assert.Equal(new Size(8, 8), frame.Size);
-                        seen.Add(frame.GetPixel(4, 4));
-                        typeof(Timer).GetMethod("OnTick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(timer, new object[] { EventArgs.Empty });
-                    }
-                }, "AnimationHelper", input);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
-            }
+                    Bitmap frame = (Bitmap)picture.Image;
+                    Assert.Equal(new Size(8, 8), frame.Size);
+                    seen.Add(frame.GetPixel(4, 4));
+                    typeof(Timer).GetMethod("OnTick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(timer, new object[] { EventArgs.Empty });
+                }
+            }, "AnimationHelper", input);
             // frame after frame in the sheet's order, round again after the last
             Assert.Equal(new[] { 0, 1, 2, 3, 0 }, seen.Select(c => Array.FindIndex(cells, cell => cell.ToArgb() == c.ToArgb())));
         }

@@ -15,6 +15,12 @@ namespace Tests
     {
         private static readonly string Dir = Path.Combine(Path.GetTempPath(), "pdnhost-tests-" + Guid.NewGuid().ToString("N"));
 
+        static TestImage()
+        {
+            // the plug-ins' user settings (Mono keeps user.config there) go to a folder of the tests' own, not the user's
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Temp("data"));
+        }
+
         public static string Temp(string name)
         {
             Directory.CreateDirectory(Dir);
