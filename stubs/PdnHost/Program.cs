@@ -107,16 +107,17 @@ namespace PdnHost
             if (types.Length == 0)
                 types = EffectTypes.Where(t => t.Name == nameOrClass).ToArray();
             List<Effect> named = types.Select(Create).ToList();
-            foreach (Type t in types.Length == 0 ? EffectTypes : new Type[0])
-            {
-                try
+            if (types.Length == 0)
+                foreach (Type t in EffectTypes)
                 {
-                    Effect e = Create(t);
-                    if (e.Name == nameOrClass)
-                        named.Add(e);
+                    try
+                    {
+                        Effect e = Create(t);
+                        if (e.Name == nameOrClass)
+                            named.Add(e);
+                    }
+                    catch (TargetInvocationException) { } // an effect that can't be created is not the one asked for
                 }
-                catch (TargetInvocationException) { } // an effect that can't be created is not the one asked for
-            }
             if (named.Count > 1)
                 throw new HostException($"More than one effect is named '{nameOrClass}': give its class ({string.Join(", ", named.Select(e => e.GetType().FullName + ", " + e.GetType().Assembly.GetName().Name))})");
             if (named.Count == 0)
