@@ -36,9 +36,9 @@ namespace IxriVia.ApplicationSettings
 
             if (res == null)
             {
-                // create if not present
+                // create if not present; a setting without a value element gets one
 
-                XmlNode newsetting = userSettings.AppendChild(xmlDoc.CreateElement("setting"));
+                XmlNode newsetting = userSettings.FindNodeWithAttr("setting", "name", name) ?? userSettings.AppendChild(xmlDoc.CreateElement("setting"));
                 XmlAttribute na = xmlDoc.CreateAttribute("name");
                 na.Value = name;
                 newsetting.Attributes.SetNamedItem(na);

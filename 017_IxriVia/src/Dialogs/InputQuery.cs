@@ -39,7 +39,7 @@ namespace IxriVia.Dialogs
         /// </summary>
         public static bool Show(String text, String caption, ref String strValue, ValidateString validateString, int width)
         {
-            InputQuery dlg = new InputQuery();
+            using InputQuery dlg = new InputQuery();
             
             dlg.Width = width;
             dlg.Text = caption; 

@@ -122,8 +122,8 @@ namespace IxriVia.ImageProcessing
             //determine intersection
             int x0 = Math.Max(-destX, 0);
             int y0 = Math.Max(-destY, 0);
-            int w = Math.Min(source.Width - x0, this.Width - destX);
-            int h = Math.Min(source.Height - y0, this.Height - destY);
+            int w = Math.Min(source.Width - x0, this.Width - Math.Max(destX, 0));
+            int h = Math.Min(source.Height - y0, this.Height - Math.Max(destY, 0));
             destX = Math.Max(destX, 0);
             destY = Math.Max(destY, 0);
 

@@ -216,9 +216,9 @@ namespace IxriVia.ImageProcessing
         public Bitmap GetBitmap(Rectangle srcRect)
         {
             Bitmap result = new Bitmap(srcRect.Width, srcRect.Height, PixelFormat.Format24bppRgb);
-            // A negative offset in the whole image at scale 1 places srcRect's top-left at the
-            // bitmap origin.
-            PaintToBitmap(result, new Point(-srcRect.Left, -srcRect.Top), 1);
+            // PaintToBitmap's location is the source point drawn at the bitmap origin, so srcRect's
+            // top-left lands there at scale 1.
+            PaintToBitmap(result, srcRect.Location, 1);
             return result;
         }
 
@@ -344,8 +344,8 @@ namespace IxriVia.ImageProcessing
         {
             try
             {
-                Bitmap bmp = new Bitmap(fileName);
-                Assign(bmp);
+                using (Bitmap bmp = new Bitmap(fileName))
+                    Assign(bmp);
             }
             catch (Exception ex)
             {

@@ -59,7 +59,7 @@ namespace IxriVia.ImageProcessing.Operations
     public partial class AdaptiveMedianFilterOperation : BitmapOperation
     {       
         /// <summary>
-        /// Per-plane caches, reused across Apply calls until a setter clears them.
+        /// Per-plane caches, reused across Apply calls until a setter or SourceChanged clears them.
         /// </summary>
         private PlanarBitmap _medianBitmap;
         private PlanarBitmap _weightBitmap;
@@ -115,6 +115,15 @@ namespace IxriVia.ImageProcessing.Operations
                     _highpassFilter.Scale = value;
                 }
             }
+        }
+
+        /// <summary>
+        /// A new source makes the cached medians and weights stale.
+        /// </summary>
+        public override void SourceChanged()
+        {
+            _medianBitmap = null;
+            _weightBitmap = null;
         }
 
         protected override void ApplyToPlane(BitmapPlane srcPlane, BitmapPlane dstPlane)

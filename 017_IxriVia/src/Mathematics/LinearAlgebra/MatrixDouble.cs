@@ -78,8 +78,9 @@ namespace IxriVia.Mathematics.LinearAlgebra
         {
             New(source.NRows, source.NCols);
             // Array.Copy runs over the flattened row-major layout; New has already given both the
-            // same shape.
-            System.Array.Copy(source._elements, _elements, Size);
+            // same shape. An empty source, which may have no array, copies nothing.
+            if (Size > 0)
+                System.Array.Copy(source._elements, _elements, Size);
         }
 
         /// <summary>

@@ -80,8 +80,10 @@ namespace IxriVia.Mathematics.LinearAlgebra
         {
             New(source.NRows, source.NCols);
             // Array.Copy flattens both 2D arrays row-major, so Size elements copy the whole matrix
-            // once New has matched the shape.
-            Array.Copy(source._elements, _elements, Size);
+            // once New has matched the shape. An empty source, which may have no array, copies
+            // nothing.
+            if (Size > 0)
+                Array.Copy(source._elements, _elements, Size);
         }
 
         /// <summary>
@@ -145,9 +147,9 @@ namespace IxriVia.Mathematics.LinearAlgebra
                     {
                         // end of value
                         found = false;
-                        // float.Parse uses the current culture, so the decimal separator the text
-                        // needs depends on the machine's settings.
-                        _elements[row, col] = float.Parse(str);
+                        // Read with the invariant culture, as SaveToFile writes, so a decimal point
+                        // is read the same on every machine.
+                        _elements[row, col] = float.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
                         col++;
                         if (source[i] == '\r')
                         {
@@ -211,7 +213,7 @@ namespace IxriVia.Mathematics.LinearAlgebra
             for (int r = 0; r < NRows; r++)
             {
                 for (int c = 0; c < NCols; c++)
-                    text.Append(c == 0 ? "" : " ").Append(_elements[r, c].ToString("R"));
+                    text.Append(c == 0 ? "" : " ").Append(_elements[r, c].ToString("R", System.Globalization.CultureInfo.InvariantCulture));
                 text.AppendLine();
             }
             System.IO.File.WriteAllText(fileName, text.ToString());

@@ -59,8 +59,8 @@ namespace IxriVia.Utilities.Exceptions
                 try
                 {
                     // The first argument is the message text and the second the caption.
-                    MessageBox.Show("Fatal Error", 
-                                    "Fatal Error. The application will terminate.", 
+                    MessageBox.Show("Fatal Error. The application will terminate.", 
+                                    "Fatal Error", 
                                     MessageBoxButtons.OK, 
                                     MessageBoxIcon.Stop);
                 }
