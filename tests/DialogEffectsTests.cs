@@ -32,6 +32,8 @@ namespace Tests
             Assert.Equal(Color.FromArgb(255, 255, 255, 255), b.GetPixel(1, 1));
             // past the right picture's width: its next row must not be read
             Assert.Equal(Color.FromArgb(255, 255, 255, 255), b.GetPixel(5, 1));
+            // and below its last row
+            Assert.Equal(Color.FromArgb(255, 255, 255, 255), b.GetPixel(3, 5));
         }
 
         [Fact]
@@ -49,7 +51,7 @@ namespace Tests
         }
 
         [Fact]
-        public void GridMakerDrawsALinkedCheckerboardFromTheTopLeft()
+        public void GridMakerDrawsALinkedCheckerboardAndDotsFromTheTopLeft()
         {
             string input = TestImage.Make(8, 8, (x, y) => Color.Gray);
             Bitmap b = RunDialog(f =>
@@ -64,6 +66,21 @@ namespace Tests
             Assert.Equal(white, b.GetPixel(4, 0));
             Assert.Equal(white, b.GetPixel(0, 4));
             Assert.Equal(blue, b.GetPixel(4, 4));
+            // dots sized by the picture's brightness: grey 192 gives a radius of 0.75 * 8 / 1.5 = 4 about
+            // (4,4) in every cell, whatever colour the pixel before was painted
+            string grey = TestImage.Make(16, 16, (x, y) => Color.FromArgb(192, 192, 192));
+            Bitmap dots = RunDialog(f =>
+            {
+                Find<NumericUpDown>(f, "nudStepX").Value = 8;
+                Find<ComboBox>(f, "cmbType").SelectedIndex = 2;
+                Find<ComboBox>(f, "cmbDrawMode").SelectedIndex = 3;
+                Find<CheckBox>(f, "cbUseVariation").Checked = true;
+            }, "GridMaker.EffectPlugin", grey, "--primary", "#FFFFFFFF", "--secondary", "#FF000000");
+            Color black = Color.FromArgb(255, 0, 0, 0);
+            Assert.Equal(white, dots.GetPixel(4, 4));
+            Assert.Equal(white, dots.GetPixel(1, 4));
+            Assert.Equal(black, dots.GetPixel(0, 4));
+            Assert.Equal(white, dots.GetPixel(12, 12));
         }
 
         [Fact]

@@ -46,6 +46,10 @@ namespace Tests
             Assert.Equal(10, same.GetPixel(3, 3).R);
             Bitmap greenIntoRed = TestImage.Render("Input To Output", input, "Amount1=Amount1Option1", "Amount2=Amount2Option2");
             Assert.Equal(Color.FromArgb(255, 200, 200, 30), greenIntoRed.GetPixel(3, 3));
+            // the dialog names Amount1, the channel written, Output, and Amount2, the one read, Input
+            string list = TestImage.Run("list").Output;
+            Assert.Contains("Amount1 \"Output\" default=Amount1Option1", list);
+            Assert.Contains("Amount2 \"Input\" default=Amount2Option1", list);
         }
 
         [Fact]
@@ -83,6 +87,9 @@ namespace Tests
             Color c = blurred.GetPixel(5, 10);
             Assert.InRange(c.R, 1, 254);
             Assert.Equal(Color.FromArgb(255, 255, 255, 255), blurred.GetPixel(5, 30));
+            // the point picker shows the whole picture, so Point 0,0 is its centre (20,20), not the
+            // selection's: (20,10) lies straight above it and its blur stays in its white column
+            Assert.Equal(Color.FromArgb(255, 255, 255, 255), blurred.GetPixel(20, 10));
         }
 
         [Fact]
@@ -92,9 +99,23 @@ namespace Tests
             Bitmap a = TestImage.Render("UntitledEffect.UntitledEffectPlugin", input, "Amount1=45");
             Bitmap b = TestImage.Render("UntitledEffect.UntitledEffectPlugin", input, "Amount1=-90");
             // (10,10), centre (20,20): both offsets bend to 10 * 10 / 20 = 5; at 45 degrees x reads
-            // 10 + (5 + 5) * 0.707 = 17, then y reads 10 + (10 - 17 + 5) * 0.707 = 8; at -90, (5,5)
-            Assert.Equal(TestImage.Load(input).GetPixel(17, 8), a.GetPixel(10, 10));
+            // 10 + (5 + 5) * 0.707 = 17, and y reads 10 + (5 + 5) * 0.707 = 17; at -90, (5,5)
+            Assert.Equal(TestImage.Load(input).GetPixel(17, 17), a.GetPixel(10, 10));
             Assert.Equal(TestImage.Load(input).GetPixel(5, 5), b.GetPixel(10, 10));
+        }
+
+        [Fact]
+        public void StrangeBulgerWrapsItsSamplesInsideTheSelection()
+        {
+            string input = Gradient();
+            // selection 20,20 to 40,40, centre (30,30), angle 0: (25,25) bends to (0, 20) and reads
+            // (25 + 25, 25 + 5) = (50,30), one selection width, 20, past (30,30)
+            Bitmap a = TestImage.Render("UntitledEffect.UntitledEffectPlugin", input, "Amount1=0", "--selection", "20,20,20,20");
+            Assert.Equal(TestImage.Load(input).GetPixel(30, 30), a.GetPixel(25, 25));
+            // one pixel wide at the left edge, so its midpoint is 0: (0,10) bends to (1, 5), reads
+            // (-1, 15) and wraps to (0,15)
+            Bitmap b = TestImage.Render("UntitledEffect.UntitledEffectPlugin", input, "Amount1=0", "--selection", "0,0,1,40");
+            Assert.Equal(TestImage.Load(input).GetPixel(0, 15), b.GetPixel(0, 10));
         }
     }
 }

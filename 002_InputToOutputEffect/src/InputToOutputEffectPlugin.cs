@@ -84,7 +84,7 @@ namespace InputToOutputEffect
         protected override ControlInfo OnCreateConfigUI(PropertyCollection props)
         {
             ControlInfo configUI = CreateDefaultConfigUI(props);
-            configUI.SetPropertyControlValue(PropertyNames.Amount1, ControlInfoPropertyNames.DisplayName, "Input");
+            configUI.SetPropertyControlValue(PropertyNames.Amount1, ControlInfoPropertyNames.DisplayName, "Output");
             PropertyControlInfo Amount1MapControl = configUI.FindControlForPropertyName(PropertyNames.Amount1);
             // Labels follow enum order (0 Red, 1 Green, 2 Blue, 3 Alpha), matching the channel
             // each value selects in Render.
@@ -92,7 +92,7 @@ namespace InputToOutputEffect
             Amount1MapControl.SetValueDisplayName(Amount1Options.Amount1Option2, "Green");
             Amount1MapControl.SetValueDisplayName(Amount1Options.Amount1Option3, "Blue");
             Amount1MapControl.SetValueDisplayName(Amount1Options.Amount1Option4, "Alpha");
-            configUI.SetPropertyControlValue(PropertyNames.Amount2, ControlInfoPropertyNames.DisplayName, "Output");
+            configUI.SetPropertyControlValue(PropertyNames.Amount2, ControlInfoPropertyNames.DisplayName, "Input");
             PropertyControlInfo RGBAmountControl = configUI.FindControlForPropertyName(PropertyNames.Amount2);
             RGBAmountControl.SetValueDisplayName(Amount2Options.Amount2Option1, "Red");
             RGBAmountControl.SetValueDisplayName(Amount2Options.Amount2Option2, "Green");

@@ -527,6 +527,7 @@ namespace LightRays
                                 System.Drawing.Color.FromArgb(0, alt1.R, alt1.G, alt1.B));
 
                                         dstArgs.Graphics.FillPolygon(linGrBrush, points, FillMode.Winding);
+                                        linGrBrush.Dispose();
                                     }
                                     catch
                                     {
@@ -543,6 +544,7 @@ namespace LightRays
                                 System.Drawing.Color.FromArgb(alt1.A, alt1.R, alt1.G, alt1.B));
 
                                         dstArgs.Graphics.FillPolygon(linGrBrush, points, FillMode.Winding);
+                                        linGrBrush.Dispose();
                                     }
                                     catch
                                     {
@@ -562,6 +564,7 @@ namespace LightRays
                                 System.Drawing.Color.FromArgb(alt2.A, alt2.R, alt2.G, alt2.B));
 
                                         dstArgs.Graphics.FillPolygon(linGrBrush, points, FillMode.Winding);
+                                        linGrBrush.Dispose();
                                     }
                                     catch
                                     {
@@ -578,6 +581,7 @@ namespace LightRays
                                 System.Drawing.Color.FromArgb(alt2.A, alt2.R, alt2.G, alt2.B));
 
                                         dstArgs.Graphics.FillPolygon(linGrBrush, points, FillMode.Winding);
+                                        linGrBrush.Dispose();
                                     }
                                     catch
                                     {
@@ -599,6 +603,8 @@ namespace LightRays
                             // ignores every gradient setting.
                             dstArgs.Graphics.DrawPolygon(myPen, points);
                         }
+                        myPen.Dispose();
+                        myBrush.Dispose();
 
                         // This ray's far edge becomes the next ray's near edge, so neighbours
                         // share one edge exactly.

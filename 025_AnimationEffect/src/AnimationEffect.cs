@@ -36,6 +36,9 @@ namespace AnimationEffect
 
         protected override void OnSetRenderInfo(EffectConfigToken parameters, RenderArgs dstArgs, RenderArgs srcArgs)
         {
+            // A render repeated without opening the dialog has no player to feed.
+            if (dlg == null)
+                return;
             dlg.Img = srcArgs.Bitmap;
             // ImgRect is set through Invoke so the assignment runs on the dialog's UI thread; Img
             // above is assigned directly from the calling thread.

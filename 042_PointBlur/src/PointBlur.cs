@@ -67,11 +67,11 @@ namespace PointBlur
         {
             
             Pair<double, double> p = (Pair<double, double>) newToken.GetProperty(PropertyNames.Point).Value;
-            Rectangle selection = this.EnvironmentParameters.GetSelection(this.EnvironmentParameters.SourceSurface.Bounds).GetBoundsInt();
-            // Maps the -1..1 control range onto 0..selection width. For example, 0.5 on a width of
-            // 200 gives 150.
-            double x = (p.First + 1) * selection.Width / 2;
-            double y = (p.Second + 1) * selection.Height / 2;
+            Rectangle image = this.EnvironmentParameters.SourceSurface.Bounds;
+            // Maps the -1..1 control range onto 0..image width, the picture the picker shows. For
+            // example, 0.5 on a width of 200 gives 150.
+            double x = (p.First + 1) * image.Width / 2;
+            double y = (p.Second + 1) * image.Height / 2;
             point = new Point((int)x, (int)y); 
 
             length = (int)newToken.GetProperty(PropertyNames.Length).Value;

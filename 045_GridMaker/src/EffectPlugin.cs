@@ -167,9 +167,10 @@ namespace GridMaker
                         // RGBB one back, RGBC the current bilinear sample. Every row restarts it
                         // from backColor.
                         RGBC = srcArgs.Surface.GetBilinearSample((float)x, (float)y);
+                        ColorBgra sample = RGBC;
 
                         // Counts how many samples in the window are real, up to 2. mySampleW is
-                        // reset on every pixel, so here it is always 1.
+                        // reset on every row, so it is 1 on the row's first pixel and 2 after.
                         if (mySampleW < 2)
                         {
                             mySampleW++;
@@ -262,6 +263,8 @@ namespace GridMaker
                         }
 
                         dstArgs.Surface[x, y] = RGBC;
+                        // The window goes on with the source sample, not the colour painted here.
+                        RGBC = sample;
 
                     }
                 }

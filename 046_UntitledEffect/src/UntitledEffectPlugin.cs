@@ -99,6 +99,9 @@ namespace UntitledEffect
             // Midpoint of the selection, e.g. Left 0 and Right 200 give 100.
             int midX = (selection.Left + selection.Right) / 2;
             int midY = (selection.Top + selection.Bottom) / 2;
+            // A selection one pixel across at the picture's left or top edge has its midpoint at 0.
+            if (midX <= 0) midX = 1;
+            if (midY <= 0) midY = 1;
 
             if (divisor <= 0) divisor = 1;
             for (int y = rect.Top; y < rect.Bottom; y++)
@@ -114,8 +117,9 @@ namespace UntitledEffect
                     maskY = maskY * maskY / midY;
 
                     // Rotates the curved offset by the chosen angle around the current pixel.
+                    int bentX = maskX;
                     maskX = (int)(x + (x - maskX) * Math.Cos(angle) + (y - maskY) * Math.Sin(angle));
-                    maskY = (int)(y + (x - maskX) * Math.Sin(angle) + (y - maskY) * Math.Cos(angle));
+                    maskY = (int)(y + (x - bentX) * Math.Sin(angle) + (y - maskY) * Math.Cos(angle));
                     // Code Translation
                     maskX -= centerPointX;     //Translate
                     maskY -= centerPointY;
@@ -130,19 +134,19 @@ namespace UntitledEffect
                         // Wrapping keeps samples inside the selection so the output tiles.
                         while (maskX < selection.Left)
                         {
-                            maskX += selection.Right;
+                            maskX += selection.Width;
                         }
                         while (maskX > selection.Right - 1)
                         {
-                            maskX -= selection.Right;
+                            maskX -= selection.Width;
                         }
                         while (maskY < selection.Top)
                         {
-                            maskY += selection.Bottom;
+                            maskY += selection.Height;
                         }
                         while (maskY > selection.Bottom - 1)
                         {
-                            maskY -= selection.Bottom;
+                            maskY -= selection.Height;
                         }
                     }
 
