@@ -142,6 +142,7 @@ public class EOPolyRgn2D
             MinY = pt.y;
 
         Prepared = false;
+        LastYScan = float.NegativeInfinity;
 
         int size = m_points.Count;
 
@@ -176,6 +177,8 @@ public class EOPolyRgn2D
         if (LastIntersections != null) LastIntersections.Clear();
         Prepared = false;
         LastYScan = float.NegativeInfinity;
+        MaxX = MaxY = float.MinValue;
+        MinX = MinY = float.MaxValue;
     }
 
     /// <summary>
@@ -579,9 +582,10 @@ public class EOPolyRgn2D
             Segments.Add(new EO2DLineSegment(new EOVector2D(m_points[count - 1].pos), new EOVector2D(m_points[count].pos)));
 
         // count now equals the point count; step back to the last index for the closing edge from
-        // last to first.
+        // last to first. A region with no points has no edges.
         count--;
-        Segments.Add(new EO2DLineSegment(new EOVector2D(m_points[count].pos), new EOVector2D(m_points[0].pos)));
+        if (m_points.Count > 0)
+            Segments.Add(new EO2DLineSegment(new EOVector2D(m_points[count].pos), new EOVector2D(m_points[0].pos)));
 
         Prepared = true;
     }

@@ -161,6 +161,9 @@ namespace PaintDotNet.Effects
 										*dstPixel = act.Apply(pxl);
 									else
 										*dstPixel = act.Apply(*dstPixel);
+									// Set lightness below rebuilds the pixel from these, so they take
+									// the adjusted saturation.
+									ObnozoRGBtoHSV((*dstPixel).R, (*dstPixel).G, (*dstPixel).B, ref hue, ref sat, ref lightness);
 								}
 								if (token.LAction == 1)
 								{

@@ -17,7 +17,7 @@ namespace PaintDotNet.Effects
 
         /// <summary>
         /// Rows above halfHeight take the row mirrored from the bottom, Height - y - 1; lower rows
-        /// are not written. Height 10 gives halfHeight 5: row 0 reads row 9, row 4 reads row 5.
+        /// take their own. Height 10 gives halfHeight 5: row 0 reads row 9, row 4 reads row 5.
         /// </summary>
         unsafe public override void Render(EffectConfigToken parameters, PaintDotNet.RenderArgs dstArgs, PaintDotNet.RenderArgs srcArgs, Rectangle[] rois, int startIndex, int length)
         {
@@ -35,6 +35,15 @@ namespace PaintDotNet.Effects
                         for (int x = r.Left; x < r.Right; x++)
                         {
                             *dstPtr = *srcArgs.Surface.GetPointAddressUnchecked(x, srcArgs.Height - y - 1);
+                            ++dstPtr;
+                        }
+                    }
+                    else
+                    {
+                        ColorBgra* dstPtr = dstArgs.Surface.GetPointAddressUnchecked(r.Left, y);
+                        for (int x = r.Left; x < r.Right; x++)
+                        {
+                            *dstPtr = *srcArgs.Surface.GetPointAddressUnchecked(x, y);
                             ++dstPtr;
                         }
                     }

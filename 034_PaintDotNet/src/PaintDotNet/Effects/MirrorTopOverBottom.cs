@@ -24,16 +24,14 @@ namespace PaintDotNet.Effects
 
                 for (int y = roi.Top; y < roi.Bottom; y++)
                 {
-					if (y < HalfHeight)
-						continue;
-
                     ColorBgra* dstPixelPtr = dstArgs.Surface.GetPointAddressUnchecked(roi.Left, y);
 
-                    // Source row is the vertical mirror y → Height - 1 - y. With height 6, row 5
-                    // takes row 0.
+                    // Rows above HalfHeight take their own source row, the others the vertical
+                    // mirror y → Height - 1 - y. With height 6, row 5 takes row 0.
+                    int srcY = (y < HalfHeight) ? y : srcArgs.Height - y - 1;
                     for (int x = roi.Left; x < roi.Right; x++)
                     {
-						*dstPixelPtr = *srcArgs.Surface.GetPointAddressUnchecked(x, srcArgs.Height - y - 1);
+						*dstPixelPtr = *srcArgs.Surface.GetPointAddressUnchecked(x, srcY);
 						
 						dstPixelPtr++;
                     }

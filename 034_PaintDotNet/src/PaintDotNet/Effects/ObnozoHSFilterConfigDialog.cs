@@ -80,6 +80,9 @@ namespace PaintDotNet.Effects
 
 			Hue1TrackBar.Value = (int)token.LHueRange;
 			Hue2TrackBar.Value = (int)token.UHueRange;
+			// Saturations 0.01..1 are track bar values 1..100.
+			Sat1TrackBar.Value = (int)Math.Round(token.LSatRange * 100);
+			Sat2TrackBar.Value = (int)Math.Round(token.USatRange * 100);
 
 			this.HueGBox.Text = "Hue Range (" + Convert.ToString(token.LHueRange) + " to " + Convert.ToString(token.UHueRange) + ")";
             this.SatRangeHdr.Text = "Saturation Range (" + Convert.ToString(token.LSatRange) + " to " + Convert.ToString(token.USatRange) + ")";
@@ -676,7 +679,7 @@ namespace PaintDotNet.Effects
             g.DrawLine(drawPen, cx + lsat * (float)Math.Cos(ang1rad), cy - lsat * -1 * (float)Math.Sin(ang1rad), cx + usat * (float)Math.Cos(ang1rad), cy - usat * -1 * (float)Math.Sin(ang1rad));
             g.DrawLine(drawPen, cx + lsat * (float)Math.Cos(ang2rad), cy - lsat * -1 * (float)Math.Sin(ang2rad), cx + usat * (float)Math.Cos(ang2rad), cy - usat * -1 * (float)Math.Sin(ang2rad));
             // Equal angles draw only the radial line, with no arc.
-            if (token.LHueRange == token.UHueRange) { return; }
+            if (token.LHueRange == token.UHueRange) { drawPen.Dispose(); return; }
             try
             {
                 if (token.LHueRange < token.UHueRange)

@@ -123,6 +123,7 @@ namespace PaintDotNet.Effects
             projectBM.UnlockBits(projectBmData);
 
             ImageBitmap.UnlockBits(bm);
+            if (PicBox.Image != null) PicBox.Image.Dispose();
             PicBox.Image = projectBM;
         }
 
@@ -273,7 +274,7 @@ namespace PaintDotNet.Effects
             float imgHeight = (float)thumbBM.Height;
 
             // Relies on ControlPointCount equalling token.verts.Length; NumControlPts_CheckChanged
-            // passes the same count to Reinit.
+            // sets both to the checked button's count.
             for (int i = 0; i < this.ControlPointCount; ++i)
             {
                 cpPen.Width = 2;
@@ -328,14 +329,16 @@ namespace PaintDotNet.Effects
         }
 
         /// <summary>
-        /// Also raised twice per switch, and each call passes the same count to Reinit.
+        /// Also raised twice per switch, and each call passes the same count. The token is
+        /// reinitialised only when its count differs, so loading a saved token keeps its vertices.
         /// </summary>
         private void NumControlPts_CheckChanged(object sender, EventArgs e)
         {
             if (FourRBtn.Checked) ControlPointCount = 4;
             else ControlPointCount = 8;
 
-            ((PDNOctagonalConfigToken)theEffectToken).Reinit(ControlPointCount);
+            if (((PDNOctagonalConfigToken)theEffectToken).verts.Length != ControlPointCount)
+                ((PDNOctagonalConfigToken)theEffectToken).Reinit(ControlPointCount);
             RenderImg();
 
             FinishTokenUpdate();
