@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using Xunit;
 
 namespace Tests
@@ -21,11 +22,36 @@ namespace Tests
         }
 
         [Fact]
+        public void ButtonsLoadsUnderAShortLanguageName()
+        {
+            // the labels' language is read once, when the class loads: in a fresh domain whose interface language is "Greek"
+            AppDomain domain = AppDomain.CreateDomain("Greek", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(RenderButtonsInGreek);
+                Assert.Equal("0", domain.GetData("result"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void RenderButtonsInGreek()
+        {
+            CultureInfo.CurrentUICulture = new CultureInfo("el");
+            var (code, text) = TestImage.Run("run", "Buttons", TestImage.Make(16, 16, (x, y) => Gray), TestImage.Temp("out.png"), "textBox=");
+            AppDomain.CurrentDomain.SetData("result", code + (code == 0 ? "" : ": " + text));
+        }
+
+        [Fact]
         public void WaterReflectionMirrorsWhatLiesAboveTheWaterline()
         {
             string input = TestImage.Make(64, 64, (x, y) => y < 32 ? Color.Red : Color.Blue);
             Assert.Equal(Color.FromArgb(255, 255, 0, 0), TestImage.Render("Water Reflection", input, "Distance=50").GetPixel(10, 40));
             Assert.Equal(Color.FromArgb(255, 0, 0, 255), TestImage.Render("Water Reflection", input, "Distance=100").GetPixel(10, 40));
+            // at Distance 0 the waterline is the top row, and the picture below it mirrors from the bottom up
+            Assert.Equal(Color.FromArgb(255, 0, 0, 255), TestImage.Render("Water Reflection", input, "Distance=0").GetPixel(10, 10));
             // the waves' sideways shift turns back only at the selection's right edge, not at its bottom row
             string stripes = TestImage.Make(96, 64, (x, y) => x % 4 < 2 ? Color.Black : Color.White);
             Bitmap whole = TestImage.Render("Water Reflection", stripes), part = TestImage.Render("Water Reflection", stripes, "--selection", "0,0,96,60");
@@ -87,6 +113,11 @@ namespace Tests
             Color killed = TestImage.Render("Kill Color", input, "--primary", "#FFFF0000").GetPixel(12, 12);
             Assert.InRange(killed.R - killed.G, -16, 16);
             Assert.Equal(Color.FromArgb(255, 255, 0, 0), TestImage.Render("Kill Color", input, "Amount1=#00FF00").GetPixel(12, 12));
+            // a red pixel between black ones, white rows above and below: a ring of radius 1 samples just its left and right neighbour
+            string line = TestImage.Make(5, 3, (x, y) => y != 1 ? Color.White : x == 2 ? Color.Red : Color.Black);
+            Assert.Equal(Color.FromArgb(255, 0, 0, 0), TestImage.Render("Kill Color", line, "Amount1=#FF0000", "Amount5=1", "Amount6=1", "Amount11=0").GetPixel(2, 1));
+            // a colour half the tone amount away is replaced half way, not wholly
+            Assert.InRange(TestImage.Render("Kill Color", line, "Amount1=#DC0000", "Amount5=1", "Amount6=1", "Amount11=0").GetPixel(2, 1).R, 100, 140);
         }
     }
 }

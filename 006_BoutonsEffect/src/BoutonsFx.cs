@@ -34,9 +34,10 @@ namespace BoutonsEffect
         
         /// <summary>
         /// The first six letters of the interface language's English name, lower-cased, select the
-        /// labels. "French (France)" gives "french", and any other language falls back to English.
+        /// labels. "French (France)" gives "french", and any other language falls back to English;
+        /// a shorter name, such as "Greek", is padded with spaces first.
         /// </summary>
-        public static string CICC = CultureInfo.CurrentUICulture.EnglishName.Substring(0, 6).ToLower();
+        public static string CICC = CultureInfo.CurrentUICulture.EnglishName.PadRight(6).Substring(0, 6).ToLower();
          public static List < FontFamily>  items1;
         public BoutonsFx()
             : base(BoutonsFx.StaticName, BoutonsFx.StaticImage, BoutonsFx.StaticSubMenuName, EffectFlags.Configurable)
@@ -235,7 +236,8 @@ namespace BoutonsEffect
 
               float widthgradient = 2;
             // Drawing goes straight onto the destination surface through this Graphics object.
-            Graphics Rg = new RenderArgs(base.DstArgs.Surface).Graphics;
+            using RenderArgs RgArgs = new RenderArgs(base.DstArgs.Surface);
+            Graphics Rg = RgArgs.Graphics;
             Rg.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.Default;
             Rg.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
             lock (DstArgs.Graphics)
@@ -246,7 +248,7 @@ namespace BoutonsEffect
                     // The whole button is redrawn for every region of interest, but clipping keeps
                     // each pass to its own rectangle. Without the clip, one call would paint over
                     // areas owned by other render calls.
-                    Rg.Clip = new Region(rect);
+                    Rg.SetClip(rect);
                      for (int y = rect.Top;  y < rect.Bottom; ++y)
                     {
                         for (int x = rect.Left; x < rect.Right; ++x)
@@ -259,12 +261,13 @@ namespace BoutonsEffect
                     // The pen is four pixels wide and centred on the ellipse edge, so it reaches
                     // two pixels inside the outline. The fill below is inset by those two pixels
                     // to meet it.
-                    Rg.DrawEllipse(new System.Drawing.Pen(contour, widthgradient * 2),
+                    using System.Drawing.Pen pen = new System.Drawing.Pen(contour, widthgradient * 2);
+                    Rg.DrawEllipse(pen,
                         new RectangleF((float)(xo + xr - TailleXBouton / 2f + Marge), (float)(yo + yr - TailleYBouton / 2f + Marge), (float)(TailleXBouton - 2 * Marge), (float)(TailleYBouton - 2 * Marge)));
 
                     // The brush spans the full button, not the inset ellipse, so the gradient
                     // stays the same whatever the margin.
-                    LinearGradientBrush brush = new LinearGradientBrush(new RectangleF((float)(xo + xr - TailleXBouton / 2f), (float)(yo + yr - TailleYBouton / 2f), (float)TailleXBouton, (float)TailleYBouton), fond, Color.White, LinearGradientMode.Vertical);
+                    using LinearGradientBrush brush = new LinearGradientBrush(new RectangleF((float)(xo + xr - TailleXBouton / 2f), (float)(yo + yr - TailleYBouton / 2f), (float)TailleXBouton, (float)TailleYBouton), fond, Color.White, LinearGradientMode.Vertical);
                     // set up gradient with 3 colors
                     ColorBlend cbl = new ColorBlend(3);
                     cbl.Colors = new Color[] { fond, fond, Color.White };
@@ -276,18 +279,20 @@ namespace BoutonsEffect
 
                     // The size is measured with the same font as DrawString so the text can be
                     // centred on the button.
-                    SizeF StringSize = Rg.MeasureString(textBox1, new System.Drawing.Font(police, policesize));
+                    using System.Drawing.Font font = new System.Drawing.Font(police, policesize);
+                    using System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(couleurTexte);
+                    SizeF StringSize = Rg.MeasureString(textBox1, font);
 
                     // The text is centred on the selection and then shifted by the offset times
                     // half the selection size. With xr = 99.5 and an offset of 0.5, it moves about
                     // 49.75 pixels to the right.
-                    Rg.DrawString(textBox1, new System.Drawing.Font(police, policesize), new System.Drawing.SolidBrush(couleurTexte), (float)(xo + xr - (StringSize.Width / 2 - xr * TxOffset.First)), (float)(yo + yr - (StringSize.Height / 2 - yr * TxOffset.Second)));
+                    Rg.DrawString(textBox1, font, textBrush, (float)(xo + xr - (StringSize.Width / 2 - xr * TxOffset.First)), (float)(yo + yr - (StringSize.Height / 2 - yr * TxOffset.Second)));
 
                     // The highlight is drawn last so it lies over the text. It is half the
                     // button's width, starts just below the top edge, and is 1/3.5 of the button's
                     // height. TailleXBouton / 4 is integer division, so for 102 it gives 25. The
                     // brush rectangle is one pixel taller than the ellipse it fills.
-                    LinearGradientBrush highlight = new LinearGradientBrush(new RectangleF((float)(xo + xr - TailleXBouton / 4), (float)(yo + yr - TailleYBouton / 2f + Marge + 2 * widthgradient), (float)(TailleXBouton / 2f), (float)TailleYBouton / 3.5f + 1), Color.White, Color.Transparent, LinearGradientMode.Vertical);
+                    using LinearGradientBrush highlight = new LinearGradientBrush(new RectangleF((float)(xo + xr - TailleXBouton / 4), (float)(yo + yr - TailleYBouton / 2f + Marge + 2 * widthgradient), (float)(TailleXBouton / 2f), (float)TailleYBouton / 3.5f + 1), Color.White, Color.Transparent, LinearGradientMode.Vertical);
                     Rg.FillEllipse(highlight, new RectangleF((float)(xo + xr - TailleXBouton / 4), (float)(yo + yr - TailleYBouton / 2f + Marge + 2 * widthgradient), (float)(TailleXBouton / 2f), (float)TailleYBouton / 3.5f));
 
 

@@ -256,8 +256,8 @@ List<Property> props = new List<Property>();
                     double PI_2z = 0.0; 
                     // The wave period grows with distance from the waterline. With height 400,
                     // scale 10 and mw 200, PI_2 is 40, so at z = 300 the period is 40 * 100 / 200
-                    // = 20. If mw is 0, this divides by zero.
-                    PI_2z = PI_2 * (z - mw) / mw;
+                    // = 20. A waterline at row 0 (Distance 0) is divided as if at row 1, not by zero.
+                    PI_2z = PI_2 * (z - mw) / (mw == 0.0 ? 1.0 : mw);
                     // A row exactly on the waterline gives zero, which would divide by zero in
                     // both sine terms below, so it is replaced by a tiny nonzero value.
                     if (PI_2z == 0.0)

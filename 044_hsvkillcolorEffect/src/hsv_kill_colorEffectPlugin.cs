@@ -337,8 +337,8 @@ namespace hsv_kill_colorEffect
 		}
 
 		/// <summary>
-		/// Inverse of rgbtolab; the final channels are rounded and clamped to 0..255, as
-		/// out-of-gamut Lab values can exceed that range.
+		/// Inverse of rgbtolab, cubing above 0.206893034, the cube root of its 0.008856; the final
+		/// channels are rounded and clamped to 0..255, as out-of-gamut Lab values can exceed that range.
 		/// </summary>
 		private void labtorgb(double l, double a, double b, out byte R, out byte G, out byte B)
 		{
@@ -346,15 +346,15 @@ namespace hsv_kill_colorEffect
 			yy = (l + 16.0) / 116.0;
 			xx = yy + a / 500.0;
 			zz = yy - b / 200.0;
-			if (xx > 6.94564886016e-07)
+			if (xx > 0.206893034)
 				xx = xx * xx * xx;
 			else
 				xx = (xx - 16.0 / 116.0) / 7.787;
-			if (yy > 6.94564886016e-07)
+			if (yy > 0.206893034)
 				yy = yy * yy * yy;
 			else
 				yy = (yy - 16.0 / 116.0) / 7.787;
-			if (zz > 6.94564886016e-07)
+			if (zz > 0.206893034)
 				zz = zz * zz * zz;
 			else
 				zz = (zz - 16.0 / 116.0) / 7.787;
@@ -573,12 +573,13 @@ namespace hsv_kill_colorEffect
 						}
 					}
 					// When nothing usable was sampled, or the pixel is outside tolerance, the
-					// source pixel is kept.
+					// source pixel is kept; otherwise the ring average is mixed with the pixel's own
+					// Lab by the strength dist.
 					if (suml > 0)
 					{
-						LL = sumx / suml;
-						AA = suma / suml;
-						BB = sumb / suml;
+						LL = qcol[0] + (sumx / suml - qcol[0]) * dist;
+						AA = qcol[1] + (suma / suml - qcol[1]) * dist;
+						BB = qcol[2] + (sumb / suml - qcol[2]) * dist;
 						// Only RGB is replaced; the original alpha stays.
 						labtorgb(LL, AA, BB, out oq.R, out oq.G, out oq.B);
 						dst[x, y] = oq;
