@@ -25,22 +25,26 @@ namespace Tests
         public void ButtonsLoadsUnderAShortLanguageName()
         {
             // the labels' language is read once, when the class loads: in a fresh domain whose interface language is "Greek"
+            string input = TestImage.Make(16, 16, (x, y) => Gray), settings = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
             AppDomain domain = AppDomain.CreateDomain("Greek", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
+                domain.SetData("input", input);
                 domain.DoCallBack(RenderButtonsInGreek);
                 Assert.Equal("0", domain.GetData("result"));
             }
             finally
             {
                 AppDomain.Unload(domain);
+                // the domain's own TestImage chose a settings folder of its own
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", settings);
             }
         }
 
         private static void RenderButtonsInGreek()
         {
             CultureInfo.CurrentUICulture = new CultureInfo("el");
-            var (code, text) = TestImage.Run("run", "Buttons", TestImage.Make(16, 16, (x, y) => Gray), TestImage.Temp("out.png"), "textBox=");
+            var (code, text) = TestImage.Run("run", "Buttons", (string)AppDomain.CurrentDomain.GetData("input"), TestImage.Temp("out.png"), "textBox=");
             AppDomain.CurrentDomain.SetData("result", code + (code == 0 ? "" : ": " + text));
         }
 
