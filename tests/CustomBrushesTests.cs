@@ -52,9 +52,14 @@ namespace Tests
                 }
             };
             timer.Start();
+            int[] listed = null;
             Action<Form> paint = f =>
             {
                 ListBox brushes = (ListBox)Field(Field(f, "brushList1"), "brushListMain");
+                // Add Brush reindexes after copying a brush in: the list is built again, not added to
+                listed = new[] { brushes.Items.Count, 0 };
+                GlobalData.OnNeedsReindex();
+                listed[1] = brushes.Items.Count;
                 brushes.SelectedItem = brushes.Items.Cast<BrushItem>().First(b => b.BrushPath.EndsWith("thebrush.png"));
                 ((ToolStripNumericUpDown)Field(f, "sizePicker")).Value = 16;
                 Control canvas = (Control)Field(f, "pictureBoxCanvas");
@@ -65,6 +70,7 @@ namespace Tests
             };
             Bitmap result = TestImage.Render(paint, effect, input);
             timer.Dispose();
+            Assert.Equal(listed[0], listed[1]);
             Assert.Equal(Color.FromArgb(255, 0, 0, 0), result.GetPixel(10, 10));
             Assert.Equal(Color.FromArgb(255, 255, 255, 255), result.GetPixel(30, 30));
         }

@@ -25,12 +25,17 @@ namespace Tests
             string input = Halves();
             using (Bitmap plain = Render(null, "Kaleidoscope", input))
             using (Bitmap opposite = Render(null, "Kaleidoscope", input, "SelPce=8"))
+            using (Bitmap offset = Render(null, "Kaleidoscope", input, "--selection", "40,20,80,40"))
             {
                 // 16 wedges about (60,30): (62,10) in wedge 12 and (62,50) in wedge 4 are turned back
                 // into the first wedge, to (80,32) below its axis and (80,28) above it
                 Assert.Equal(Color.Blue.ToArgb(), plain.GetPixel(62, 10).ToArgb());
                 Assert.Equal(Color.Red.ToArgb(), plain.GetPixel(62, 50).ToArgb());
                 Assert.Equal(Color.Red.ToArgb(), opposite.GetPixel(85, 32).ToArgb());
+                // the selection 40,20,80,40 takes a disk of its own half height, 20, about (80,40): (80,25) is
+                // turned into the blue first wedge, (55,25), 29 away, keeps its red
+                Assert.Equal(Color.Blue.ToArgb(), offset.GetPixel(80, 25).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), offset.GetPixel(55, 25).ToArgb());
             }
         }
 

@@ -534,8 +534,11 @@ namespace CustomBrushesMini
             {
                 return;
             }
-            e.Graphics.DrawImage(new Bitmap(GlobalData.image.CreateAliasedBitmap()), 0, 0, pictureBoxCanvas.Width,
-                                 pictureBoxCanvas.Height);
+            using (Bitmap alias = GlobalData.image.CreateAliasedBitmap(), canvas = new Bitmap(alias))
+            {
+                e.Graphics.DrawImage(canvas, 0, 0, pictureBoxCanvas.Width,
+                                     pictureBoxCanvas.Height);
+            }
         }
 
         protected override void InitialInitToken()
@@ -784,7 +787,11 @@ namespace CustomBrushesMini
                     ModeDirectory.GetBrushModes()[GlobalData.BrushType].DrawBrush(t, bb, bbsz,
                                                                                   new Point((int) newpnt.X,
                                                                                             (int) newpnt.Y));
-                    GlobalData.g.DrawImage(new Bitmap(t.CreateAliasedBitmap()), newpnt);
+                    using (Bitmap alias = t.CreateAliasedBitmap(), stamp = new Bitmap(alias))
+                    {
+                        GlobalData.g.DrawImage(stamp, newpnt);
+                    }
+                    t.Dispose();
                 }
             }
             pictureBoxCanvas.Invalidate();

@@ -139,6 +139,7 @@ namespace CustomBrushesMini
             {
                 this.components.Dispose();
             }
+            GlobalData.NeedsReindex -= new EventHandler(GlobalData_NeedsReindex);
             base.Dispose(disposing);
         }
         private void InitializeComponent()
@@ -601,7 +602,11 @@ namespace CustomBrushesMini
         void PBrushMode.DrawBrush(Surface scratch, System.Drawing.Image brush,
             Size size, Point brushLoc)
         {
-            scratch.CopySurface(Surface.CopyFromBitmap(new Bitmap(brush, size)));
+            using (Bitmap sized = new Bitmap(brush, size))
+            using (Surface copy = Surface.CopyFromBitmap(sized))
+            {
+                scratch.CopySurface(copy);
+            }
         }
     }
 
@@ -767,7 +772,11 @@ namespace CustomBrushesMini
         void PBrushMode.DrawBrush(Surface scratch, System.Drawing.Image brush,
             Size size, Point brushLoc)
         {
-            scratch.CopySurface(Surface.CopyFromBitmap(new Bitmap(brush, size)));
+            using (Bitmap sized = new Bitmap(brush, size))
+            using (Surface copy = Surface.CopyFromBitmap(sized))
+            {
+                scratch.CopySurface(copy);
+            }
         }
     }
 }

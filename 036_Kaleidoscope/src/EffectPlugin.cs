@@ -79,10 +79,10 @@ namespace Kaleidoscope
 			// With a selection spanning x 0..200 and y 0..100, the centre is (100, 50).
 			long yc = ((selection.Bottom - selection.Top) / 2) + selection.Top;
 			// Setup maximum radius
-			long radius = xc;
-			// The radius is the smaller of the centre's two coordinates, then scaled by RadAdj
-			// percent in integer arithmetic, e.g. 50 * 80 / 100 = 40.
-			if (radius > yc) radius = yc;
+			long radius = xc - selection.Left;
+			// The radius is the smaller of the selection's half width and half height, then scaled
+			// by RadAdj percent in integer arithmetic, e.g. 50 * 80 / 100 = 40.
+			if (radius > yc - selection.Top) radius = yc - selection.Top;
 			radius = (long)(radius * radAdj / 100);
 
 			// Main loop.

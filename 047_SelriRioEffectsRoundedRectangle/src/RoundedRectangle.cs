@@ -88,6 +88,7 @@ namespace SelriRio.Effects.RoundedRectangle
                 if (buffer_render_args != null)
                 {
                     buffer_render_args.Dispose();
+                    buffer_render_args = null;
                 }
             }
             catch { }
@@ -116,9 +117,9 @@ namespace SelriRio.Effects.RoundedRectangle
             int startIndex,
             int length)
         {
-            // Only rois[startIndex] to rois[startIndex + length - 1] are copied. The buffer must
-            // already exist when this runs.
-            dstArgs.Surface.CopySurface(buffer_render_args.Surface, rois, startIndex, length);
+            // Only rois[startIndex] to rois[startIndex + length - 1] are copied. Without a buffer,
+            // because drawing it failed, the source is copied unchanged.
+            dstArgs.Surface.CopySurface(buffer_render_args == null ? srcArgs.Surface : buffer_render_args.Surface, rois, startIndex, length);
         }
 
         private void GenerateSurface(
@@ -183,8 +184,9 @@ namespace SelriRio.Effects.RoundedRectangle
                 }
 
                 // A stroke is centred on its path, so half the pen width lies on each side of it.
-                // For example, a brush width of 4 gives an inset of 2.
-                float half_pen_width = pen_width / 2.0f;
+                // For example, a brush width of 4 gives an inset of 2. A fill-only shape has no
+                // stroke, so neither its bounds nor its radii are inset.
+                float half_pen_width = this.parameters.outline ? pen_width / 2.0f : 0.0f;
 
                 PdnRegion selectionRegion =
                     base.EnvironmentParameters.GetSelection(srcArgs.Bounds);
@@ -536,7 +538,9 @@ namespace SelriRio.Effects.RoundedRectangle
             }
             catch (Exception ex)
             {
-                // Drawing errors are reported to the user and not rethrown.
+                // Drawing errors are reported to the user and not rethrown. The failed buffer is
+                // dropped, so the picture stays as it was and the next call draws again.
+                DisposeAll();
                 MessageBox.Show(
                     "An error occurred while generating surface:\n\n" + ex.Message,
                     "Generating Surface...");

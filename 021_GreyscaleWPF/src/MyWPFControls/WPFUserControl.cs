@@ -21,6 +21,9 @@ namespace MyWPFControls {
 		private bool ignore = false;
 		private Surface originalThumbnail;
 		public EventHandler OnFinishUpdate;
+
+		[System.Runtime.InteropServices.DllImport("gdi32.dll")]
+		private static extern bool DeleteObject(IntPtr hObject);
 		
 		public WPFUserControl() : base() {
 			InitializeComponent();
@@ -49,6 +52,8 @@ namespace MyWPFControls {
 			thumbnail2.Thumbnail.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(ptr, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
 			thumbnail3.Thumbnail.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(ptr, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
 			thumbnail4.Thumbnail.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(ptr, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+			DeleteObject(ptr);
+			bmp.Dispose();
 
 			// Preset weights are in percent. Preset 1 is the token defaults rounded to whole
 			// numbers.
@@ -86,11 +91,17 @@ namespace MyWPFControls {
 					Thumbnail2[mx, my] = mycolor;
 				}
 			
-			Bitmap bmp;
+			Bitmap bmp = null;
+			IntPtr hbitmap = IntPtr.Zero;
 			try {
 				bmp = new Bitmap(Thumbnail2.CreateAliasedBitmap());
-				target.Thumbnail.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bmp.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-			} catch (System.Exception) { }
+				hbitmap = bmp.GetHbitmap();
+				target.Thumbnail.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hbitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+			} catch (System.Exception) { } finally {
+				DeleteObject(hbitmap);
+				if (bmp != null) bmp.Dispose();
+				Thumbnail2.Dispose();
+			}
 			
 			// Every thumbnail render also refreshes the canvas preview while Preview is checked.
 			if (previewCheckbox.IsChecked.HasValue && previewCheckbox.IsChecked.Value) {
