@@ -99,11 +99,15 @@ namespace Tests
             string input = TestImage.Make(96, 96, (x, y) => Color.Gray);
             Bitmap box = TestImage.Render("Speech Bubble", input, "Amount2=-1,-1", "Amount6=Hi", "Amount7=[FontFamily: Name=DejaVu Sans]", "--secondary", "#FFFF00");
             Bitmap oval = TestImage.Render("Speech Bubble", input, "Amount2=-1,-1", "Amount6=Hi", "Amount7=[FontFamily: Name=DejaVu Sans]", "Amount1=Amount1Option2", "--secondary", "#FFFF00");
+            Bitmap inSelection = TestImage.Render("Speech Bubble", input, "Amount2=-1,-1", "Amount6=Hi", "Amount7=[FontFamily: Name=DejaVu Sans]", "--secondary", "#FFFF00", "--selection", "40,40,50,50");
             Assert.Equal(Color.FromArgb(255, 255, 255, 0), box.GetPixel(6, 6));
             Assert.Equal(Color.Gray.ToArgb(), oval.GetPixel(6, 6).ToArgb());
             Assert.Equal(Color.FromArgb(255, 255, 255, 0), oval.GetPixel(60, 30));
             Assert.Contains(Pixels(box, new Rectangle(10, 10, 30, 20)), c => c.R < 80 && c.G < 80);
             Assert.Equal(Color.Gray.ToArgb(), box.GetPixel(90, 90).ToArgb());
+            // the position is taken from the selection's corner
+            Assert.Equal(Color.FromArgb(255, 255, 255, 0), inSelection.GetPixel(85, 85));
+            Assert.Contains(Pixels(inSelection, new Rectangle(50, 50, 20, 8)), c => c.R < 80 && c.G < 80 && c.B < 80);
         }
     }
 }

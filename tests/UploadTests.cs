@@ -150,6 +150,27 @@ namespace Tests
         }
 
         [Fact]
+        public void Form_built_while_an_upload_is_in_progress_shows_its_progress()
+        {
+            int shown = -1;
+            GlobalData.UploadProgress = 40;
+            GlobalData.UploadInProgress = true;
+            try
+            {
+                TestImage.Render(form =>
+                {
+                    shown = form.Controls.OfType<ProgressBar>().Single().Value;
+                    form.DialogResult = DialogResult.Cancel;
+                }, "ImageShackUpload.EffectPlugin", TestImage.Make(4, 4, (x, y) => Color.Gray)).Dispose();
+            }
+            finally
+            {
+                GlobalData.UploadInProgress = false;
+            }
+            Assert.Equal(40, shown);
+        }
+
+        [Fact]
         public void Account_settings_are_saved_and_read_back_without_separators()
         {
             string[] typed = { "ftp.example.org", "pdn", "se|cret", "img", "files.example.org" };

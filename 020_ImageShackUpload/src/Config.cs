@@ -50,7 +50,7 @@ namespace ImageShackUpload
             {
                 if (!allSites[i].Enabled())
                 {
-                    break;
+                    continue;
                 }
 
                 resulting.Add(allSites[i]);

@@ -344,7 +344,6 @@ namespace ImageShackUpload
                 else
                 {
                     bar.Value = GlobalData.UploadProgress;
-                    ProcessProgressBar(bar);
                 }
             }
         }

@@ -15,9 +15,10 @@ namespace ImageShackUpload
             req.Method = "POST";
             byte[] bytes = System.Text.Encoding.UTF8.GetBytes(parameters);
             req.ContentLength = bytes.Length;
-            Stream os = req.GetRequestStream();
-            os.Write(bytes, 0, bytes.Length);
-            os.Close();
+            using (Stream os = req.GetRequestStream())
+            {
+                os.Write(bytes, 0, bytes.Length);
+            }
 
             // Get response and stream.
             WebResponse resp = req.GetResponse();
@@ -26,11 +27,11 @@ namespace ImageShackUpload
                 throw new Exception("Bad response from server.");
             }
 
-            StreamReader sr = new StreamReader(resp.GetResponseStream());
-            string returnMe = sr.ReadToEnd();
-            sr.Close();
-
-            return returnMe;
+            using (resp)
+            using (StreamReader sr = new StreamReader(resp.GetResponseStream()))
+            {
+                return sr.ReadToEnd();
+            }
         }
 
         public static string DoGet(string url)

@@ -348,13 +348,14 @@ namespace SpiralTextEffect
                 SolidBrush stringBrush = new SolidBrush(System.Drawing.Color.FromArgb(primaryColor.A, primaryColor.R, primaryColor.G, primaryColor.B));
                 // The drawing surface for this Graphics is dst, the same surface that was filled
                 // with the source pixels above.
-                Graphics g = new RenderArgs(dst).Graphics;
+                RenderArgs renderArgs = new RenderArgs(dst);
+                Graphics g = renderArgs.Graphics;
 
                 // AntiAlias formation
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
 
                 // Smaller processing
-                g.Clip = new Region(rect);
+                g.SetClip(rect);
 
                 // Adjust starting degree to start along+X axis
                 float firstangle = 360;
@@ -390,16 +391,19 @@ namespace SpiralTextEffect
                     // B, I, BI---Defaul: Regular
                     if ((Bold == false) && (Italic == true))
                     {
+                        stringFont.Dispose();
                         stringFont = new Font(DISPLAYFONT, (float)currentFontSize, FontStyle.Italic);
                     }
 
                     if ((Bold == true) && (Italic == false))
                     {
+                        stringFont.Dispose();
                         stringFont = new Font(DISPLAYFONT, (float)currentFontSize, FontStyle.Bold);
                     }
 
                     if ((Bold == true) && (Italic == true))
                     {
+                        stringFont.Dispose();
                         stringFont = new Font(DISPLAYFONT, (float)currentFontSize, FontStyle.Bold | FontStyle.Italic);
                     }
 
@@ -431,7 +435,12 @@ namespace SpiralTextEffect
                         // Draw strings one by one
                         g.DrawString(WarehouseChar[i], stringFont, stringBrush, finer, (RADIUS - dist));
                     }
+
+                    stringFont.Dispose();
                 }
+
+                renderArgs.Dispose();
+                stringBrush.Dispose();
             }
 
         }

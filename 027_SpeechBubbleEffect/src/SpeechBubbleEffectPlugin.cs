@@ -292,18 +292,20 @@ namespace SpeechBubbleEffect
             double X = (Amount2.First + 1.0) / 2.0;
             double Y = (Amount2.Second + 1.0) / 2.0;
 
-            // Turns the 0..1 fraction into pixels of the selection size; for example, w = 400 and
-            // X = 0.5 give x1 = 200. Every shape below is drawn relative to this point.
-            int x1 = (int)System.Math.Round(X * (double)w);
-            int y1 = (int)System.Math.Round(Y * (double)h);
+            // Turns the 0..1 fraction into pixels of the selection size from the selection's
+            // corner; for example, w = 400 and X = 0.5 give x1 = selection.Left + 200. Every shape
+            // below is drawn relative to this point.
+            int x1 = selection.Left + (int)System.Math.Round(X * (double)w);
+            int y1 = selection.Top + (int)System.Math.Round(Y * (double)h);
 
             // A Graphics object is created per tile over the destination surface, so the settings
             // below apply only to this call.
-            System.Drawing.Graphics g = new RenderArgs(dst).Graphics;
+            RenderArgs renderArgs = new RenderArgs(dst);
+            System.Drawing.Graphics g = renderArgs.Graphics;
             g.TextRenderingHint = TextRenderingHint.AntiAlias;
             // Each call paints only one tile of the render region. Clipping to that tile keeps the
             // bubble from being drawn over tiles that other calls handle.
-            g.Clip = new System.Drawing.Region(rect);
+            g.SetClip(rect);
             // After this translate, all bubble coordinates and the text offset are measured from
             // (x1, y1), not from the image corner.
             g.TranslateTransform(x1, y1);
@@ -449,6 +451,11 @@ namespace SpeechBubbleEffect
             // The text starts 10 px inside the bubble origin, shifted by the X and Y text offsets
             // (0..100).
             g.DrawString(Amount6, drawFont, brush1, (10 + Amount9), (10 + Amount10));
+            drawFont.Dispose();
+            renderArgs.Dispose();
+            pen1.Dispose();
+            brush1.Dispose();
+            brush2.Dispose();
        }
     }
 }

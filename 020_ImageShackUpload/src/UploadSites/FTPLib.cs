@@ -43,23 +43,26 @@ namespace ImageShackUpload.UploadSites
             var request = this.getRequest(WebRequestMethods.Ftp.UploadFile, name);
 
             // Get the request stream.
-            Stream stream = request.GetRequestStream();
-
-            // Write bytes of image to the ftp stream.
-            for (int current = 0; current < data.Length; current++)
+            using (Stream stream = request.GetRequestStream())
             {
-                stream.WriteByte(data[current]);
-                decimal oneProcent = data.Length / (decimal)100;
-                decimal current2 = current / oneProcent;
-                GlobalData.UploadProgress = (int)current2;
+                // Write bytes of image to the ftp stream.
+                for (int current = 0; current < data.Length; current++)
+                {
+                    stream.WriteByte(data[current]);
+                    decimal oneProcent = data.Length / (decimal)100;
+                    decimal current2 = current / oneProcent;
+                    GlobalData.UploadProgress = (int)current2;
+                }
+
+                // Close all streams.
+                stream.Close();
             }
 
-            // Close all streams.
-            stream.Close();
-
             // Get the response and report success or failure.
-            FtpWebResponse ftpWebResponse = (FtpWebResponse)request.GetResponse();
-            return ftpWebResponse.StatusCode;
+            using (FtpWebResponse ftpWebResponse = (FtpWebResponse)request.GetResponse())
+            {
+                return ftpWebResponse.StatusCode;
+            }
         }
     }
 }

@@ -60,13 +60,13 @@ namespace ImageShackUpload.UploadSites
                 return "";
 
             UserToken token = pbn.RequestUserToken();
-            // Fields are joined with '-', so a field containing '-' shifts every later field when
-            // UploadImage splits it.
+            // Fields are joined with spaces, which none of them holds; a username, subdomain or
+            // home address may hold '-'.
             string data =
-                token.Token + "-"
-                + token.TokenSecret + "-"
-                + token.Username + "-"
-                + token.Subdomain + "-"
+                token.Token + " "
+                + token.TokenSecret + " "
+                + token.Username + " "
+                + token.Subdomain + " "
                 + token.UserHomeUrl;
             return data;
         }
@@ -81,9 +81,11 @@ namespace ImageShackUpload.UploadSites
         string ISite.UploadImage(Image image, string token)
         {
             PhotobucketNet.Photobucket pbn = GetPBN();
-            // Only the text before the first '|' holds the token; fewer than five '-' parts throws
+            // Only the text before the first '|' holds the token; one saved before its fields were
+            // joined with spaces is split at '-'. Fewer than five parts throws
             // IndexOutOfRangeException.
-            string[] tokSpl = token.Split('|')[0].Split('-');
+            string tokText = token.Split('|')[0];
+            string[] tokSpl = tokText.Split(tokText.Contains(" ") ? ' ' : '-');
             UserToken tok = new UserToken(tokSpl[0], tokSpl[1], tokSpl[2], tokSpl[3], tokSpl[4]);
             pbn.UserToken = tok;
             // Fixed temp file name, so concurrent uploads overwrite each other's file.
