@@ -46,8 +46,12 @@ namespace PaintDotNet.Effects
             ColorBgra primary = EnvironmentParameters.PrimaryColor;
             ColorBgra secondary = EnvironmentParameters.SecondaryColor;
             // The generator is reseeded with Amount3 for every rectangle, so one seed always
-            // yields the same sequence of heights, drawn one per column from rect.Left.
+            // yields the same sequence of heights, drawn one per column from selection.Left.
             Random rand = new Random(Amount3);
+            for (int i = selection.Left; i < rect.Left; i++)
+            {
+                rand.Next(selection.Height);
+            }
             float x = 0.0f;
             for (int i = rect.Left; i < rect.Right; i++)
             {
@@ -60,18 +64,19 @@ namespace PaintDotNet.Effects
                     switch (Amount1)
                     {
                         case 0:
-                            // Top anchor: x is 1 at j = 0 and falls to 0 at j = height.
-                            x = (float)(height - j) / (float)height;
+                            // Top anchor: x is 1 at the selection's top row and falls to 0
+                            // height rows below it.
+                            x = (float)(height - (j - selection.Top)) / (float)height;
                             break;
                         case 1:
-                            // Centre anchor: x is 0.5 at j = selection.Height/2 and moves by 1
+                            // Centre anchor: x is 0.5 at the selection's middle row and moves by 1
                             // over a band of height rows centred there.
-                            x = (float)(height + selection.Height - 2 * j) / (float)(2 * height);
+                            x = (float)(height + selection.Height - 2 * (j - selection.Top)) / (float)(2 * height);
                             break;
                         case 2:
-                            // Bottom anchor: x is 0 at j = selection.Height and reaches 1 at j =
-                            // selection.Height - height.
-                            x = (float)(selection.Height - j) / (float)height;
+                            // Bottom anchor: x is 0 at j = selection.Bottom and reaches 1 at j =
+                            // selection.Bottom - height.
+                            x = (float)(selection.Bottom - j) / (float)height;
                             break;
                     }
                     // Clamping keeps x a valid blend weight between 0 and 1.

@@ -36,9 +36,10 @@ namespace PaintDotNet.Effects
 			long cy = (long)((float)width / 2f + (float)selection.Left);
 			long cx = (long)((float)height / 2f + (float)selection.Top);
 			ColorBgra pixelColor;
-			// Slider values act as percentages, e.g. Amount1 = 50 with cx = 200 gives num = -100.
-			float num = -(float)(Amount1 * cx) / 100f;
-			float num2 = (float)(Amount2 * cy) / 100f;
+			// Slider values act as percentages of the selection's half-size, e.g. Amount1 = 50 with
+			// cx 200 rows below selection.Top gives num = -100.
+			float num = -(float)(Amount1 * (cx - selection.Top)) / 100f;
+			float num2 = (float)(Amount2 * (cy - selection.Left)) / 100f;
 			float num3 = 2f;
 			for (int y = rect.Top; y < rect.Bottom; ++y)
 			{

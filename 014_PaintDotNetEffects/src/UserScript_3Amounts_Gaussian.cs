@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Text;
@@ -69,19 +70,19 @@ namespace PaintDotNet.Effects
                     // content there.
                     if (srcRegion.IsVisible(x, y))
                     {
-                        // Divides by the center coordinate itself, so with Left at 0, x = 0 maps
-                        // to -1 and x = 2 * xcenter maps to +1.
-                        double X_Displacement = (double)(x - xcenter) / (double)(xcenter);
-                        double Y_Displacement = (double)(y - ycenter) / (double)(ycenter);
+                        // Divides by the half-size (at least 1), so x = selRect.Left maps to -1
+                        // and x = 2 * xcenter - selRect.Left maps to +1.
+                        double X_Displacement = (double)(x - xcenter) / (double)Math.Max(xcenter - selRect.Left, 1);
+                        double Y_Displacement = (double)(y - ycenter) / (double)Math.Max(ycenter - selRect.Top, 1);
                         // The polynomial is zero where X equals Y, at X = ±x_fact and at Y =
                         // ±y_fact, so those pixels get value 0.5.
                         double value = 0.5 + (X_Displacement - Y_Displacement) * (X_Displacement - x_fact) * (X_Displacement + x_fact) * (Y_Displacement - y_fact) * (Y_Displacement + y_fact);
                         CurrentPixel = src.GetBilinearSample(x, y);
                         // With z_fact 1.0, a value of 0.5 gives dim 128.
                         int dim = (int)(256 * value * z_fact);
-                        CurrentPixel.R = (byte)(CurrentPixel.R + dim);
-                        CurrentPixel.G = (byte)(CurrentPixel.G + dim);
-                        CurrentPixel.B = (byte)(CurrentPixel.B + dim);
+                        CurrentPixel.R = Utility.ClampToByte(CurrentPixel.R + dim);
+                        CurrentPixel.G = Utility.ClampToByte(CurrentPixel.G + dim);
+                        CurrentPixel.B = Utility.ClampToByte(CurrentPixel.B + dim);
                         dst[x, y] = CurrentPixel;
                     }
                 }

@@ -55,7 +55,7 @@ namespace PaintDotNet.Effects
             ColorBgra px;
             double a, b, c, d, f, k, q;
             //max r au nord au sud a l'est a l'ouest
-            double r = (Amount1 * (x0 > y0 ? y0 : x0) / 101);
+            double r = (Amount1 * (selectionWidth > selectionHeight ? selectionHeight / 2 : selectionWidth / 2) / 101);
             // a and b are the stretch point, scaled by the radius. The small constant offsets keep
             // it off the exact centre, so when Amount2 = 0, a is 0.11.
             a = (Amount2 * r / 52d) + 0.11;
@@ -126,10 +126,9 @@ namespace PaintDotNet.Effects
                                     { k2 = (-f + Math.Sqrt(f * f - d * q)) / d; }
                                     k3 = c * k2 + b - k;
                                     k = a * k3 - b * k2;
-                                    // When this happens, dst[x, y] is never written for this
-                                    // pixel.
+                                    // When this happens, the pixel is written unchanged.
                                     if (k==0)//just to be safe we advoid the crash if the issue remains.
-                                    {continue;}
+                                    {dst[x, y] = px; continue;}
                                 }
                                 // The pixel's cross product with the stretch point, divided by k,
                                 // gives the fraction that scales the edge point into the source
