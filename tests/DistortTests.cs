@@ -21,6 +21,10 @@ namespace Tests
             {
                 Assert.Equal(src.GetPixel(5, 15), whole.GetPixel(5, 15));
                 Assert.NotEqual(src.GetPixel(5, 20), whole.GetPixel(5, 20));
+                // every sample of the ramp is blue 100, also where the smoothing window reaches the waterline row
+                // (give or take the rounding of a partly transparent pixel)
+                for (int x = 0; x < 24; x++)
+                    Assert.InRange(whole.GetPixel(x, 16).B, 98, 100);
                 for (int y = 3; y < 30; y++)
                     for (int x = 0; x < 24; x++)
                         Assert.Equal(whole.GetPixel(x, y), shifted.GetPixel(x, y));

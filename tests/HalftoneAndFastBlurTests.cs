@@ -19,6 +19,11 @@ namespace Tests
             Assert.All(colours, c => Assert.Contains(c, new[] { Color.Blue.ToArgb(), Color.Yellow.ToArgb() }));
             Assert.InRange(colours.Where((c, i) => i % 16 < 8 && c == Color.Yellow.ToArgb()).Count(), 60, 190);
             Assert.InRange(colours.Where((c, i) => i % 16 >= 8 && c == Color.Yellow.ToArgb()).Count(), 320, 450);
+
+            // each of the six neighbours takes 1/8 of the error, so a grey darker than 1/8 (28 of 255) never gathers
+            // enough to pass the half way mark: all primary
+            Bitmap dark = TestImage.Render("Dither - Atkinson Halftone", TestImage.Make(16, 16, (x, y) => Color.FromArgb(255, 28, 28, 28)), "--primary", "#FF0000FF", "--secondary", "#FFFFFF00");
+            Assert.All(Enumerable.Range(0, 256), i => Assert.Equal(Color.Blue.ToArgb(), dark.GetPixel(i % 16, i / 16).ToArgb()));
         }
 
         [Fact]

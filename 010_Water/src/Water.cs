@@ -99,9 +99,10 @@ namespace Water
                                     // derived from Paint.NET's Wave Transform effect
                                     A = (amp * (j - level) / level);
                                     // Horizontal ripple. Its period grows with A, and A grows with
-                                    // the distance below the waterline.
-                                    S =  (float)(o * Math.Sin(i1 / A));
-                                    T = (float)(S + A * Math.Sin(j / A));
+                                    // the distance below the waterline. Where A is 0 (the waterline
+                                    // row, or an image less tall than Amount2) there is no ripple.
+                                    S = A == 0 ? 0 : (float)(o * Math.Sin(i1 / A));
+                                    T = A == 0 ? 0 : (float)(S + A * Math.Sin(j / A));
 
                                     // The term 2 * level - j mirrors row j about the waterline, so
                                     // with level 250, row 300 samples row 200 plus the ripple T.

@@ -51,21 +51,16 @@ namespace LowColor
             }
 
             // First use PDN's quantizer to reduce the colour of the exported image. 
-            Bitmap ExportImage = LowColorFileTypeFactory.createLowColor(scratchSurface, Settings.CustomColors, Settings.ColorMode, Settings.DitherLevel, false, progressCallback, this);
-            
+            using (Bitmap ExportImage = LowColorFileTypeFactory.createLowColor(scratchSurface, Settings.CustomColors, Settings.ColorMode, Settings.DitherLevel, false, progressCallback, this))
             // Now we have an image with 16 colours, if we try and save it, we'll get a 24-bit colour picture saved, so we need to create a 
             // new Bitmap of the right pixel format, fill its palette with the right colours and then set the pixel data for it.
             // So we've got 3 bitmaps in total, the output one, the 24-bit colour image and the 16 (or less) colour image.
-            
-            Bitmap IndexedBitmapCopy = LowColorFileTypeFactory.clonePaletteImage(Settings.CustomColors, ExportImage);
-
-            // Only the indexed copy is saved; saving the quantized image directly would give a
-            // 24-bit file.
-            IndexedBitmapCopy.Save(output, ImageFormat.Bmp);
-            // Both bitmaps are disposed only after saving; an exception from Save leaves them
-            // undisposed.
-            ExportImage.Dispose();
-            IndexedBitmapCopy.Dispose();          
+            using (Bitmap IndexedBitmapCopy = LowColorFileTypeFactory.clonePaletteImage(Settings.CustomColors, ExportImage))
+            {
+                // Only the indexed copy is saved; saving the quantized image directly would give a
+                // 24-bit file. Both bitmaps are disposed after saving, also when Save throws.
+                IndexedBitmapCopy.Save(output, ImageFormat.Bmp);
+            }
         }
     }
 }

@@ -44,16 +44,13 @@ namespace LowColor
             }
 
             // First reduce the colour of the exported image using PDN's quantizer. 
-            Bitmap ExportImage = LowColorFileTypeFactory.createLowColor(scratchSurface, Settings.CustomColors, Settings.ColorMode, Settings.DitherLevel, true, progressCallback, this);
-
+            using (Bitmap ExportImage = LowColorFileTypeFactory.createLowColor(scratchSurface, Settings.CustomColors, Settings.ColorMode, Settings.DitherLevel, true, progressCallback, this))
             // The same bitmap copying trick as Bitmap of creating another bitmap with the same palette and image data.
-            Bitmap IndexedBitmapCopy = LowColorFileTypeFactory.clonePaletteImage(Settings.CustomColors, ExportImage);
-
-            // The copy is indexed, so the saved PNG uses a palette instead of 24 or 32 bit pixels.
-            IndexedBitmapCopy.Save(output, ImageFormat.Png);
-            // Tidy up 
-            ExportImage.Dispose();
-            IndexedBitmapCopy.Dispose();
+            using (Bitmap IndexedBitmapCopy = LowColorFileTypeFactory.clonePaletteImage(Settings.CustomColors, ExportImage))
+            {
+                // The copy is indexed, so the saved PNG uses a palette instead of 24 or 32 bit pixels.
+                IndexedBitmapCopy.Save(output, ImageFormat.Png);
+            }
         }
     }
 }

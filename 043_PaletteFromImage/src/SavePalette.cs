@@ -11,6 +11,7 @@ namespace PaletteFromImage
     {
         
         bool saved;
+        readonly object savedLock = new object();
         public SavePalette() : 
                 base("Palette from image", System.Drawing.Image.FromStream(typeof(SavePalette).Assembly.GetManifestResourceStream("PaletteFromImage.SavePalette.png")), "Tools")
         {
@@ -18,14 +19,18 @@ namespace PaletteFromImage
         
         public override void Render(EffectConfigToken parameters, RenderArgs dstArgs, RenderArgs srcArgs, Rectangle[] rois, int startIndex, int length)
         {
-            // Render runs once per batch of regions, so this flag keeps the palette from being
-            // built and saved more than once per effect instance.
-            if (!saved)
+            // Render runs once per batch of regions, on several threads at once, so this flag,
+            // read and set under the lock, keeps the palette from being built and saved more than
+            // once per effect instance.
+            lock (savedLock)
             {
-                PDNQuantize q= new PDNQuantize();
-                PaletteHandler handler = new PaletteHandler();
-                handler.SavePalette(q.ReduceColours(srcArgs.Surface), true);
-                saved = true;
+                if (!saved)
+                {
+                    PDNQuantize q= new PDNQuantize();
+                    PaletteHandler handler = new PaletteHandler();
+                    handler.SavePalette(q.ReduceColours(srcArgs.Surface), true);
+                    saved = true;
+                }
             }
         }
     }
