@@ -39,9 +39,9 @@ namespace IxriVia.ApplicationSettings
                 // create if not present; a setting without a value element gets one
 
                 XmlNode newsetting = userSettings.FindNodeWithAttr("setting", "name", name) ?? userSettings.AppendChild(xmlDoc.CreateElement("setting"));
-                XmlAttribute na = xmlDoc.CreateAttribute("name");
-                na.Value = name;
-                newsetting.Attributes.SetNamedItem(na);
+                XmlAttribute nameAttr = xmlDoc.CreateAttribute("name");
+                nameAttr.Value = name;
+                newsetting.Attributes.SetNamedItem(nameAttr);
                 res = newsetting.AppendChild(xmlDoc.CreateElement("value"));
             }
 

@@ -28,7 +28,7 @@ namespace IxriVia.ImageProcessing
 
         public void Zero()
         {
-            for (int i = 0, a = NBins; i < a; i++)
+            for (int i = 0, n = NBins; i < n; i++)
                 Bins[i] = 0;
         }
 
@@ -41,7 +41,7 @@ namespace IxriVia.ImageProcessing
         {
             int res = 0;
             int max = 0;
-            for (int i=0, a = NBins; i < a; i++)
+            for (int i=0, n = NBins; i < n; i++)
             {
                 // Strict comparison keeps the first bin on ties, and an all-zero histogram returns
                 // index 0.

@@ -115,21 +115,21 @@ namespace IxriVia.ImageProcessing.Operations
         {
             // Index [x parity, y parity]: odd columns use the mirrored copy, odd rows the flipped
             // one, giving seamless edges.
-            BitmapPlane[,] dupInt = new BitmapPlane[2, 2];
-            dupInt[0, 0] = srcPlane;
+            BitmapPlane[,] tiles = new BitmapPlane[2, 2];
+            tiles[0, 0] = srcPlane;
             if (NewWidth > srcPlane.Width)
             {
-                dupInt[1, 0] = new BitmapPlane();
-                MirrorOperation.Apply(dupInt[0, 0], dupInt[1, 0]);
+                tiles[1, 0] = new BitmapPlane();
+                MirrorOperation.Apply(tiles[0, 0], tiles[1, 0]);
             }
             if (NewHeight > srcPlane.Height)
             {
-                dupInt[0, 1] = new BitmapPlane();
-                FlipOperation.Apply(dupInt[0, 0], dupInt[0, 1]);
+                tiles[0, 1] = new BitmapPlane();
+                FlipOperation.Apply(tiles[0, 0], tiles[0, 1]);
                 if (NewWidth > srcPlane.Width)
                 {
-                    dupInt[1, 1] = new BitmapPlane();
-                    FlipOperation.Apply(dupInt[1, 0], dupInt[1, 1]);
+                    tiles[1, 1] = new BitmapPlane();
+                    FlipOperation.Apply(tiles[1, 0], tiles[1, 1]);
                 }
             }
             // Tiles outside the needed area stay null and are never pasted, because the loops stop
@@ -143,7 +143,7 @@ namespace IxriVia.ImageProcessing.Operations
                 int xi = 0;
                 while (left < NewWidth)
                 {
-                    dstPlane.Paste(dupInt[xi, yi], left, top);
+                    dstPlane.Paste(tiles[xi, yi], left, top);
                     left += srcPlane.Width;
                     xi = (xi + 1) % 2;
                 }

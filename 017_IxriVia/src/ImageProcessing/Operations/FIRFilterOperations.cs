@@ -21,7 +21,7 @@ namespace IxriVia.ImageProcessing.Operations
         BitmapPlaneDouble _sumLUT;
         int _width;
         int _height;        
-        int _h;
+        int _halfSize;
         float _meanScale;
 
         /// <summary>
@@ -51,13 +51,13 @@ namespace IxriVia.ImageProcessing.Operations
 
         public int FilterSize
         {
-            // Always odd: setting 4 gives _h = 2, and reading back gives 5.
-            get { return _h*2+1; }
+            // Always odd: setting 4 gives _halfSize = 2, and reading back gives 5.
+            get { return _halfSize*2+1; }
             set
             {
-                _h = value / 2;
+                _halfSize = value / 2;
                 // Reciprocal of the full window area, e.g. size 5 gives 1/25.
-                _meanScale = 1.0f / (_h * 2 + 1).Sqr();
+                _meanScale = 1.0f / (_halfSize * 2 + 1).Sqr();
             }
         }
 
@@ -84,18 +84,18 @@ namespace IxriVia.ImageProcessing.Operations
         public float LocalMean(int x, int y)
         {
             // Windows fully inside the image use the precomputed scale.
-            if (x >= _h && y >= _h && x < _width - _h && y < _height - _h)
-                return (float)(Sum(x - _h, y - _h, x + _h, y + _h) * _meanScale);
+            if (x >= _halfSize && y >= _halfSize && x < _width - _halfSize && y < _height - _halfSize)
+                return (float)(Sum(x - _halfSize, y - _halfSize, x + _halfSize, y + _halfSize) * _meanScale);
 
-            // Near the borders the window is clipped and divided by its real pixel count. With _h
+            // Near the borders the window is clipped and divided by its real pixel count. With _halfSize
             // = 2 at (0, 0), that is 3 × 3 = 9.
-            var left = x - _h;
+            var left = x - _halfSize;
             if (left < 0) left = 0;
-            var top = y - _h;
+            var top = y - _halfSize;
             if (top < 0) top = 0;
-            var right = x + _h;
+            var right = x + _halfSize;
             if (right >= _width) right = _width - 1;
-            var bottom = y + _h;
+            var bottom = y + _halfSize;
             if (bottom >= _height) bottom = _height - 1;
 
             return (float)(Sum(left, top, right, bottom) / ((right - left + 1) * (bottom - top + 1)));

@@ -34,18 +34,18 @@ namespace IxriVia.ImageProcessing.Operations
             var bottom = y + br;
             if (bottom >= SrcPlane.Height) bottom = SrcPlane.Height - 1;
             
-            int d = 0;
+            int count = 0;
 
             for (var ky = top; ky <= bottom; ky++)
                 for (var kx = left; kx <= right; kx++)
                 {
-                    neighborhood[d] = SrcPlane[kx, ky];
-                    d++;
+                    neighborhood[count] = SrcPlane[kx, ky];
+                    count++;
                 }
 
-            // Passes the last index d − 1 and the middle position d / 2. With 9 samples these are
+            // Passes the last index count − 1 and the middle position count / 2. With 9 samples these are
             // 8 and 4. With an even count the upper middle is taken.
-            var median = SortUtils.QuickSelect(neighborhood, d - 1, d / 2);
+            var median = SortUtils.QuickSelect(neighborhood, count - 1, count / 2);
             return median;
         }
 

@@ -48,7 +48,7 @@ namespace IxriVia.ImageProcessing.Operations
 
         protected override void ApplyToPlane(BitmapPlane srcPlane, BitmapPlane dstPlane)
         {
-            int bitmapEnlarged = 0;
+            int enlargements = 0;
 
             //enlarge
             while (srcPlane.Width < NewWidth && srcPlane.Height < NewHeight)
@@ -56,13 +56,13 @@ namespace IxriVia.ImageProcessing.Operations
                 BitmapPlane tempPlane = new BitmapPlane();
                 _analyzerPlugin.Apply(srcPlane, tempPlane);
                 srcPlane = tempPlane;
-                bitmapEnlarged ++;
+                enlargements ++;
             }
-            if (bitmapEnlarged > 0)
+            if (enlargements > 0)
             {
                 // The shrink by the number of steps is bounded by the target size before the final
                 // bilinear pass.
-                ApplyToPlane(srcPlane, dstPlane, Math.Max(NewWidth, srcPlane.Width - bitmapEnlarged), Math.Max(NewHeight, srcPlane.Height - bitmapEnlarged));
+                ApplyToPlane(srcPlane, dstPlane, Math.Max(NewWidth, srcPlane.Width - enlargements), Math.Max(NewHeight, srcPlane.Height - enlargements));
                 return;
             }
 

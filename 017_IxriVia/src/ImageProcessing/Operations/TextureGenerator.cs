@@ -29,7 +29,7 @@ namespace IxriVia.ImageProcessing.Operations
 
             // For even sizes, the peak sits one half-pixel right and below the geometric centre.
             int half = size / 2;
-            float dist = spread * spread;
+            float spreadSqr = spread * spread;
 
             for (int x = 0; x < size; x++)
                 for (int y = 0; y < size; y++)
@@ -37,7 +37,7 @@ namespace IxriVia.ImageProcessing.Operations
                     // The squared distance from the centre goes into exp(−d² / spread²). The peak
                     // is 1, and spread 2 at distance 2 gives about 0.37.
                     texture[x, y] = RealMath.Sqr(x-half)+RealMath.Sqr(y-half);
-                    texture[x, y] = (float)Math.Exp(-texture[x, y] / dist);
+                    texture[x, y] = (float)Math.Exp(-texture[x, y] / spreadSqr);
                 }
 
             return texture;

@@ -31,7 +31,7 @@ namespace IxriVia.ImageProcessing.Operations
             {
                 _minBounds = new Vector2f(float.PositiveInfinity, float.PositiveInfinity);
                 _maxBounds = new Vector2f(float.NegativeInfinity, float.NegativeInfinity);
-                Vector2f[] bounds = new Vector2f[]
+                Vector2f[] corners = new Vector2f[]
                 {
                     new Vector2f(0, 0),
                     new Vector2f(srcWidth-1, 0),
@@ -39,11 +39,11 @@ namespace IxriVia.ImageProcessing.Operations
                     new Vector2f(srcWidth-1, srcHeight-1)
                 };
 
-                for (int i = 0; i < bounds.Length; i++)
+                for (int i = 0; i < corners.Length; i++)
                 {
                     // Transforming the four corners is enough to bound any affine transform of the
                     // rectangle.
-                    Vector2f p = Transformation.Transform(bounds[i]);
+                    Vector2f p = Transformation.Transform(corners[i]);
 
                     _minBounds.X = Math.Min(_minBounds.X, p.X);
                     _minBounds.Y = Math.Min(_minBounds.Y, p.Y);

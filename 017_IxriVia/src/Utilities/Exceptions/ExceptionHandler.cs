@@ -79,9 +79,9 @@ namespace IxriVia.Utilities.Exceptions
         /// <summary>
         /// Default system exception handler. called by system if a catchble exception reaches application handler
         /// </summary>
-        private static void DefaultExceptionHandler(object sender, ThreadExceptionEventArgs t)
+        private static void DefaultExceptionHandler(object sender, ThreadExceptionEventArgs e)
         {
-            HandleException(t.Exception);
+            HandleException(e.Exception);
         }
     }
 }
