@@ -35,7 +35,7 @@ namespace IxriVia.ImageProcessing
             {
                 // Index 0 maps to 0 and 255 maps to 1.0, e.g. with gamma 2.2 passed in, byte 128
                 // gives (128/255)^(1/2.2), about 0.73.
-                B2FGammaLUT[i] = (float)System.Math.Pow((double)i / 255d, gamma);
+                B2FGammaLUT[i] = (float)System.Math.Pow(i / 255d, gamma);
             }
             return B2FGammaLUT;
         }
@@ -56,7 +56,7 @@ namespace IxriVia.ImageProcessing
             {
                 // Dividing by Max+1 means the last entry stays just below 1.0 and still rounds to
                 // 255, and each entry covers a float step of 1/90001.
-                F2BGammaLUT[i] = (byte)System.Math.Round(System.Math.Pow((double)i / (double)(FloatGammaLUTMax + 1), gamma) * 255d);
+                F2BGammaLUT[i] = (byte)System.Math.Round(System.Math.Pow((double)i / (FloatGammaLUTMax + 1), gamma) * 255d);
             }
             return F2BGammaLUT;
         }
