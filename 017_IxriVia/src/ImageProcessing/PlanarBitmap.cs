@@ -356,8 +356,7 @@ namespace IxriVia.ImageProcessing
 
         public void SaveToFile(string fileName)
         {
-            Bitmap bmp = GetBitmap();
-            bmp.Save(fileName);
+            GetBitmap().Save(fileName);
         }
 
         public void CopyToClipboard()

@@ -45,8 +45,7 @@ namespace IxriVia.ImageProcessing.Operations
 
             // Passes the last index count − 1 and the middle position count / 2. With 9 samples these are
             // 8 and 4. With an even count the upper middle is taken.
-            var median = SortUtils.QuickSelect(neighborhood, count - 1, count / 2);
-            return median;
+            return SortUtils.QuickSelect(neighborhood, count - 1, count / 2);
         }
 
         public void Apply(BitmapPlane srcPlane, BitmapPlane dstPlane)

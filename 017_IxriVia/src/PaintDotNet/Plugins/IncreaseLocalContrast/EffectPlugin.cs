@@ -240,8 +240,7 @@ namespace IxriVia.PaintDotNet.Plugins.IncreaseLocalContrast
                     {
                         // Converts back to 8-bit; the source pixel is passed for the values the
                         // planes do not hold.
-                        ColorBgra col = _operation.DstBitmap.GetPixel(x, y).ToColorBgra(SrcArgs.Surface[x, y]);
-                        DstArgs.Surface[x, y] = col;
+                        DstArgs.Surface[x, y] = _operation.DstBitmap.GetPixel(x, y).ToColorBgra(SrcArgs.Surface[x, y]);
                     }
                     else
                         DstArgs.Surface[x, y] = ColorBgra.Transparent;
