@@ -113,7 +113,7 @@ namespace IxriVia.ImageProcessing
 
         public PlanarBitmap ToPlanarBitmap(int nPlanes)
         {
-            return ToPlanarBitmap(nPlanes, 2.2);
+            return ToPlanarBitmap(nPlanes, BitmapGammaLookup.DefaultMonitorGamma);
         }
 
 

@@ -80,7 +80,7 @@ namespace IxriVia.ImageProcessing.Operations
 
     public class SetGammaOperation : BitmapOperation
     { 
-        public double NewGamma = 2.2;
+        public double NewGamma = BitmapGammaLookup.DefaultMonitorGamma;
         public bool ConvertPixels = true;
 
         private double _oldGamma;
