@@ -5,7 +5,7 @@ using System.Drawing.Imaging;
 namespace IxriVia.ImageProcessing.Operations
 {
     /// <summary>
-    /// No threshold logic is shown here; only the parameter is declared.
+    /// There is no threshold logic; only the parameter is declared.
     /// </summary>
     public class ThresholdOperation : InPlaceBitmapOperation
     {

@@ -128,7 +128,7 @@ namespace IxriVia.PaintDotNet.Plugins.IncreaseLocalContrast
         IncreaseLocalContrastOperation _operation = new IncreaseLocalContrastOperation();
         bool _paramsChanged;
         /// <summary>
-        /// Nop is not used in the code shown.
+        /// Nop is not used.
         /// </summary>
         UnaryPixelOps.Identity Nop = new UnaryPixelOps.Identity();
 
