@@ -21,8 +21,8 @@ namespace Panelling
             // regardless.
             Rectangle selectionBounds = selectionRegion.GetBoundsInt();
 
-            int xAmount = token.Amount1;
-            int yAmount = token.Amount2;
+            int verticalOffset = token.Amount1;
+            int horizontalOffset = token.Amount2;
             int panels = token.Amount3;
 
             for (int rectIndex = startIndex; rectIndex < startIndex + length; rectIndex++)
@@ -48,7 +48,7 @@ namespace Panelling
                             // Amount2 sets the horizontal shift and Amount1 the vertical one, each
                             // multiplied by the panel count; e.g. Amount2 = 30 and 4 panels read
                             // from 120 pixels to the right.
-                            int xOffsetFactor = (panels * yAmount);
+                            int xOffsetFactor = (panels * horizontalOffset);
                             int srcX = (x + xOffsetFactor) % width;
                             // C# % keeps the sign of the dividend, so a negative shift leaves a
                             // remainder in (-width, 0); adding width once brings it into [0,
@@ -59,7 +59,7 @@ namespace Panelling
                             }
 
 
-                            int yOffsetFactor = (panels * xAmount);
+                            int yOffsetFactor = (panels * verticalOffset);
                             // Same wrap for rows; srcY ends in [0, height), so the unchecked
                             // indexer stays inside the source surface.
                             int srcY = (y + yOffsetFactor) % height;
