@@ -571,7 +571,7 @@ public class EOPolyRgn2D
     {
         // first check for a duplicate point at the end, and erase it.
         if (m_points.Count > 1)
-            if ((object)m_points[0] == (object)m_points[-1])
+            if (m_points[0] == m_points[-1])
                 m_points.RemoveAt(-1);
 
         // make the segments.

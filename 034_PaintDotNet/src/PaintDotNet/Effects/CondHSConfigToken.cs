@@ -21,7 +21,7 @@ namespace PaintDotNet.Effects
 
 	    public override object Clone()
 	    {
-		    return (object)new CondHSConfigToken(this);
+		    return new CondHSConfigToken(this);
 	    }
 
 	    public  CondHSConfigToken(double DefaultLowerHue, double DefaultUpperHue, double DefaultHueParam) :

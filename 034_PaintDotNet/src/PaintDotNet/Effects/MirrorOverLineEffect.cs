@@ -24,15 +24,15 @@ namespace PaintDotNet.Effects
 
             if (imgWidth > imgHeight)
             {
-                imgRatio = (float)imgWidth / 256f;
-                imgWidth = (int)((float)imgWidth / imgRatio);
-                imgHeight = (int)((float)imgHeight / imgRatio);
+                imgRatio = imgWidth / 256f;
+                imgWidth = (int)(imgWidth / imgRatio);
+                imgHeight = (int)(imgHeight / imgRatio);
             }
             else
             {
-                imgRatio = (float)imgHeight / 256f;
-                imgWidth = (int)((float)imgWidth / imgRatio);
-                imgHeight = (int)((float)imgHeight / imgRatio);
+                imgRatio = imgHeight / 256f;
+                imgWidth = (int)(imgWidth / imgRatio);
+                imgHeight = (int)(imgHeight / imgRatio);
             }
 
             Surface sThumb = new Surface(imgWidth, imgHeight);
@@ -59,7 +59,7 @@ namespace PaintDotNet.Effects
                 {
                     for (int x = r.Left; x < r.Right; x++)
                     {
-                        EOVector2D pt = new EOVector2D((float)x, (float)y);
+                        EOVector2D pt = new EOVector2D(x, y);
 
                         float ptDist = m_line.PointDistance(pt);
 

@@ -661,13 +661,13 @@ namespace PaintDotNet.Effects
             if (drawPen == null || g == null ||token == null) { return; }
 
 			
-			float radius = (float)WheelImg.Width / 2f;
+			float radius = WheelImg.Width / 2f;
             // Saturation 0..1 is a distance from the centre. With a 200 px wheel, 0.5 gives a 50
             // px radius.
             float usat = radius * (float)(token.USatRange);
             float lsat = radius * (float)(token.LSatRange);
-            float cx = (float)WheelImg.Width / 2f;
-			float cy = (float)WheelImg.Height / 2f;
+            float cx = WheelImg.Width / 2f;
+			float cy = WheelImg.Height / 2f;
 
 
 
@@ -725,9 +725,9 @@ namespace PaintDotNet.Effects
 		{
 			CondHSConfigToken token = (CondHSConfigToken)theEffectToken;
 
-			float radius = (float)WheelImg.Width / 2f;
-			float cx = (float)WheelImg.Width / 2f;
-			float cy = (float)WheelImg.Height / 2f;
+			float radius = WheelImg.Width / 2f;
+			float cx = WheelImg.Width / 2f;
+			float cy = WheelImg.Height / 2f;
 
 			// Screen y grows downward, so angles run clockwise from the positive x axis. This
 			// matches GDI+ DrawArc and the sine terms in the paint handler.
@@ -739,7 +739,7 @@ namespace PaintDotNet.Effects
 			double AngRads;
 			// At x == 0 this divides by zero, but the result is discarded by the first branch
 			// below. The centre itself maps to 270.
-			double tempTanVal = Math.Atan((double)(y / x));
+			double tempTanVal = Math.Atan(y / x);
 			double AngDeg;
 			if (x == 0)
 			{
@@ -894,7 +894,7 @@ namespace PaintDotNet.Effects
         {
             CondHSConfigToken token = (CondHSConfigToken)theEffectToken;
 
-            token.LHueRange = (double)Hue1TrackBar.Value;
+            token.LHueRange = Hue1TrackBar.Value;
             this.HueGBox.Text = "Hue Range (" + Convert.ToString(token.LHueRange) + " to " + Convert.ToString(token.UHueRange) + ")";
             WheelImg.Invalidate();
             FinishTokenUpdate();

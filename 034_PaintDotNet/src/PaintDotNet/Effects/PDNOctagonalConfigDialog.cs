@@ -76,8 +76,8 @@ namespace PaintDotNet.Effects
             Bitmap ImageBitmap = thumbBM;
             int imgW = ImageBitmap.Width;
             int imgH = ImageBitmap.Height;
-            float fImgW = (float)imgW;
-            float fImgH = (float)imgH;
+            float fImgW = imgW;
+            float fImgH = imgH;
             Rectangle r = new Rectangle(0, 0, imgW, imgH);
             // Indexing as y * imgW + x relies on 32bpp rows being exactly width * 4 bytes, with no
             // padding between rows.
@@ -98,8 +98,8 @@ namespace PaintDotNet.Effects
                 {
                     // The pixel is mapped to the same 0..1 space the vertices use, e.g. x = 128 of
                     // 256 becomes 0.5.
-                    v.x = (float)x / fImgW;
-                    v.y = (float)y / fImgH;
+                    v.x = x / fImgW;
+                    v.y = y / fImgH;
                     if (m_poly.IsPointIn(v, ref surfv))
                     {
                         if (MatteRBtn.Checked) projectPtX[y * imgW + x] = imgPtX[y * imgW + x]; // take it straight from the source
@@ -194,7 +194,7 @@ namespace PaintDotNet.Effects
             float imgH = thumbBM.Height;
 
             PDNOctagonalConfigToken token = (PDNOctagonalConfigToken)theEffectToken;
-            EOVector2D cpt = new EOVector2D((float)ccx, (float)ccy);
+            EOVector2D cpt = new EOVector2D(ccx, ccy);
 
             if (vi >= 0)
             {
@@ -203,8 +203,8 @@ namespace PaintDotNet.Effects
                 int nccx = (ccx < 0) ? 0 : ((ccx >= thumbBM.Width) ? thumbBM.Width : ccx);
                 int nccy = (ccy < 0) ? 0 : ((ccy >= thumbBM.Height) ? thumbBM.Height : ccy);
 
-                token.verts[vi].x = (float)nccx / imgW;
-                token.verts[vi].y = (float)nccy / imgH;
+                token.verts[vi].x = nccx / imgW;
+                token.verts[vi].y = nccy / imgH;
 
                 // did the user right click to make a rectangle out of the four control points?
                 if ((token.verts.Length == 4) && (e.Button == MouseButtons.Right))
@@ -270,8 +270,8 @@ namespace PaintDotNet.Effects
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
             Pen cpPen = new Pen(Color.Black, 2);
             PDNOctagonalConfigToken token = (PDNOctagonalConfigToken)theEffectToken;
-            float imgWidth = (float)thumbBM.Width;
-            float imgHeight = (float)thumbBM.Height;
+            float imgWidth = thumbBM.Width;
+            float imgHeight = thumbBM.Height;
 
             // Relies on ControlPointCount equalling token.verts.Length; NumControlPts_CheckChanged
             // sets both to the checked button's count.
@@ -299,7 +299,7 @@ namespace PaintDotNet.Effects
             int ccy = e.Y - py;
 
             PDNOctagonalConfigToken token = (PDNOctagonalConfigToken)theEffectToken;
-            EOVector2D cpt = new EOVector2D((float)ccx, (float)ccy);
+            EOVector2D cpt = new EOVector2D(ccx, ccy);
 
             // A press away from every handle leaves vi at -1, so later moves only update the
             // cursor.
