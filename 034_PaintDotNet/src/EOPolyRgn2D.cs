@@ -550,9 +550,7 @@ public class EOPolyRgn2D
         float tout = (v1.pos - point).Length() / tsz;
         float oneMinusT = 1.0f - tout;
 
-        Vertex TheVert = new Vertex(point, v1.texc * oneMinusT + v2.texc * tout);
-
-        return TheVert;
+        return new Vertex(point, v1.texc * oneMinusT + v2.texc * tout);
     }
 
     public int PointCount

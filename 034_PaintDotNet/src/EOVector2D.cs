@@ -33,8 +33,7 @@ public class EOVector2D
         float DotUp = DotProduct(vec);
         // Result is in radians, 0 to π. A zero-length vector on either side divides by zero and
         // gives NaN.
-        float ret_val = (float)System.Math.Acos(DotUp / (Length() * vec.Length()));
-        return ret_val;
+        return (float)System.Math.Acos(DotUp / (Length() * vec.Length()));
     }
     /// <summary>
     /// Constructor from x and y values
@@ -145,8 +144,7 @@ public class EOVector2D
     /// </summary>
     public static EOVector2D operator +(EOVector2D lhs, EOVector2D rhs)
     {
-        EOVector2D sum = new EOVector2D(lhs.x + rhs.x, lhs.y + rhs.y);
-        return sum;
+        return new EOVector2D(lhs.x + rhs.x, lhs.y + rhs.y);
     }
 
     /// <summary>
@@ -165,8 +163,7 @@ public class EOVector2D
     /// </summary>
     public static EOVector2D operator *(EOVector2D lhs, float f)
     {
-       EOVector2D dif = new EOVector2D(lhs.x * f, lhs.y * f);
-       return dif;
+       return new EOVector2D(lhs.x * f, lhs.y * f);
     }
 
     /// <summary>

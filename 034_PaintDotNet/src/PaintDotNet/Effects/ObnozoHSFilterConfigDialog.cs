@@ -984,8 +984,7 @@ namespace PaintDotNet.Effects
         private void HelpBtn_Click_1(object sender, System.EventArgs e)
         {
 
-			string helpText = Resources.ResourceManager.GetString("HelpTextString");
-            MessageBox.Show(helpText, "Quick Help", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MessageBox.Show(Resources.ResourceManager.GetString("HelpTextString"), "Quick Help", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         private void ShowHideBtn_Click(object sender, EventArgs e)
