@@ -256,7 +256,7 @@ namespace PaintDotNet.Effects
             double MyR, MyG, MyB;
             int MyDarkR, MyDarkG, MyDarkB;
             int HSTep;
-            double Var1, Var2, Var3;
+            double Red, Green, Blue;
 
             if (S == 0 || H == HSV_UNDEFINED)
             {
@@ -266,57 +266,57 @@ namespace PaintDotNet.Effects
             
 			if (H >= 360) H = AngleConstrain(H);
 
-			Var1 = MyB = V;
-			Var3 = MyR = V;
-            Var2 = MyG = V;
+			Red = MyB = V;
+			Blue = MyR = V;
+            Green = MyG = V;
 
             // Sector index 0..5, 60 degrees each. H 90 gives step 1 with PartialHue 0.5.
             HSTep = (int)Math.Floor((H / 60.0));
             double PartialHue = (H / 60.0) - HSTep;
-            double BlueMin = V * (1.0f - S);
-            double GreenMin = V * (1.0f - (PartialHue * S));
-            double RedMin = V * (1.0f - ((1.0f - PartialHue) * S));
+            double Lowest = V * (1.0f - S);
+            double Falling = V * (1.0f - (PartialHue * S));
+            double Rising = V * (1.0f - ((1.0f - PartialHue) * S));
 
             switch(HSTep)
             {
                 case 0:
-                    Var1 = V;
-                    Var2 = RedMin;
-                    Var3 = BlueMin;
+                    Red = V;
+                    Green = Rising;
+                    Blue = Lowest;
                     break;
                 case 1:
-                    Var1 = GreenMin;
-                    Var2 = V;
-                    Var3 = BlueMin;
+                    Red = Falling;
+                    Green = V;
+                    Blue = Lowest;
                     break;
                 case 2:
-                    Var1 = BlueMin;
-                    Var2 = V;
-                    Var3 = RedMin;
+                    Red = Lowest;
+                    Green = V;
+                    Blue = Rising;
                     break;
                 case 3:
-                    Var1 = BlueMin;
-                    Var2 = GreenMin;
-                    Var3 = V;
+                    Red = Lowest;
+                    Green = Falling;
+                    Blue = V;
                     break;
                 case 4:
-                    Var1 = RedMin;
-                    Var2 = BlueMin;
-                    Var3 = V;
+                    Red = Rising;
+                    Green = Lowest;
+                    Blue = V;
                     break;
                 case 5:
-                    Var1 = V;
-                    Var2 = BlueMin;
-                    Var3 = GreenMin;
+                    Red = V;
+                    Green = Lowest;
+                    Blue = Falling;
                     break;
             }
 
 
 
-            // Var1, Var2 and Var3 hold red, green and blue. FromBgra takes blue first.
-            MyDarkB = (int)(Var3 * 255f);
-            MyDarkG = (int)(Var2 * 255f);
-            MyDarkR = (int)(Var1 * 255f);
+            // FromBgra takes blue first.
+            MyDarkB = (int)(Blue * 255f);
+            MyDarkG = (int)(Green * 255f);
+            MyDarkR = (int)(Red * 255f);
 
             return ColorBgra.FromBgra((byte)MyDarkB, (byte)MyDarkG, (byte)MyDarkR, A);
 

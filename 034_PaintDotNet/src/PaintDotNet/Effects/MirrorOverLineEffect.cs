@@ -49,7 +49,7 @@ namespace PaintDotNet.Effects
             Surface sSrc = this.SrcArgs.Surface;
 
             // The line is built in full-image pixel coordinates, the same space as x and y below.
-            EO2DLine m_line = Token.BuildLine(EnvironmentParameters.SourceSurface.Width, EnvironmentParameters.SourceSurface.Height);
+            EO2DLine line = Token.BuildLine(EnvironmentParameters.SourceSurface.Width, EnvironmentParameters.SourceSurface.Height);
 
             for (; length > 0; --length)
             {
@@ -61,7 +61,7 @@ namespace PaintDotNet.Effects
                     {
                         EOVector2D pt = new EOVector2D(x, y);
 
-                        float ptDist = m_line.PointDistance(pt);
+                        float ptDist = line.PointDistance(pt);
 
                         // BOverA picks which sign of distance is overwritten. Pixels on the line,
                         // at distance 0, always keep their source value.
@@ -70,7 +70,7 @@ namespace PaintDotNet.Effects
                         {
                             // The reflected point is usually fractional, so it is sampled
                             // bilinearly.
-                            EOVector2D rpt = m_line.ReflectPoint(pt);
+                            EOVector2D rpt = line.ReflectPoint(pt);
                             *(sDest.GetPointAddress(x, y)) = sSrc.GetBilinearSample(rpt.x, rpt.y);
                         }
                         else *(sDest.GetPointAddress(x, y)) = *(sSrc.GetPointAddress(x, y));

@@ -89,9 +89,9 @@ namespace PaintDotNet.Effects
             BitmapData projectBmData = projectBM.LockBits(r, System.Drawing.Imaging.ImageLockMode.ReadWrite,
                 System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             uint* projectPtX = (uint*)projectBmData.Scan0.ToPointer();
-            EOPolyRgn2D m_poly = token.BuildRegion();
-            float imgWnew1 = fImgW - 1;
-            float imgHnew1 = fImgH - 1;
+            EOPolyRgn2D poly = token.BuildRegion();
+            float wLast = fImgW - 1;
+            float hLast = fImgH - 1;
 
             for (y = 0; y < imgH; ++y)
                 for (x = 0; x < imgW; ++x)
@@ -100,15 +100,15 @@ namespace PaintDotNet.Effects
                     // 256 becomes 0.5.
                     v.x = x / fImgW;
                     v.y = y / fImgH;
-                    if (m_poly.IsPointIn(v, ref surfv))
+                    if (poly.IsPointIn(v, ref surfv))
                     {
                         if (MatteRBtn.Checked) projectPtX[y * imgW + x] = imgPtX[y * imgW + x]; // take it straight from the source
                         else
                         {   // take it from the tex uv map
                             // Scaling by width - 1 keeps a texture coordinate of 1.0 on the last
                             // pixel. On a 256-wide thumbnail, 1.0 gives 255, not 256.
-                            int imgX = (int)(surfv.texc.x * imgWnew1);
-                            int imgY = (int)(surfv.texc.y * imgHnew1);
+                            int imgX = (int)(surfv.texc.x * wLast);
+                            int imgY = (int)(surfv.texc.y * hLast);
                             projectPtX[y * imgW + x] = imgPtX[imgY * imgW + imgX];
                         }
                     }
