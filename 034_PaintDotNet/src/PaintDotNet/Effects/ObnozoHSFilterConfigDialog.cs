@@ -26,7 +26,7 @@ namespace PaintDotNet.Effects
         private PictureBox SatWarnImg;
         private TrackBar Sat2TrackBar;
         private TrackBar Sat1TrackBar;
-        private HeaderLabel HueGBox;
+        private HeaderLabel HueRangeHdr;
         private TrackBar Hue2TrackBar;
         private TrackBar Hue1TrackBar;
         private Label label1;
@@ -84,7 +84,7 @@ namespace PaintDotNet.Effects
 			Sat1TrackBar.Value = (int)Math.Round(token.LSatRange * 100);
 			Sat2TrackBar.Value = (int)Math.Round(token.USatRange * 100);
 
-			this.HueGBox.Text = "Hue Range (" + Convert.ToString(token.LHueRange) + " to " + Convert.ToString(token.UHueRange) + ")";
+			this.HueRangeHdr.Text = "Hue Range (" + Convert.ToString(token.LHueRange) + " to " + Convert.ToString(token.UHueRange) + ")";
             this.SatRangeHdr.Text = "Saturation Range (" + Convert.ToString(token.LSatRange) + " to " + Convert.ToString(token.USatRange) + ")";
 			
 			switch (token.HueAction) 
@@ -140,7 +140,7 @@ namespace PaintDotNet.Effects
             this.HueSlider = new System.Windows.Forms.TrackBar();
             this.AddHueRBtn = new System.Windows.Forms.RadioButton();
             this.ConditionsGBox = new System.Windows.Forms.GroupBox();
-            this.HueGBox = new PaintDotNet.HeaderLabel();
+            this.HueRangeHdr = new PaintDotNet.HeaderLabel();
             this.Hue2TrackBar = new System.Windows.Forms.TrackBar();
             this.Hue1TrackBar = new System.Windows.Forms.TrackBar();
             this.label1 = new System.Windows.Forms.Label();
@@ -297,7 +297,7 @@ namespace PaintDotNet.Effects
             this.HueSlider.TabIndex = 6;
             this.HueSlider.TickFrequency = 30;
             this.HueSlider.Value = 270;
-            this.HueSlider.Scroll += new System.EventHandler(this.trackBar1_Scroll);
+            this.HueSlider.Scroll += new System.EventHandler(this.HueSlider_Scroll);
             // 
             // AddHueRBtn
             // 
@@ -314,7 +314,7 @@ namespace PaintDotNet.Effects
             // ConditionsGBox
             // 
             this.ConditionsGBox.Controls.Add(this.WheelImg);
-            this.ConditionsGBox.Controls.Add(this.HueGBox);
+            this.ConditionsGBox.Controls.Add(this.HueRangeHdr);
             this.ConditionsGBox.Controls.Add(this.Hue2TrackBar);
             this.ConditionsGBox.Controls.Add(this.Hue1TrackBar);
             this.ConditionsGBox.Controls.Add(this.label1);
@@ -329,14 +329,14 @@ namespace PaintDotNet.Effects
             this.ConditionsGBox.TabStop = false;
             this.ConditionsGBox.Text = "Conditions";
             // 
-            // HueGBox
+            // HueRangeHdr
             // 
-            this.HueGBox.Location = new System.Drawing.Point(14, 225);
-            this.HueGBox.Name = "HueGBox";
-            this.HueGBox.Size = new System.Drawing.Size(204, 14);
-            this.HueGBox.TabIndex = 0;
-            this.HueGBox.TabStop = false;
-            this.HueGBox.Text = "Hue Range                      ";
+            this.HueRangeHdr.Location = new System.Drawing.Point(14, 225);
+            this.HueRangeHdr.Name = "HueRangeHdr";
+            this.HueRangeHdr.Size = new System.Drawing.Size(204, 14);
+            this.HueRangeHdr.TabIndex = 0;
+            this.HueRangeHdr.TabStop = false;
+            this.HueRangeHdr.Text = "Hue Range                      ";
             // 
             // Hue2TrackBar
             // 
@@ -797,12 +797,12 @@ namespace PaintDotNet.Effects
 		private void WheelImg_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			CondHSConfigToken token = (CondHSConfigToken)theEffectToken;
-			this.HueGBox.Text = "Hue Range (" + Convert.ToString(token.LHueRange) + " to " + Convert.ToString(token.UHueRange) + ")";
+			this.HueRangeHdr.Text = "Hue Range (" + Convert.ToString(token.LHueRange) + " to " + Convert.ToString(token.UHueRange) + ")";
 			// The header text and token commit happen only on release, not on every move.
 			FinishTokenUpdate();
 		}
 
-		private void trackBar1_Scroll(object sender, System.EventArgs e)
+		private void HueSlider_Scroll(object sender, System.EventArgs e)
 		{
 			CondHSConfigToken token = (CondHSConfigToken) theEffectToken;
 
@@ -895,7 +895,7 @@ namespace PaintDotNet.Effects
             CondHSConfigToken token = (CondHSConfigToken)theEffectToken;
 
             token.LHueRange = Hue1TrackBar.Value;
-            this.HueGBox.Text = "Hue Range (" + Convert.ToString(token.LHueRange) + " to " + Convert.ToString(token.UHueRange) + ")";
+            this.HueRangeHdr.Text = "Hue Range (" + Convert.ToString(token.LHueRange) + " to " + Convert.ToString(token.UHueRange) + ")";
             WheelImg.Invalidate();
             FinishTokenUpdate();
         }
@@ -905,7 +905,7 @@ namespace PaintDotNet.Effects
             CondHSConfigToken token = (CondHSConfigToken)theEffectToken;
 
             token.UHueRange = Hue2TrackBar.Value;
-            this.HueGBox.Text = "Hue Range (" + Convert.ToString(token.LHueRange) + " to " + Convert.ToString(token.UHueRange) + ")";
+            this.HueRangeHdr.Text = "Hue Range (" + Convert.ToString(token.LHueRange) + " to " + Convert.ToString(token.UHueRange) + ")";
             WheelImg.Invalidate();
             FinishTokenUpdate();
         }
