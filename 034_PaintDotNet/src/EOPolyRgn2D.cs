@@ -550,9 +550,7 @@ public class EOPolyRgn2D
         float tout = (v1.pos - point).Length() / tsz;
         float oneMinusT = 1.0f - tout;
 
-        Vertex TheVert = new Vertex(point, v1.texc * oneMinusT + v2.texc * tout);
-
-        return TheVert;
+        return new Vertex(point, v1.texc * oneMinusT + v2.texc * tout);
     }
 
     public int PointCount
@@ -571,7 +569,7 @@ public class EOPolyRgn2D
     {
         // first check for a duplicate point at the end, and erase it.
         if (m_points.Count > 1)
-            if ((object)m_points[0] == (object)m_points[-1])
+            if (m_points[0] == m_points[-1])
                 m_points.RemoveAt(-1);
 
         // make the segments.

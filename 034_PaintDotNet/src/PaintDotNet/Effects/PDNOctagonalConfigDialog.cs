@@ -76,8 +76,8 @@ namespace PaintDotNet.Effects
             Bitmap ImageBitmap = thumbBM;
             int imgW = ImageBitmap.Width;
             int imgH = ImageBitmap.Height;
-            float fImgW = (float)imgW;
-            float fImgH = (float)imgH;
+            float fImgW = imgW;
+            float fImgH = imgH;
             Rectangle r = new Rectangle(0, 0, imgW, imgH);
             // Indexing as y * imgW + x relies on 32bpp rows being exactly width * 4 bytes, with no
             // padding between rows.
@@ -89,26 +89,26 @@ namespace PaintDotNet.Effects
             BitmapData projectBmData = projectBM.LockBits(r, System.Drawing.Imaging.ImageLockMode.ReadWrite,
                 System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             uint* projectPtX = (uint*)projectBmData.Scan0.ToPointer();
-            EOPolyRgn2D m_poly = token.BuildRegion();
-            float imgWnew1 = fImgW - 1;
-            float imgHnew1 = fImgH - 1;
+            EOPolyRgn2D poly = token.BuildRegion();
+            float wLast = fImgW - 1;
+            float hLast = fImgH - 1;
 
             for (y = 0; y < imgH; ++y)
                 for (x = 0; x < imgW; ++x)
                 {
                     // The pixel is mapped to the same 0..1 space the vertices use, e.g. x = 128 of
                     // 256 becomes 0.5.
-                    v.x = (float)x / fImgW;
-                    v.y = (float)y / fImgH;
-                    if (m_poly.IsPointIn(v, ref surfv))
+                    v.x = x / fImgW;
+                    v.y = y / fImgH;
+                    if (poly.IsPointIn(v, ref surfv))
                     {
                         if (MatteRBtn.Checked) projectPtX[y * imgW + x] = imgPtX[y * imgW + x]; // take it straight from the source
                         else
                         {   // take it from the tex uv map
                             // Scaling by width - 1 keeps a texture coordinate of 1.0 on the last
                             // pixel. On a 256-wide thumbnail, 1.0 gives 255, not 256.
-                            int imgX = (int)(surfv.texc.x * imgWnew1);
-                            int imgY = (int)(surfv.texc.y * imgHnew1);
+                            int imgX = (int)(surfv.texc.x * wLast);
+                            int imgY = (int)(surfv.texc.y * hLast);
                             projectPtX[y * imgW + x] = imgPtX[imgY * imgW + imgX];
                         }
                     }
@@ -194,7 +194,7 @@ namespace PaintDotNet.Effects
             float imgH = thumbBM.Height;
 
             PDNOctagonalConfigToken token = (PDNOctagonalConfigToken)theEffectToken;
-            EOVector2D cpt = new EOVector2D((float)ccx, (float)ccy);
+            EOVector2D cpt = new EOVector2D(ccx, ccy);
 
             if (vi >= 0)
             {
@@ -203,8 +203,8 @@ namespace PaintDotNet.Effects
                 int nccx = (ccx < 0) ? 0 : ((ccx >= thumbBM.Width) ? thumbBM.Width : ccx);
                 int nccy = (ccy < 0) ? 0 : ((ccy >= thumbBM.Height) ? thumbBM.Height : ccy);
 
-                token.verts[vi].x = (float)nccx / imgW;
-                token.verts[vi].y = (float)nccy / imgH;
+                token.verts[vi].x = nccx / imgW;
+                token.verts[vi].y = nccy / imgH;
 
                 // did the user right click to make a rectangle out of the four control points?
                 if ((token.verts.Length == 4) && (e.Button == MouseButtons.Right))
@@ -270,8 +270,8 @@ namespace PaintDotNet.Effects
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
             Pen cpPen = new Pen(Color.Black, 2);
             PDNOctagonalConfigToken token = (PDNOctagonalConfigToken)theEffectToken;
-            float imgWidth = (float)thumbBM.Width;
-            float imgHeight = (float)thumbBM.Height;
+            float imgWidth = thumbBM.Width;
+            float imgHeight = thumbBM.Height;
 
             // Relies on ControlPointCount equalling token.verts.Length; NumControlPts_CheckChanged
             // sets both to the checked button's count.
@@ -299,7 +299,7 @@ namespace PaintDotNet.Effects
             int ccy = e.Y - py;
 
             PDNOctagonalConfigToken token = (PDNOctagonalConfigToken)theEffectToken;
-            EOVector2D cpt = new EOVector2D((float)ccx, (float)ccy);
+            EOVector2D cpt = new EOVector2D(ccx, ccy);
 
             // A press away from every handle leaves vi at -1, so later moves only update the
             // cursor.
