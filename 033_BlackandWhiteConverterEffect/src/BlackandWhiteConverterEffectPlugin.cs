@@ -329,7 +329,7 @@ namespace BlackandWhiteConverterEffect
                 {
                     number = (number - Grayscale) * difference_red + new_red;
                 }
-                RedVector[RedRow] = (int)Math.Round((double)number, 0);
+                RedVector[RedRow] = (int)Math.Round(number, 0);
             }
 
             // create green vector
@@ -348,7 +348,7 @@ namespace BlackandWhiteConverterEffect
                 {
                     number = (number - Grayscale) * difference_green + new_green;
                 }
-                GreenVector[GreenRow] = (int)Math.Round((double)number, 0);
+                GreenVector[GreenRow] = (int)Math.Round(number, 0);
             }
 
             //create blue vector
@@ -367,7 +367,7 @@ namespace BlackandWhiteConverterEffect
                 {
                     number = (number - Grayscale) * difference_blue + new_blue;
                 }
-                BlueVector[BlueRow] = (int)Math.Round((double)number, 0);
+                BlueVector[BlueRow] = (int)Math.Round(number, 0);
             }
 
             for (int y = rect.Top; y < rect.Bottom; y++)
