@@ -286,27 +286,27 @@ namespace SpiralTextEffect
             int bb = dst.Bounds.Bottom;
 
             // get center location
-            var rat1 = (this.Center.First + 1) / 2;
-            var rat2 = (this.Center.Second + 1) / 2;
+            var ratioX = (this.Center.First + 1) / 2;
+            var ratioY = (this.Center.Second + 1) / 2;
 
             // Center runs from -1 to 1 and is mapped to 0..1 of the image size. For example, 0.5
             // on an 800 px wide image gives 0.75 * 800 = 600.
-            int pointX = (int)System.Math.Round(rat1 * br);
-            int pointY = (int)System.Math.Round(rat2 * bb);
+            int pointX = (int)System.Math.Round(ratioX * br);
+            int pointY = (int)System.Math.Round(ratioY * bb);
 
-            string bufferT = "";
+            string repeatedText = "";
 
-            string bufferS = " You can not use Font-";
+            string messageStart = " You can not use Font-";
 
             // only for the showing
-            string bufferU = " . \n It does not support FontStyle-Regular.\n Changes Font-Arial";
+            string messageEnd = " . \n It does not support FontStyle-Regular.\n Changes Font-Arial";
 
             // The font is drawn with a style derived from Regular. A family without Regular is
             // replaced by Arial before any drawing happens.
             if (!DISPLAYFONT.IsStyleAvailable(FontStyle.Regular))       // EMBBED/Font name check
             {
                 // Show error message
-                System.Windows.Forms.MessageBox.Show(bufferS + DISPLAYFONT.Name + bufferU, "Font Error");
+                System.Windows.Forms.MessageBox.Show(messageStart + DISPLAYFONT.Name + messageEnd, "Font Error");
                 DISPLAYFONT = new FontFamily("Arial");
             };
 
@@ -333,15 +333,15 @@ namespace SpiralTextEffect
                 {
                     // The text is concatenated Repeat times. Repeat is at least 1, so the buffer
                     // is never empty here.
-                    bufferT = bufferT + TEXT;
+                    repeatedText = repeatedText + TEXT;
                 }
 
                 // store into the variable
                 for (int i = 0; i < unitSize * this.Repeat; i++)
                 {
-                    // bufferT holds unitSize * Repeat characters, so each index gets exactly one
-                    // character.
-                    WarehouseChar[i] = bufferT.Substring(i, 1);
+                    // repeatedText holds unitSize * Repeat characters, so each index gets exactly
+                    // one character.
+                    WarehouseChar[i] = repeatedText.Substring(i, 1);
                 }
 
                 // Paint with color
