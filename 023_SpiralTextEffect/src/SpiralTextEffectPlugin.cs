@@ -386,25 +386,25 @@ namespace SpiralTextEffect
                     if (currentFontSize <= 0) currentFontSize = 1;
 
                     // Call Font
-                    Font stringFont = new Font(DISPLAYFONT, (float)currentFontSize);
+                    Font stringFont = new Font(DISPLAYFONT, currentFontSize);
 
                     // B, I, BI---Defaul: Regular
                     if ((Bold == false) && (Italic == true))
                     {
                         stringFont.Dispose();
-                        stringFont = new Font(DISPLAYFONT, (float)currentFontSize, FontStyle.Italic);
+                        stringFont = new Font(DISPLAYFONT, currentFontSize, FontStyle.Italic);
                     }
 
                     if ((Bold == true) && (Italic == false))
                     {
                         stringFont.Dispose();
-                        stringFont = new Font(DISPLAYFONT, (float)currentFontSize, FontStyle.Bold);
+                        stringFont = new Font(DISPLAYFONT, currentFontSize, FontStyle.Bold);
                     }
 
                     if ((Bold == true) && (Italic == true))
                     {
                         stringFont.Dispose();
-                        stringFont = new Font(DISPLAYFONT, (float)currentFontSize, FontStyle.Bold | FontStyle.Italic);
+                        stringFont = new Font(DISPLAYFONT, currentFontSize, FontStyle.Bold | FontStyle.Italic);
                     }
 
                     // Counter-clock or Clockwise
