@@ -295,8 +295,8 @@ namespace SpeechBubbleEffect
             // Turns the 0..1 fraction into pixels of the selection size from the selection's
             // corner; for example, w = 400 and X = 0.5 give x1 = selection.Left + 200. Every shape
             // below is drawn relative to this point.
-            int x1 = selection.Left + (int)System.Math.Round(X * (double)w);
-            int y1 = selection.Top + (int)System.Math.Round(Y * (double)h);
+            int x1 = selection.Left + (int)System.Math.Round(X * w);
+            int y1 = selection.Top + (int)System.Math.Round(Y * h);
 
             // A Graphics object is created per tile over the destination surface, so the settings
             // below apply only to this call.
