@@ -280,8 +280,7 @@ namespace SpeechBubbleEffect
             {
                 for (int x = rect.Left; x < rect.Right; ++x)
                 {
-                    ColorBgra cur = src[x, y];
-                    dst[x, y] = cur;
+                    dst[x, y] = src[x, y];
                 }
             }
             int w = selection.Right - selection.Left;
