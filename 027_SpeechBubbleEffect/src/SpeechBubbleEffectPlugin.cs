@@ -194,10 +194,10 @@ namespace SpeechBubbleEffect
                                 configUI.SetPropertyControlValue(PropertyNames.Amount7, ControlInfoPropertyNames.DisplayName, "Font");
  
                                 PropertyControlInfo Amount7Control = configUI.FindControlForPropertyName(PropertyNames.Amount7);
-                                FontFamily[] family1 = new InstalledFontCollection().Families;
+                                FontFamily[] family = new InstalledFontCollection().Families;
                                 // Without a display name per family, the list would show each
                                 // object's default text rather than the font name.
-                                foreach (FontFamily typeface in family1)
+                                foreach (FontFamily typeface in family)
                                 {
                                     Amount7Control.SetValueDisplayName(typeface, typeface.Name);
                                 }
@@ -390,12 +390,12 @@ namespace SpeechBubbleEffect
                     g.DrawLine(pen1, Left, Top2 - 1, Left, TopEnd2 + 1);
                     g.DrawLine(pen1, Right, Top2 - 1, Right, TopEnd2 + 1);
 
-                    Point[] vertices1 = {  
+                    Point[] outlineVertices = {  
 						new Point(LeftBlock - 1,BottomStart2),   new Point(TailLeft,BottomStart2),  new Point(TailMiddle,Bottom2),   
                         new Point(TailRight,BottomStart2), new Point(RightBlock + 1,BottomStart2)
 					};
 
-                    g.DrawLines(pen1, vertices1);
+                    g.DrawLines(pen1, outlineVertices);
                     // GDI+ measures arc angles clockwise from the positive x-axis. So 180..270 is
                     // the top-left quarter, 270..360 the top-right, 0..90 the bottom-right and
                     // 90..180 the bottom-left.
@@ -427,10 +427,10 @@ namespace SpeechBubbleEffect
 
                 if (Amount5 != 0)
                 {
-                    Point[] vertices1 = {  
+                    Point[] outlineVertices = {  
 						new Point(LeftRoundEnd,TopHalf),   new Point(TailMiddle,Bottom2),  new Point(RightRoundStart,TopHalf)
 					};
-                    g.DrawLines(pen1, vertices1);
+                    g.DrawLines(pen1, outlineVertices);
                 }
 
                 // This refills the oval's interior, inset by half the pen width, so the parts of
