@@ -119,9 +119,9 @@ namespace BasicPhotoAdjustmentsEffect
             double Balance2 = Amount6;
             double Tone = Amount7;
             double Gamma = Amount8;
-            bool E01 = Amount2;
-            bool E02 = Amount3;
-            bool E03 = Amount4;
+            bool colorBalance = Amount2;
+            bool colorAsGrayTarget = Amount3;
+            bool keepHighlightsNeutral = Amount4;
             ColorBgra TempPixel = ColorBgra.FromBgr(0, 0, 0);
 
             // Maps the white slider -100 to 100 onto a multiplier 0 to 2; zero gives 1.
@@ -137,7 +137,7 @@ namespace BasicPhotoAdjustmentsEffect
             int hv;
             // Unless the colour is used directly as the grey target, its hue is rotated 180
             // degrees, so the balance pushes away from the chosen colour.
-            if (E02 == false)
+            if (colorAsGrayTarget == false)
             {
                 HsvColor hsvColor = HsvColor.FromColor(TempPixel.ToColor());
                 hv = hsvColor.Hue;
@@ -169,7 +169,7 @@ namespace BasicPhotoAdjustmentsEffect
             // 2551 entries cover channel values 0 to 255 in tenths, so a clamped value times ten
             // always lands in range.
             int[] _lut = new int[2551];
-            for (int uno1 = 0; uno1 < 2551; ++uno1)
+            for (int index = 0; index < 2551; ++index)
             {
                 #region RGB LUT (Tone, Gamma)
                 // Positive tone gives an exponent below 1, lifting mids; negative tone gives
@@ -180,10 +180,10 @@ namespace BasicPhotoAdjustmentsEffect
                 {
                     zone = 1 / (1 - -Tone / 100);
                 }
-                double lutd11 = uno1;
+                double level = index;
                 if ((Tone < 0) || (Tone > 0))
                 {
-                    lutd11 = 2550 * Math.Pow(lutd11 / 2550, zone);
+                    level = 2550 * Math.Pow(level / 2550, zone);
                 }
 
                 // Contrast bends each half of the range around the midpoint 1275 separately, so
@@ -195,17 +195,17 @@ namespace BasicPhotoAdjustmentsEffect
                 }
                 if ((Gamma < 0) || (Gamma > 0))
                 {
-                    if (lutd11 < 1275)
+                    if (level < 1275)
                     {
-                        lutd11 = 1275 * Math.Pow(lutd11 / 1275, zone2);
+                        level = 1275 * Math.Pow(level / 1275, zone2);
                     }
                     else
                     {
-                        lutd11 = 2550 - 1275 * Math.Pow((2550 - lutd11) / 1275, zone2);
+                        level = 2550 - 1275 * Math.Pow((2550 - level) / 1275, zone2);
                     }
                 }
                 // Dividing by ten returns the table to the 0 to 255 byte scale.
-                _lut[uno1] = (int)Math.Round(lutd11 / 10, 0);
+                _lut[index] = (int)Math.Round(level / 10, 0);
                 #endregion
             }
 
@@ -224,13 +224,13 @@ namespace BasicPhotoAdjustmentsEffect
                     byte atemp = CurrentPixel.A;
 
                     double G3 = (rtemp + gtemp + btemp) / 3;
-                    if (E01)    // Colour Balance
+                    if (colorBalance)    // Colour Balance
                     {
                         #region Colour Balance
                         double CBPow = 1;
                         // Above average 235, the balance fades linearly, from 1 toward 0.05 near
                         // 255, leaving bright pixels close to neutral.
-                        if ((E03) && (G3 > 235))
+                        if ((keepHighlightsNeutral) && (G3 > 235))
                         {
                             CBPow = 0.05 * (255 - G3);
                         }
