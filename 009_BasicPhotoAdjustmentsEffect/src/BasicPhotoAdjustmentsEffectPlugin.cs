@@ -161,10 +161,10 @@ namespace BasicPhotoAdjustmentsEffect
             double B = tpb + 0.001;
             // Each ratio scales its channel so the target's three channels would meet at their
             // mean. For target 200,100,100 the red ratio is about 0.67.
-            double G4 = (R + G + B) / 3;
-            double Rd2 = G4 / R;
-            double Gd2 = G4 / G;
-            double Bd2 = G4 / B;
+            double targetMean = (R + G + B) / 3;
+            double Rd2 = targetMean / R;
+            double Gd2 = targetMean / G;
+            double Bd2 = targetMean / B;
 
             // 2551 entries cover channel values 0 to 255 in tenths, so a clamped value times ten
             // always lands in range.
@@ -223,16 +223,16 @@ namespace BasicPhotoAdjustmentsEffect
                     double btemp = CurrentPixel.B + 0.001;
                     byte atemp = CurrentPixel.A;
 
-                    double G3 = (rtemp + gtemp + btemp) / 3;
+                    double pixelMean = (rtemp + gtemp + btemp) / 3;
                     if (colorBalance)    // Colour Balance
                     {
                         #region Colour Balance
                         double CBPow = 1;
                         // Above average 235, the balance fades linearly, from 1 toward 0.05 near
                         // 255, leaving bright pixels close to neutral.
-                        if ((keepHighlightsNeutral) && (G3 > 235))
+                        if ((keepHighlightsNeutral) && (pixelMean > 235))
                         {
-                            CBPow = 0.05 * (255 - G3);
+                            CBPow = 0.05 * (255 - pixelMean);
                         }
 
                         // Blends each ratio toward 1 by CBPow, so CBPow 0 means no balance change.
