@@ -198,12 +198,12 @@ namespace PerspectiveEffect
             double fy;
             double fxy;
             double fxy1;
-            double fxyx;
-            double fxy1x;
-            double fxxy;
-            double fxy1Xy;
-            double fxxyY1;
-            double fxy1XyY1;
+            double fxyG;
+            double fxy1G;
+            double fxyB;
+            double fxy1B;
+            double fxyA;
+            double fxy1A;
             double xfx = 0f;
             double yfy = 0f;
             int iy;
@@ -340,20 +340,20 @@ namespace PerspectiveEffect
                             // byte cast truncates rather than rounds.
                             oc.R = (byte)((fxy * fy) + (fxy1 * dy));
 
-                            fxyx = (pc.G * fx) + (pcx1.G * dx);
-                            fxy1x = (pcy1.G * fx) + (pcx1y1.G * dx);
-                            oc.G = (byte)((fxyx * fy) + (fxy1x * dy));
+                            fxyG = (pc.G * fx) + (pcx1.G * dx);
+                            fxy1G = (pcy1.G * fx) + (pcx1y1.G * dx);
+                            oc.G = (byte)((fxyG * fy) + (fxy1G * dy));
 
-                            fxxy = (pc.B * fx) + (pcx1.B * dx);
-                            fxy1Xy = (pcy1.B * fx) + (pcx1y1.B * dx);
-                            oc.B = (byte)((fxxy * fy) + (fxy1Xy * dy));
+                            fxyB = (pc.B * fx) + (pcx1.B * dx);
+                            fxy1B = (pcy1.B * fx) + (pcx1y1.B * dx);
+                            oc.B = (byte)((fxyB * fy) + (fxy1B * dy));
 
-                            fxxyY1 = (pc.A * fx) + (pcx1.A * dx);
-                            fxy1XyY1 = (pcy1.A * fx) + (pcx1y1.A * dx);
+                            fxyA = (pc.A * fx) + (pcx1.A * dx);
+                            fxy1A = (pcy1.A * fx) + (pcx1y1.A * dx);
                             // Alpha is interpolated like the colour channels and is not
                             // premultiplied, so a transparent neighbour's colour still bleeds into
                             // the result.
-                            oc.A = (byte)((fxxyY1 * fy) + (fxy1XyY1 * dy));
+                            oc.A = (byte)((fxyA * fy) + (fxy1A * dy));
 
                             dst[ix, iy] = oc;
                         }
