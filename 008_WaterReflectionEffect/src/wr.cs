@@ -213,12 +213,12 @@ List<Property> props = new List<Property>();
             {
                 // The blur window spans Blur rows each side, clamped to the image. Columns are not
                 // clamped here; the bilinear sampler handles those.
-                int miny = (int)(y - iBlur);
-                int maxy = (int)(y + iBlur);
+                int miny = y - iBlur;
+                int maxy = y + iBlur;
                 if (miny < 0)
-                    miny = (int)0;
+                    miny = 0;
                 if (maxy >= max)
-                    maxy = (int)max - 1;
+                    maxy = max - 1;
                 for (int x = rect.Left; x < rect.Right; ++x)
                 {
 
@@ -231,7 +231,7 @@ List<Property> props = new List<Property>();
                         for (int i = y; i > 0; --i) {
                             if ((i <= aOuts.Top)||(src[x, i].A != 0))
                             {
-                                mw = (int)i;
+                                mw = i;
                                 break;
                             }
                         }
@@ -244,8 +244,8 @@ List<Property> props = new List<Property>();
                     // is set; all other pixels are copied unchanged from the source.
                     if ((iFullH == true)||(y > mw))
                    {
-                    int minx = (int)(x - iBlur);
-                    int maxx = (int)(x + iBlur);
+                    int minx = x - iBlur;
+                    int maxx = x + iBlur;
                     int r = 0;
                     int g = 0;
                     int b = 0;
