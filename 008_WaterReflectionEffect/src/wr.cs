@@ -207,7 +207,7 @@ List<Property> props = new List<Property>();
             double mw = 0.0;
             // Base wave period in pixels: image height divided by Scale, so a larger Scale value
             // gives shorter waves.
-            double PI_2 = (double)dst.Height / iScale;
+            double PI_2 = dst.Height / iScale;
 
             for (int y = rect.Top; y < rect.Bottom; ++y)
             {
@@ -269,8 +269,8 @@ List<Property> props = new List<Property>();
                         
                         float xa = 0.0f;
                         float ya = 0.0f;
-                        xa = (float)(xRI * Math.Sin((double)(zz + dRI) / PI_2z));
-                        ya = (float)(xa + PI_2z * Math.Sin((double)(iRad + iWindX * z / PI_2z)));
+                        xa = (float)(xRI * Math.Sin((zz + dRI) / PI_2z));
+                        ya = (float)(xa + PI_2z * Math.Sin(iRad + iWindX * z / PI_2z));
                         // The source row mirrors z about the waterline: with mRI = 2 and mw = 200,
                         // row 250 reads near row 150, shifted by the wave offset ya.
                         float aaa = (float)(mRI * mw - z + ya);
