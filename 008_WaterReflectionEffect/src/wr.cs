@@ -179,8 +179,7 @@ List<Property> props = new List<Property>();
         {
             for (int i = startIndex; i < startIndex + length; ++i)
             {
-                Rectangle rect = rois[i];
-                RenderRI(DstArgs.Surface, SrcArgs.Surface, rect);
+                RenderRI(DstArgs.Surface, SrcArgs.Surface, rois[i]);
             }
         }
 
@@ -188,8 +187,7 @@ List<Property> props = new List<Property>();
         {
             EnvironmentParameters.GetSelection(src.Bounds);
             Rectangle aOuts = EnvironmentParameters.GetSelection(src.Bounds).GetBoundsInt();
-            ColorBgra PrimaryColor = this.EnvironmentParameters.PrimaryColor;
-            ColorBgra col = PrimaryColor;
+            ColorBgra col = this.EnvironmentParameters.PrimaryColor;
             // Converts the start angle from degrees to radians.
             double iRad = 0.017453292519943295 * iAngle;
             double mRI = 2.0;
