@@ -179,8 +179,7 @@ List<Property> props = new List<Property>();
         {
             for (int i = startIndex; i < startIndex + length; ++i)
             {
-                Rectangle rect = rois[i];
-                RenderRI(DstArgs.Surface, SrcArgs.Surface, rect);
+                RenderRI(DstArgs.Surface, SrcArgs.Surface, rois[i]);
             }
         }
 
@@ -188,8 +187,7 @@ List<Property> props = new List<Property>();
         {
             EnvironmentParameters.GetSelection(src.Bounds);
             Rectangle aOuts = EnvironmentParameters.GetSelection(src.Bounds).GetBoundsInt();
-            ColorBgra PrimaryColor = this.EnvironmentParameters.PrimaryColor;
-            ColorBgra col = PrimaryColor;
+            ColorBgra col = this.EnvironmentParameters.PrimaryColor;
             // Converts the start angle from degrees to radians.
             double iRad = 0.017453292519943295 * iAngle;
             double mRI = 2.0;
@@ -207,18 +205,18 @@ List<Property> props = new List<Property>();
             double mw = 0.0;
             // Base wave period in pixels: image height divided by Scale, so a larger Scale value
             // gives shorter waves.
-            double PI_2 = (double)dst.Height / iScale;
+            double PI_2 = dst.Height / iScale;
 
             for (int y = rect.Top; y < rect.Bottom; ++y)
             {
                 // The blur window spans Blur rows each side, clamped to the image. Columns are not
                 // clamped here; the bilinear sampler handles those.
-                int miny = (int)(y - iBlur);
-                int maxy = (int)(y + iBlur);
+                int miny = y - iBlur;
+                int maxy = y + iBlur;
                 if (miny < 0)
-                    miny = (int)0;
+                    miny = 0;
                 if (maxy >= max)
-                    maxy = (int)max - 1;
+                    maxy = max - 1;
                 for (int x = rect.Left; x < rect.Right; ++x)
                 {
 
@@ -231,7 +229,7 @@ List<Property> props = new List<Property>();
                         for (int i = y; i > 0; --i) {
                             if ((i <= aOuts.Top)||(src[x, i].A != 0))
                             {
-                                mw = (int)i;
+                                mw = i;
                                 break;
                             }
                         }
@@ -244,8 +242,8 @@ List<Property> props = new List<Property>();
                     // is set; all other pixels are copied unchanged from the source.
                     if ((iFullH == true)||(y > mw))
                    {
-                    int minx = (int)(x - iBlur);
-                    int maxx = (int)(x + iBlur);
+                    int minx = x - iBlur;
+                    int maxx = x + iBlur;
                     int r = 0;
                     int g = 0;
                     int b = 0;
@@ -269,8 +267,8 @@ List<Property> props = new List<Property>();
                         
                         float xa = 0.0f;
                         float ya = 0.0f;
-                        xa = (float)(xRI * Math.Sin((double)(zz + dRI) / PI_2z));
-                        ya = (float)(xa + PI_2z * Math.Sin((double)(iRad + iWindX * z / PI_2z)));
+                        xa = (float)(xRI * Math.Sin((zz + dRI) / PI_2z));
+                        ya = (float)(xa + PI_2z * Math.Sin(iRad + iWindX * z / PI_2z));
                         // The source row mirrors z about the waterline: with mRI = 2 and mw = 200,
                         // row 250 reads near row 150, shifted by the wave offset ya.
                         float aaa = (float)(mRI * mw - z + ya);
