@@ -23,21 +23,21 @@ namespace PaintDotNet.Effects
 
         public override EffectConfigDialog CreateConfigDialog()
         {
-            ThreeAmountsConfigDialog plugin = new ThreeAmountsConfigDialog();
-            plugin.Text = "Gradient Bars";
-            plugin.Amount1Label = "Top               Center              Bottom";
-            plugin.Amount1Minimum = 0;
-            plugin.Amount1Maximum = 2;
-            plugin.Amount1Default = 0;
-            plugin.Amount2Label = "Scale (%)";
-            plugin.Amount2Minimum = 1;
-            plugin.Amount2Maximum = 10000;
-            plugin.Amount2Default = 100;
-            plugin.Amount3Label = "Seed";
-            plugin.Amount3Minimum = 0;
-            plugin.Amount3Maximum = 999999;
-            plugin.Amount3Default = 0;
-            return plugin;
+            ThreeAmountsConfigDialog dialog = new ThreeAmountsConfigDialog();
+            dialog.Text = "Gradient Bars";
+            dialog.Amount1Label = "Top               Center              Bottom";
+            dialog.Amount1Minimum = 0;
+            dialog.Amount1Maximum = 2;
+            dialog.Amount1Default = 0;
+            dialog.Amount2Label = "Scale (%)";
+            dialog.Amount2Minimum = 1;
+            dialog.Amount2Maximum = 10000;
+            dialog.Amount2Default = 100;
+            dialog.Amount3Label = "Seed";
+            dialog.Amount3Minimum = 0;
+            dialog.Amount3Maximum = 999999;
+            dialog.Amount3Default = 0;
+            return dialog;
         }
 
         unsafe void Render(Surface dst, Surface src, Rectangle rect)
@@ -88,13 +88,13 @@ namespace PaintDotNet.Effects
                     {
                         x = 1.0f;
                     }
-                    ColorBgra* srcPixel = dst.GetPointAddress(i, j);
+                    ColorBgra* dstPixel = dst.GetPointAddress(i, j);
                     // x = 1 gives the primary colour and x = 0 the secondary, channel by channel
                     // including alpha.
-                    srcPixel->R = Utility.ClampToByte(primary.R * x + secondary.R * (1f - x));
-                    srcPixel->G = Utility.ClampToByte(primary.G * x + secondary.G * (1f - x));
-                    srcPixel->B = Utility.ClampToByte(primary.B * x + secondary.B * (1f - x));
-                    srcPixel->A = Utility.ClampToByte(primary.A * x + secondary.A * (1f - x));
+                    dstPixel->R = Utility.ClampToByte(primary.R * x + secondary.R * (1f - x));
+                    dstPixel->G = Utility.ClampToByte(primary.G * x + secondary.G * (1f - x));
+                    dstPixel->B = Utility.ClampToByte(primary.B * x + secondary.B * (1f - x));
+                    dstPixel->A = Utility.ClampToByte(primary.A * x + secondary.A * (1f - x));
                 }
             }
         }
