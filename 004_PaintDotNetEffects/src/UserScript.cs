@@ -66,17 +66,17 @@ namespace PaintDotNet.Effects
                         case 0:
                             // Top anchor: x is 1 at the selection's top row and falls to 0
                             // height rows below it.
-                            x = (float)(height - (j - selection.Top)) / (float)height;
+                            x = (float)(height - (j - selection.Top)) / height;
                             break;
                         case 1:
                             // Centre anchor: x is 0.5 at the selection's middle row and moves by 1
                             // over a band of height rows centred there.
-                            x = (float)(height + selection.Height - 2 * (j - selection.Top)) / (float)(2 * height);
+                            x = (float)(height + selection.Height - 2 * (j - selection.Top)) / (2 * height);
                             break;
                         case 2:
                             // Bottom anchor: x is 0 at j = selection.Bottom and reaches 1 at j =
                             // selection.Bottom - height.
-                            x = (float)(selection.Bottom - j) / (float)height;
+                            x = (float)(selection.Bottom - j) / height;
                             break;
                     }
                     // Clamping keeps x a valid blend weight between 0 and 1.
