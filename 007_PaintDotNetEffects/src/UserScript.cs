@@ -33,13 +33,13 @@ namespace PaintDotNet.Effects
 			Rectangle selection = base.EnvironmentParameters.GetSelection(src.Bounds).GetBoundsInt();
 			long width = selection.Right - selection.Left;
 			long height = selection.Bottom - selection.Top;
-			long cy = (long)((float)width / 2f + (float)selection.Left);
-			long cx = (long)((float)height / 2f + (float)selection.Top);
+			long centerX = (long)((float)width / 2f + (float)selection.Left);
+			long centerY = (long)((float)height / 2f + (float)selection.Top);
 			ColorBgra pixelColor;
 			// Slider values act as percentages of the selection's half-size, e.g. Amount1 = 50 with
-			// cx 200 rows below selection.Top gives num = -100.
-			float num = -(float)(Amount1 * (cx - selection.Top)) / 100f;
-			float num2 = (float)(Amount2 * (cy - selection.Left)) / 100f;
+			// centerY 200 rows below selection.Top gives amplitudeX = -100.
+			float amplitudeX = -(float)(Amount1 * (centerY - selection.Top)) / 100f;
+			float amplitudeY = (float)(Amount2 * (centerX - selection.Left)) / 100f;
 			float num3 = 2f;
 			for (int y = rect.Top; y < rect.Bottom; ++y)
 			{
@@ -47,29 +47,29 @@ namespace PaintDotNet.Effects
 				{
 					// The Asin argument runs from -1 at the top row of the selection to 1 at the
 					// bottom.
-					float num4 = (float)Math.Asin((double)(num3 * (float)(y - cx) / (float)height));
-					// When Amount3 is 1, num is subtracted, so the shift is zero on the middle
+					float rowAngle = (float)Math.Asin((double)(num3 * (float)(y - centerY) / (float)height));
+					// When Amount3 is 1, amplitudeX is subtracted, so the shift is zero on the middle
 					// row, where cos(asin(0)) = 1, and grows toward the top and bottom edges.
-					float num5 = (float)(Math.Cos((double)num4) * (double)num + (double)(-(float)(Amount3 * num)));
+					float shiftX = (float)(Math.Cos((double)rowAngle) * (double)amplitudeX + (double)(-(float)(Amount3 * amplitudeX)));
 					// Measured from the selection's left edge, IEEERemainder keeps the column within
 					// half a width of it, e.g. remainder(130, 100) = 30 and remainder(170, 100) = -30.
 					// The checks below shift it by one width at most.
-					float num6 = (float)Math.IEEERemainder((double)(num5 + (float)(x - selection.Left)), (double)width) + selection.Left;
-					if ((double)num6 < (double)selection.Left)
-						num6 += (float)width;
-					if ((double)num6 >= (double)selection.Right)
-						num6 -= (float)width;
-					float num7 = (float)Math.Acos((double)(num3 * (float)(x - cy) / (float)width));
-					// Same centring as above: with Amount3 = 1, num2 is subtracted so the middle
+					float srcX = (float)Math.IEEERemainder((double)(shiftX + (float)(x - selection.Left)), (double)width) + selection.Left;
+					if ((double)srcX < (double)selection.Left)
+						srcX += (float)width;
+					if ((double)srcX >= (double)selection.Right)
+						srcX -= (float)width;
+					float columnAngle = (float)Math.Acos((double)(num3 * (float)(x - centerX) / (float)width));
+					// Same centring as above: with Amount3 = 1, amplitudeY is subtracted so the middle
 					// column is not shifted.
-					float num8 = (float)(Math.Sin((double)num7) * (double)num2 - (double)(Amount3 * num2));
-					float num9 = (float)Math.IEEERemainder((double)(num8 + (float)(y - selection.Top)), (double)height) + selection.Top;
-					if ((double)num9 < (double)selection.Top)
-						num9 += (float)height;
-					if ((double)num9 >= (double)selection.Bottom)
-						num9 -= (float)height;
+					float shiftY = (float)(Math.Sin((double)columnAngle) * (double)amplitudeY - (double)(Amount3 * amplitudeY));
+					float srcY = (float)Math.IEEERemainder((double)(shiftY + (float)(y - selection.Top)), (double)height) + selection.Top;
+					if ((double)srcY < (double)selection.Top)
+						srcY += (float)height;
+					if ((double)srcY >= (double)selection.Bottom)
+						srcY -= (float)height;
 					// Bilinear sampling blends neighbouring pixels at fractional coordinates.
-					pixelColor = src.GetBilinearSample(num6, num9);
+					pixelColor = src.GetBilinearSample(srcX, srcY);
 					dst[x, y] = pixelColor;
 				}
 			}
