@@ -15,10 +15,10 @@ namespace PaintDotNet.Effects
         public override void Render(EffectConfigToken parameters, RenderArgs dstArgs, RenderArgs srcArgs, Rectangle[] rois, int startIndex, int length)
         {
             // The cast holds because the token comes from the dialog built in CreateConfigDialog.
-            ThreeAmountsConfigToken sprt = (ThreeAmountsConfigToken)parameters;
-            this.Amount1 = sprt.Amount1;
-            this.Amount2 = sprt.Amount2;
-            this.Amount3 = sprt.Amount3;
+            ThreeAmountsConfigToken token = (ThreeAmountsConfigToken)parameters;
+            this.Amount1 = token.Amount1;
+            this.Amount2 = token.Amount2;
+            this.Amount3 = token.Amount3;
 
             for (int i = startIndex; i < (startIndex + length); i++)
             {
@@ -28,27 +28,27 @@ namespace PaintDotNet.Effects
 
         public override EffectConfigDialog CreateConfigDialog()
         {
-            ThreeAmountsConfigDialog snd = new ThreeAmountsConfigDialog();
-            snd.Text = "Scan Lines";
+            ThreeAmountsConfigDialog dialog = new ThreeAmountsConfigDialog();
+            dialog.Text = "Scan Lines";
 
-            snd.Amount1Label = "Scanline Width";
-            snd.Amount1Minimum = 2;
-            snd.Amount1Maximum = 25;
-            snd.Amount1Default = 5;
+            dialog.Amount1Label = "Scanline Width";
+            dialog.Amount1Minimum = 2;
+            dialog.Amount1Maximum = 25;
+            dialog.Amount1Default = 5;
 
-            snd.Amount2Label = "Brush Width";
-            snd.Amount2Minimum = 1;
-            snd.Amount2Maximum = 5;
-            snd.Amount2Default = 1;
+            dialog.Amount2Label = "Brush Width";
+            dialog.Amount2Minimum = 1;
+            dialog.Amount2Maximum = 5;
+            dialog.Amount2Default = 1;
 
             // The padded label puts the two words over the slider ends: 0 means horizontal lines,
             // 1 means vertical.
-            snd.Amount3Label = "Horizontal                            Vertical";
-            snd.Amount3Minimum = 0;
-            snd.Amount3Maximum = 1;
-            snd.Amount3Default = 0;
+            dialog.Amount3Label = "Horizontal                            Vertical";
+            dialog.Amount3Minimum = 0;
+            dialog.Amount3Maximum = 1;
+            dialog.Amount3Default = 0;
 
-            return snd;
+            return dialog;
         }
 
         void Render(Surface dst, Surface src, Rectangle rect)
