@@ -65,10 +65,10 @@ namespace PaintDotNet.Effects
             bool horiz = this.Amount3 == 0;
             
             ColorBgra lineColor = new ColorBgra();
-            lineColor.A = (byte) 255;
-            lineColor.R = (byte) 0;
-            lineColor.G = (byte) 0;
-            lineColor.B = (byte) 0;
+            lineColor.A = 255;
+            lineColor.R = 0;
+            lineColor.G = 0;
+            lineColor.B = 0;
 
             for (int y = rect.Top; y < rect.Bottom; ++y)
             {
