@@ -53,75 +53,75 @@ public partial class UserScript : Effect
 				if (left < bounds.Left) left = bounds.Left;
 				int right = x + Amount2;
 				if (right > bounds.Right) right = bounds.Right;
-				int brightR0 = 0;
-				int darkR0 = 255;
+				int aboveR = 0;
+				int darkR = 255;
 				int brightR = 0;
-				int brightG0 = 0;
-				int darkG0 = 255;
+				int aboveG = 0;
+				int darkG = 255;
 				int brightG = 0;
-				int brightB0 = 0;
-				int darkB0 = 255;
+				int aboveB = 0;
+				int darkB = 255;
 				int brightB =0;
-				int darkB = 0;
+				int samples = 0;
 				for (int suby = top; suby < bottom; suby++) {
 					for (int subx = left; subx < right; subx++) {
 						ColorBgra color = src[subx, suby];
-						// Each pixel above the tolerance adds 2, and the sample count darkB adds
-						// 1, so "count*2 > total" means a strict majority. For example, with 9 of
+						// Each pixel above the tolerance adds 2 to its channel's count, and each
+						// sample adds 1 to samples, so "count*2 > total" means a strict majority. For example, with 9 of
 						// 16 pixels above, 18 > 16 picks the darkest value.
-						if (color.R > Amount3) brightR0 += 2;
-						if (color.G > Amount3) brightG0 += 2;
-						if (color.B > Amount3) brightB0 += 2;
+						if (color.R > Amount3) aboveR += 2;
+						if (color.G > Amount3) aboveG += 2;
+						if (color.B > Amount3) aboveB += 2;
 						// In primary mode the extremes stay at their initial values (dark 255,
 						// bright 0). Each channel therefore becomes exactly 255 or 0.
 						if (Amount1 != 1) {
 							if (color.R > brightR) {
 								brightR = color.R;
 							}
-							if (color.R < darkR0) {
-								darkR0 = color.R;
+							if (color.R < darkR) {
+								darkR = color.R;
 							}
 							if (color.G > brightG) {
 								brightG = color.G;
 							}
-							if (color.G < darkG0) {
-								darkG0 = color.G;
+							if (color.G < darkG) {
+								darkG = color.G;
 							}
 							if (color.B > brightB) {
 								brightB = color.B;
 							}
-							if (color.B < darkB0) {
-								darkB0 = color.B;
+							if (color.B < darkB) {
+								darkB = color.B;
 							}
 						}
-						darkB++;
+						samples++;
 					}
 				}
-				ColorBgra color2 = src[x, y];
+				ColorBgra pixel = src[x, y];
 				if (Amount1 == 2) {
 					// In B&W mode the counts and extremes are averaged across channels. All three
 					// channels then share one decision and one value, giving grey output.
-					brightR0 = (brightR0 + brightG0 + brightB0) / 3;
-					brightG0 = brightR0;
-					brightB0 = brightR0;
+					aboveR = (aboveR + aboveG + aboveB) / 3;
+					aboveG = aboveR;
+					aboveB = aboveR;
 					brightR = (brightR + brightG + brightB) / 3;
 					brightG = brightR;
 					brightB = brightR;
-					darkR0 = (darkR0 + darkG0 + darkB0) / 3;
-					darkG0 = darkR0;
-					darkB0 = darkR0;
+					darkR = (darkR + darkG + darkB) / 3;
+					darkG = darkR;
+					darkB = darkR;
 				}
 				// At least two sampled pixels are required; with fewer, the pixel keeps its source
 				// colour.
-				if (darkB > 1) {
-					if (brightR0 > darkB) color2.R = (byte) darkR0;
-					else color2.R = (byte) brightR;
-					if (brightG0 > darkB) color2.G = (byte) darkG0;
-					else color2.G = (byte) brightG;
-					if (brightB0 > darkB) color2.B = (byte) darkB0;
-					else color2.B = (byte) brightB;
+				if (samples > 1) {
+					if (aboveR > samples) pixel.R = (byte) darkR;
+					else pixel.R = (byte) brightR;
+					if (aboveG > samples) pixel.G = (byte) darkG;
+					else pixel.G = (byte) brightG;
+					if (aboveB > samples) pixel.B = (byte) darkB;
+					else pixel.B = (byte) brightB;
 				}
-				dst[x, y] = color2;
+				dst[x, y] = pixel;
 			}
 		}
 	}
