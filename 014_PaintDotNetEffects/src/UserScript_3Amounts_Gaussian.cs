@@ -72,8 +72,8 @@ namespace PaintDotNet.Effects
                     {
                         // Divides by the half-size (at least 1), so x = selRect.Left maps to -1
                         // and x = 2 * xcenter - selRect.Left maps to +1.
-                        double X_Displacement = (double)(x - xcenter) / (double)Math.Max(xcenter - selRect.Left, 1);
-                        double Y_Displacement = (double)(y - ycenter) / (double)Math.Max(ycenter - selRect.Top, 1);
+                        double X_Displacement = (double)(x - xcenter) / Math.Max(xcenter - selRect.Left, 1);
+                        double Y_Displacement = (double)(y - ycenter) / Math.Max(ycenter - selRect.Top, 1);
                         // The polynomial is zero where X equals Y, at X = ±x_fact and at Y =
                         // ±y_fact, so those pixels get value 0.5.
                         double value = 0.5 + (X_Displacement - Y_Displacement) * (X_Displacement - x_fact) * (X_Displacement + x_fact) * (Y_Displacement - y_fact) * (Y_Displacement + y_fact);
