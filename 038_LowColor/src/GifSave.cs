@@ -78,22 +78,22 @@ namespace LowColor
             }
 
             // Save the amended colour data into a MemoryStream object that we'll process before writing it to the real output stream.
-            System.IO.MemoryStream IO2 = new System.IO.MemoryStream();
+            System.IO.MemoryStream GifStream = new System.IO.MemoryStream();
             // ExportImage is disposed right after this and is not read again.
-            ExportImage.Save(IO2, ImageFormat.Gif);
+            ExportImage.Save(GifStream, ImageFormat.Gif);
             ExportImage.Dispose();
-            IO2.Position = 0;  
+            GifStream.Position = 0;  
 
             // Now send it to the actual output stream and make the processing changes on the fly.
             System.IO.BinaryWriter Wr = new BinaryWriter(output);
             
 
             // Copy the initial 10 bytes from the MemoryStream unchanged.
-            for (int i = 0; i++ < 10; ) {   Wr.Write((byte)IO2.ReadByte()); }
+            for (int i = 0; i++ < 10; ) {   Wr.Write((byte)GifStream.ReadByte()); }
 
             // The colour count was written to file at byte 10, along with transparency and ordering information, so replace that byte.
 
-            int b = IO2.ReadByte();    
+            int b = GifStream.ReadByte();    
             
             // The byte read into b is dropped and replaced by a fixed value picked from the colour
             // count.
@@ -108,17 +108,17 @@ namespace LowColor
             }
             
             // These two bytes follow the replaced one and are copied unchanged before the palette.
-            Wr.Write((byte)IO2.ReadByte());
-            Wr.Write((byte)IO2.ReadByte());
+            Wr.Write((byte)GifStream.ReadByte());
+            Wr.Write((byte)GifStream.ReadByte());
 
             // Copy the palette: 768 bytes over 16 colours, 6 for 2 colours, and 48 otherwise.
-            for (int i = 0; i < PaletteSize; i++) { b = IO2.ReadByte(); Wr.Write((byte)b); }
+            for (int i = 0; i < PaletteSize; i++) { b = GifStream.ReadByte(); Wr.Write((byte)b); }
 
             // There's some white space now until the end of the colour megastream data. 
-            IO2.Position += OriginalByteStreamPosition;
+            GifStream.Position += OriginalByteStreamPosition;
 
             // There's a small number of bytes here. Just write these out unchanged.
-            for (int i = 0; i < 3; i++) { b = IO2.ReadByte(); Wr.Write((byte)b); }
+            for (int i = 0; i < 3; i++) { b = GifStream.ReadByte(); Wr.Write((byte)b); }
 
             // If we found a transparent index colour, need to write which colour is transparent.
             if (ImageTransparency != -1)
@@ -126,25 +126,25 @@ namespace LowColor
                 // Write the flag byte to say that a transparency setting is coming afterwards.                            
                 Wr.Write((byte)1);
                 // Skips the source's own flag byte, since a 1 was written in its place.
-                IO2.Position += 1;
+                GifStream.Position += 1;
                 // Next two bytes are the same as the standard bytes, just copy them.
-                b = IO2.ReadByte();
+                b = GifStream.ReadByte();
                 Wr.Write((byte)b); 
-                b = IO2.ReadByte();
+                b = GifStream.ReadByte();
                 Wr.Write((byte)b); 
                 // Then write the transparent colour's index in place of the original byte, and skip over that one.
                 Wr.Write((byte)ImageTransparency);
                 // The index and the skip keep the input and output streams the same length from
                 // here on.
-                IO2.Position += 1;
+                GifStream.Position += 1;
                 
             }
 
             // Now just copy the rest of the stream to the output, we're done!
-            b = IO2.ReadByte();
+            b = GifStream.ReadByte();
             // ReadByte returns -1 only at the end of the memory stream, so this copies everything
             // left.
-            while (b != -1) { Wr.Write((byte)b); b = IO2.ReadByte(); }
+            while (b != -1) { Wr.Write((byte)b); b = GifStream.ReadByte(); }
             Wr.Flush();
         }
     }
