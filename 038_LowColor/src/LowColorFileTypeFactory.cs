@@ -154,13 +154,12 @@ namespace LowColor
                         {
                             // 1bpp pixel format: set the pixel's bit when the source index is not zero.
                             outpbyte = ((byte*)IndexedBitmapData.Scan0) + (y * IndexedBitmapData.Stride) + x / 8;
-                            byte* outpbyte2 = (byte*)outpbyte;
                             int OldByte = *outpbyte;
                             // Bit 7 is the leftmost pixel; for example x = 10 gives 2^(7-2) = 32.
-                            int BitValue = Convert.ToByte(Math.Pow((double)2, (double)(7 - x % 8)));
+                            int BitValue = Convert.ToByte(Math.Pow(2, 7 - x % 8));
                             int ShiftSize = 0; if (*inpbyte == 0) { ShiftSize = 0; } else { ShiftSize = 1; }
 
-                            *outpbyte2 = Convert.ToByte(OldByte | (BitValue * ShiftSize));
+                            *outpbyte = Convert.ToByte(OldByte | (BitValue * ShiftSize));
 
                         }
                         else
@@ -191,7 +190,7 @@ namespace LowColor
             {
                 ProgEventValue *= 0.80; 
             }
-            LowColorFileTypeFactory.ProgressCallBack(sender, new ProgressEventArgs(Convert.ToDouble(ProgEventValue)));
+            LowColorFileTypeFactory.ProgressCallBack(sender, new ProgressEventArgs(ProgEventValue));
         }
     }
 }
