@@ -29,9 +29,6 @@ namespace LowColor
             Custom
         }
 
-        /// <summary>
-        /// Not read anywhere in the code shown here.
-        /// </summary>
         internal const int PDN_MINIMUM_COLS = 8;
         public static ProgressEventHandler QuantizeProgress;
         internal static ProgressEventHandler ProgressCallBack;
