@@ -22,8 +22,8 @@ namespace LowColor
         public Nybble(byte SourceByte, bool TopPart)
         {
             // Dividing by 16 shifts the top half down, for example 0xA5 gives 10.
-            if (TopPart) { nybValue = ((SourceByte & 240) / 16); }
-            else { nybValue = (SourceByte & 15); }
+            if (TopPart) { nybValue = ((SourceByte & (int)ByteParts.Top4Bits) / 16); }
+            else { nybValue = (SourceByte & (int)ByteParts.Bottom4Bits); }
         }
 
         // Constructor B
@@ -35,8 +35,8 @@ namespace LowColor
         public byte ByteOutput(byte SourceByte, bool TopPart)
         {
             // The value is not masked, so values above 15 would spill into the other half.
-            if (TopPart) { return (byte)((SourceByte & 15) | (nybValue * 16)); }
-            else { 	return (byte)((SourceByte & 240) | (nybValue)); }
+            if (TopPart) { return (byte)((SourceByte & (int)ByteParts.Bottom4Bits) | (nybValue * 16)); }
+            else { 	return (byte)((SourceByte & (int)ByteParts.Top4Bits) | (nybValue)); }
         }
     }
 }
