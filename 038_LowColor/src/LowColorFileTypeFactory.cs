@@ -64,9 +64,7 @@ namespace LowColor
             List<Property> props = new List<Property>();
 
             // Default index 1 selects "16 color".
-            StaticListChoiceProperty ColorsSlider = new StaticListChoiceProperty(TokenProperties.ColorMode, ColorModes, 1);
-
-            props.Add(ColorsSlider);
+            props.Add(new StaticListChoiceProperty(TokenProperties.ColorMode, ColorModes, 1));
             // Default 16, range 2 to 256; this only takes effect in Custom mode.
             props.Add(new Int32Property(TokenProperties.CustomColors, 16, 2, 256));
             // Default dither level 3, range 0 to 8.
