@@ -191,7 +191,7 @@ namespace SelriRio.Effects.RoundedRectangle
                 PdnRegion selectionRegion =
                     base.EnvironmentParameters.GetSelection(srcArgs.Bounds);
                 RectangleF selectionBounds =
-                    (RectangleF)selectionRegion.GetBoundsInt();
+                    selectionRegion.GetBoundsInt();
 
                 RectangleF draw_bounds = selectionBounds;
                 if (this.parameters.outline)
@@ -932,10 +932,10 @@ namespace SelriRio.Effects.RoundedRectangle
             }
 
             float d = a + b;
-            if (d > (float)c)
+            if (d > c)
             {
-                a = a * (float)c / d;
-                b = b * (float)c / d;
+                a = a * c / d;
+                b = b * c / d;
                 return true;
             }
             else
