@@ -415,7 +415,7 @@ namespace SelriRio.Effects.RoundedRectangle
                 comboBoxFillLinearGradientMode.Enabled = false;
             }
 
-            if (comboBoxFillLinearGradientMode.Enabled && comboBoxFillLinearGradientMode.SelectedIndex == 4/*Angle*/)
+            if (comboBoxFillLinearGradientMode.Enabled && comboBoxFillLinearGradientMode.SelectedIndex == (int)LinearGradientModeEx.Angle)
             {
                 textBoxFillBrushAngle.Enabled = true;
                 trackBarFillBrushAngle.Enabled = true;
@@ -448,7 +448,7 @@ namespace SelriRio.Effects.RoundedRectangle
                 comboBoxOutlineLinearGradientMode.Enabled = false;
             }
 
-            if (comboBoxOutlineLinearGradientMode.Enabled && comboBoxOutlineLinearGradientMode.SelectedIndex == 4/*Angle*/)
+            if (comboBoxOutlineLinearGradientMode.Enabled && comboBoxOutlineLinearGradientMode.SelectedIndex == (int)LinearGradientModeEx.Angle)
             {
                 textBoxOutlineBrushAngle.Enabled = true;
                 trackBarOutlineBrushAngle.Enabled = true;
