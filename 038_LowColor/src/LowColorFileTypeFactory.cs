@@ -29,9 +29,6 @@ namespace LowColor
             Custom
         }
 
-        /// <summary>
-        /// Not read anywhere in the code shown here.
-        /// </summary>
         internal const int PDN_MINIMUM_COLS = 8;
         public static ProgressEventHandler QuantizeProgress;
         internal static ProgressEventHandler ProgressCallBack;
@@ -67,9 +64,7 @@ namespace LowColor
             List<Property> props = new List<Property>();
 
             // Default index 1 selects "16 color".
-            StaticListChoiceProperty ColorsSlider = new StaticListChoiceProperty(TokenProperties.ColorMode, ColorModes, 1);
-
-            props.Add(ColorsSlider);
+            props.Add(new StaticListChoiceProperty(TokenProperties.ColorMode, ColorModes, 1));
             // Default 16, range 2 to 256; this only takes effect in Custom mode.
             props.Add(new Int32Property(TokenProperties.CustomColors, 16, 2, 256));
             // Default dither level 3, range 0 to 8.
@@ -154,13 +149,12 @@ namespace LowColor
                         {
                             // 1bpp pixel format: set the pixel's bit when the source index is not zero.
                             outpbyte = ((byte*)IndexedBitmapData.Scan0) + (y * IndexedBitmapData.Stride) + x / 8;
-                            byte* outpbyte2 = (byte*)outpbyte;
                             int OldByte = *outpbyte;
                             // Bit 7 is the leftmost pixel; for example x = 10 gives 2^(7-2) = 32.
-                            int BitValue = Convert.ToByte(Math.Pow((double)2, (double)(7 - x % 8)));
+                            int BitValue = Convert.ToByte(Math.Pow(2, 7 - x % 8));
                             int ShiftSize = 0; if (*inpbyte == 0) { ShiftSize = 0; } else { ShiftSize = 1; }
 
-                            *outpbyte2 = Convert.ToByte(OldByte | (BitValue * ShiftSize));
+                            *outpbyte = Convert.ToByte(OldByte | (BitValue * ShiftSize));
 
                         }
                         else
@@ -191,7 +185,7 @@ namespace LowColor
             {
                 ProgEventValue *= 0.80; 
             }
-            LowColorFileTypeFactory.ProgressCallBack(sender, new ProgressEventArgs(Convert.ToDouble(ProgEventValue)));
+            LowColorFileTypeFactory.ProgressCallBack(sender, new ProgressEventArgs(ProgEventValue));
         }
     }
 }
