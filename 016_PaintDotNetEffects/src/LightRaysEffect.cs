@@ -324,8 +324,8 @@ namespace LightRays
             Int32 raycount = laacConfigToken.amount1;
             // amount2 = 50 moves the centre right by a full half-width, onto the right edge.
             // amount3 does the same vertically with the half-height.
-            double polySize = (laacConfigToken.amount2 / 50d) * center.X;
-            double bladeSize = (laacConfigToken.amount3 / 50d) * center.Y;
+            double offsetX = (laacConfigToken.amount2 / 50d) * center.X;
+            double offsetY = (laacConfigToken.amount3 / 50d) * center.Y;
             // amount4 = 100 makes rays as long as the half-diagonal. extframe is 1 + amount6 /
             // 100, so amount6 = 50 gives 1.5.
             double radSize = laacConfigToken.amount4 / 100d;
@@ -373,10 +373,10 @@ namespace LightRays
             bool shift_even = true;
 
             // Absolute centre in image coordinates: selection corner plus half-extent plus offset.
-            double centerX = center.X + polySize + effectBoundsRect.Left;
-            double centerY = center.Y + bladeSize + effectBoundsRect.Top;
+            double centerX = center.X + offsetX + effectBoundsRect.Left;
+            double centerY = center.Y + offsetY + effectBoundsRect.Top;
 
-            double rayX;
+            double edgeAngle;
 
             // Half-extents are rounded to whole pixels before the diagonal is taken.
             long halfX = (int)Math.Abs(0.5 + center.X);
@@ -384,17 +384,17 @@ namespace LightRays
 
             // Ray length from the centre. For an 800x600 selection at amount4 = 100, that is 1 +
             // 100% * sqrt(400² + 300²) = 501.
-            double raysMoveC = 1 + radSize * Math.Sqrt((double)(halfX * halfX + halfY * halfY));
+            double rayLength = 1 + radSize * Math.Sqrt((double)(halfX * halfX + halfY * halfY));
             // Angle between neighbouring ray edges. 50 rays give 2π / 50 ≈ 0.126 rad. A count of 0
             // makes this infinite, but the ray loop then never runs, so only the source is copied.
-            double raysMoveA = ((2.0 * Math.PI) / ((double)raycount));
+            double angleStep = ((2.0 * Math.PI) / ((double)raycount));
             // Rotation as a fraction of one step. Even rays widen by 2 * rayAngle and odd rays
             // narrow by the same. At revolve 0.25, odd rays are half a step wide and even rays one
             // and a half.
-            double rayAngle = revolve * raysMoveA;
+            double rayAngle = revolve * angleStep;
 
-            double rayScaleX;
-            double rayScaleY;
+            double firstEdgeX;
+            double firstEdgeY;
 
             double ray1X;
             double ray1Y;
@@ -438,14 +438,14 @@ namespace LightRays
 
                     // First edge sits half a step past angle 0, shifted by the rotation the same
                     // way as even-indexed edges.
-                    rayX = raysMoveA * 0.5 + rayAngle;
+                    edgeAngle = angleStep * 0.5 + rayAngle;
 
-                    ray4X = (raysMoveC * Math.Cos(rayX)) + centerX;
-                    ray4Y = (raysMoveC * Math.Sin(rayX)) + centerY;
+                    ray4X = (rayLength * Math.Cos(edgeAngle)) + centerX;
+                    ray4Y = (rayLength * Math.Sin(edgeAngle)) + centerY;
 
                     // This first edge is kept so the last ray can close the fan on it exactly.
-                    rayScaleX = ray4X;
-                    rayScaleY = ray4Y;
+                    firstEdgeX = ray4X;
+                    firstEdgeY = ray4Y;
 
                     for (int rayIndex = 1; rayIndex <= raycount; rayIndex++)
                     {
@@ -458,26 +458,26 @@ namespace LightRays
                         {
                             alt1 = color1;
                             alt2 = color2;
-                            rayX = raysMoveA * (rayIndex + 0.5) + rayAngle;
+                            edgeAngle = angleStep * (rayIndex + 0.5) + rayAngle;
                         }
                         else
                         {
                             alt1 = color2;
                             alt2 = color1;
-                            rayX = raysMoveA * (rayIndex + 0.5) - rayAngle;
+                            edgeAngle = angleStep * (rayIndex + 0.5) - rayAngle;
                         }
 
                         // The last ray ends on the saved first edge instead of a recomputed one,
                         // leaving no gap or overlap at the seam.
                         if (rayIndex < raycount)
                         {
-                            ray5X = (raysMoveC * Math.Cos(rayX)) + centerX;
-                            ray5Y = (raysMoveC * Math.Sin(rayX)) + centerY;
+                            ray5X = (rayLength * Math.Cos(edgeAngle)) + centerX;
+                            ray5Y = (rayLength * Math.Sin(edgeAngle)) + centerY;
                         }
                         else
                         {
-                            ray5X = rayScaleX;
-                            ray5Y = rayScaleY;
+                            ray5X = firstEdgeX;
+                            ray5Y = firstEdgeY;
                         }
 
                         point1 = new PointF((float)centerX, (float)centerY);
@@ -492,10 +492,10 @@ namespace LightRays
                         if (filld == true)
                         {
                             // Gradient end point on the ray's middle direction (rayIndex steps),
-                            // (1 + raysMoveC) * extframe out. Since this lies past the tip, the
+                            // (1 + rayLength) * extframe out. Since this lies past the tip, the
                             // tip stops short of the gradient's end colour.
-                            ray1X = (1 + raysMoveC) * extframe * Math.Cos(raysMoveA * rayIndex) + centerX;
-                            ray1Y = (1 + raysMoveC) * extframe * Math.Sin(raysMoveA * rayIndex) + centerY;
+                            ray1X = (1 + rayLength) * extframe * Math.Cos(angleStep * rayIndex) + centerX;
+                            ray1Y = (1 + rayLength) * extframe * Math.Sin(angleStep * rayIndex) + centerY;
                             PointF point4 = new PointF((float)ray1X, (float)ray1Y);
                             PointF lastPoint1 = point1;
 
