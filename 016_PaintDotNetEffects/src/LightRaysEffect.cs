@@ -319,25 +319,25 @@ namespace LightRays
                 ((float)effectBoundsRect.Right - (float)effectBoundsRect.Left) / 2,
                 ((float)effectBoundsRect.Bottom - (float)effectBoundsRect.Top) / 2);
 
-            LightRaysConfigToken laacConfigToken = (LightRaysConfigToken)parameters;
+            LightRaysConfigToken token = (LightRaysConfigToken)parameters;
 
-            Int32 raycount = laacConfigToken.amount1;
+            Int32 raycount = token.amount1;
             // amount2 = 50 moves the centre right by a full half-width, onto the right edge.
             // amount3 does the same vertically with the half-height.
-            double offsetX = (laacConfigToken.amount2 / 50d) * center.X;
-            double offsetY = (laacConfigToken.amount3 / 50d) * center.Y;
+            double offsetX = (token.amount2 / 50d) * center.X;
+            double offsetY = (token.amount3 / 50d) * center.Y;
             // amount4 = 100 makes rays as long as the half-diagonal. extframe is 1 + amount6 /
             // 100, so amount6 = 50 gives 1.5.
-            double radSize = laacConfigToken.amount4 / 100d;
-            double revolve = laacConfigToken.amount5 / 200d;
-            double extframe = laacConfigToken.amount6 / 100d + 1;
-            bool antia = laacConfigToken.antia;
-            bool filld = laacConfigToken.filld;
-            bool alpgrd = laacConfigToken.alpgrd;
-            bool colgrd = laacConfigToken.colgrd;
-            bool colswp = laacConfigToken.colswp;
-            bool grdswp = laacConfigToken.grdswp;
-            bool grdray = laacConfigToken.grdray;
+            double radSize = token.amount4 / 100d;
+            double revolve = token.amount5 / 200d;
+            double extframe = token.amount6 / 100d + 1;
+            bool antia = token.antia;
+            bool filld = token.filld;
+            bool alpgrd = token.alpgrd;
+            bool colgrd = token.colgrd;
+            bool colswp = token.colswp;
+            bool grdswp = token.grdswp;
+            bool grdray = token.grdray;
 
             // With cross-ray gradients, rotation is limited to 0.35 of one angular step (amount5
             // within ±70). Odd rays are narrowed by twice this, so they keep at least 0.3 of a
@@ -353,7 +353,7 @@ namespace LightRays
             {
                 if (colgrd == true)
                 {
-                    antia = !laacConfigToken.antia;
+                    antia = !token.antia;
                 }
             }
 
