@@ -369,7 +369,7 @@ namespace LightRays
             ColorBgra alt1 = color1;
             ColorBgra alt2 = color2;
 
-            float lineWidth = (float)this.EnvironmentParameters.BrushWidth;
+            float lineWidth = this.EnvironmentParameters.BrushWidth;
             bool shift_even = true;
 
             // Absolute centre in image coordinates: selection corner plus half-extent plus offset.
@@ -384,10 +384,10 @@ namespace LightRays
 
             // Ray length from the centre. For an 800x600 selection at amount4 = 100, that is 1 +
             // 100% * sqrt(400² + 300²) = 501.
-            double rayLength = 1 + radSize * Math.Sqrt((double)(halfX * halfX + halfY * halfY));
+            double rayLength = 1 + radSize * Math.Sqrt(halfX * halfX + halfY * halfY);
             // Angle between neighbouring ray edges. 50 rays give 2π / 50 ≈ 0.126 rad. A count of 0
             // makes this infinite, but the ray loop then never runs, so only the source is copied.
-            double angleStep = ((2.0 * Math.PI) / ((double)raycount));
+            double angleStep = ((2.0 * Math.PI) / raycount);
             // Rotation as a fraction of one step. Even rays widen by 2 * rayAngle and odd rays
             // narrow by the same. At revolve 0.25, odd rays are half a step wide and even rays one
             // and a half.
