@@ -73,7 +73,7 @@ namespace MyWPFControls {
 		}
 		
 		private void RenderThumbnail(ThumbnailRadioButton target) {
-			Surface Thumbnail2 = new Surface(originalThumbnail.Width, originalThumbnail.Height);
+			Surface greyThumbnail = new Surface(originalThumbnail.Width, originalThumbnail.Height);
 			Rectangle rectangle = originalThumbnail.Bounds;
 			ColorBgra mycolor;
 			int mygrey = 0;
@@ -88,19 +88,19 @@ namespace MyWPFControls {
 					mycolor.R = mypix;
 					mycolor.G = mypix;
 					mycolor.B = mypix;
-					Thumbnail2[mx, my] = mycolor;
+					greyThumbnail[mx, my] = mycolor;
 				}
 			
 			Bitmap bmp = null;
 			IntPtr hbitmap = IntPtr.Zero;
 			try {
-				bmp = new Bitmap(Thumbnail2.CreateAliasedBitmap());
+				bmp = new Bitmap(greyThumbnail.CreateAliasedBitmap());
 				hbitmap = bmp.GetHbitmap();
 				target.Thumbnail.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hbitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
 			} catch (System.Exception) { } finally {
 				DeleteObject(hbitmap);
 				if (bmp != null) bmp.Dispose();
-				Thumbnail2.Dispose();
+				greyThumbnail.Dispose();
 			}
 			
 			// Every thumbnail render also refreshes the canvas preview while Preview is checked.
