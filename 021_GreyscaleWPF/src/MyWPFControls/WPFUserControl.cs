@@ -147,34 +147,28 @@ namespace MyWPFControls {
 		
 		public double Red {
 			get {
-				ThumbnailRadioButton selected =  GetActiveRadioButton();
-				return selected.Red;
+				return GetActiveRadioButton().Red;
 			}
 			set {
-				ThumbnailRadioButton selected =  GetActiveRadioButton();
-				selected.Red = value;
+				GetActiveRadioButton().Red = value;
 			}
 		}
 		
 		public double Green {
 			get {
-				ThumbnailRadioButton selected =  GetActiveRadioButton();
-				return selected.Green;
+				return GetActiveRadioButton().Green;
 			}
 			set {
-				ThumbnailRadioButton selected =  GetActiveRadioButton();
-				selected.Green = value;
+				GetActiveRadioButton().Green = value;
 			}
 		}
 		
 		public double Blue {
 			get {
-				ThumbnailRadioButton selected =  GetActiveRadioButton();
-				return selected.Blue;
+				return GetActiveRadioButton().Blue;
 			}
 			set {
-				ThumbnailRadioButton selected =  GetActiveRadioButton();
-				selected.Blue = value;
+				GetActiveRadioButton().Blue = value;
 			}
 		}
 		
@@ -220,8 +214,7 @@ namespace MyWPFControls {
 		}
 		
 		private void UpdateImage() {
-			ThumbnailRadioButton selected =  GetActiveRadioButton();
-			RenderThumbnail(selected);
+			RenderThumbnail(GetActiveRadioButton());
 		}
 		
 		/// <summary>
