@@ -56,7 +56,7 @@ namespace GreyscaleWPF
 						if (selectRegion.IsVisible(mx, my))
 					{
 						mycolor = srcSurface[mx, my];
-						mygrey = (int)(((double)token.AmountRed / 100.0) * mycolor.R + ((double)token.AmountGreen / 100.0)* mycolor.G + ((double)token.AmountBlue/ 100.0) * mycolor.B);
+						mygrey = (int)((token.AmountRed / 100.0) * mycolor.R + (token.AmountGreen / 100.0)* mycolor.G + (token.AmountBlue/ 100.0) * mycolor.B);
 						byte mypix = SolranoUtilities.LimitToByte(mygrey);
 						mycolor.R = mypix;
 						mycolor.G = mypix;

@@ -21,11 +21,11 @@ namespace GreyscaleWPF
 			if (ratio1 < ratio2)
 			{
 				toReturn.Height = target.Height;
-				toReturn.Width = (int)((double)source.Width * ratio1);
+				toReturn.Width = (int)(source.Width * ratio1);
 			}
 			else
 			{
-				toReturn.Height = (int)((double)source.Height * ratio2);
+				toReturn.Height = (int)(source.Height * ratio2);
 				toReturn.Width = target.Width;
 			}
 			return toReturn;
