@@ -16,16 +16,16 @@ namespace GreyscaleWPF
 		public static Size FitSizeKeepProportions(Size source, Size target)
 		{
 			Size toReturn = new Size();
-			double ratio1 = (double)target.Height / (double)source.Height;
-			double ratio2 = (double)target.Width / (double)source.Width;
-			if (ratio1 < ratio2)
+			double heightRatio = (double)target.Height / (double)source.Height;
+			double widthRatio = (double)target.Width / (double)source.Width;
+			if (heightRatio < widthRatio)
 			{
 				toReturn.Height = target.Height;
-				toReturn.Width = (int)(source.Width * ratio1);
+				toReturn.Width = (int)(source.Width * heightRatio);
 			}
 			else
 			{
-				toReturn.Height = (int)(source.Height * ratio2);
+				toReturn.Height = (int)(source.Height * widthRatio);
 				toReturn.Width = target.Width;
 			}
 			return toReturn;
