@@ -206,33 +206,33 @@ namespace ImageShackUpload
             uploadResult.Location = new Point(16, 345);
             this.Controls.Add(uploadResult);
 
-            CopyLink link1 = new CopyLink();
-            link1.Label = "Hyperlink:";
-            link1.Code = "";
-            link1.Size = new Size(400, 26);
-            link1.Location = new Point(16, 363);
-            this.Controls.Add(link1);
+            CopyLink hyperlinkCopy = new CopyLink();
+            hyperlinkCopy.Label = "Hyperlink:";
+            hyperlinkCopy.Code = "";
+            hyperlinkCopy.Size = new Size(400, 26);
+            hyperlinkCopy.Location = new Point(16, 363);
+            this.Controls.Add(hyperlinkCopy);
 
-            CopyLink link2 = new CopyLink();
-            link2.Label = "BBCode:";
-            link2.Code = "";
-            link2.Size = new Size(400, 26);
-            link2.Location = new Point(16, 383);
-            this.Controls.Add(link2);
+            CopyLink bbCodeCopy = new CopyLink();
+            bbCodeCopy.Label = "BBCode:";
+            bbCodeCopy.Code = "";
+            bbCodeCopy.Size = new Size(400, 26);
+            bbCodeCopy.Location = new Point(16, 383);
+            this.Controls.Add(bbCodeCopy);
 
-            CopyLink link3 = new CopyLink();
-            link3.Label = "HTML:";
-            link3.Code = "";
-            link3.Size = new Size(400, 26);
-            link3.Location = new Point(16, 403);
-            this.Controls.Add(link3);
+            CopyLink htmlCopy = new CopyLink();
+            htmlCopy.Label = "HTML:";
+            htmlCopy.Code = "";
+            htmlCopy.Size = new Size(400, 26);
+            htmlCopy.Location = new Point(16, 403);
+            this.Controls.Add(htmlCopy);
 
-            CopyLink link4 = new CopyLink();
-            link4.Label = "Direct image link:";
-            link4.Code = "";
-            link4.Size = new Size(400, 26);
-            link4.Location = new Point(16, 423);
-            this.Controls.Add(link4);
+            CopyLink directLinkCopy = new CopyLink();
+            directLinkCopy.Label = "Direct image link:";
+            directLinkCopy.Code = "";
+            directLinkCopy.Size = new Size(400, 26);
+            directLinkCopy.Location = new Point(16, 423);
+            this.Controls.Add(directLinkCopy);
 
             Button uploadImage = new Button();
             uploadImage.Size = new Size(75, 20);
@@ -245,7 +245,7 @@ namespace ImageShackUpload
             {
                 Settings.HostingData = ParseUploadSites.GetUploadSites()[outputsite.SelectedIndex];
                 Settings.token = StoreData.GetKey(Settings.HostingData.Name());
-                DoUpload(link1, link2, link3, link4);
+                DoUpload(hyperlinkCopy, bbCodeCopy, htmlCopy, directLinkCopy);
 
                 uploadImage.Visible = false;
                 outputsite.Enabled = false;
@@ -290,7 +290,7 @@ namespace ImageShackUpload
             System.Diagnostics.Process.Start("http://forums.getpaint.net/index.php?showtopic=21376");
         }
 
-        public void DoUpload(CopyLink link1, CopyLink link2, CopyLink link3, CopyLink link4)
+        public void DoUpload(CopyLink hyperlinkCopy, CopyLink bbCodeCopy, CopyLink htmlCopy, CopyLink directLinkCopy)
         {
             var dstRect = EffectSourceRectangle;
 
@@ -309,10 +309,10 @@ namespace ImageShackUpload
 
                     UploadedImage img = Settings.HostingData.ParseResponse(Settings.HostingData.UploadImage(image, Settings.token));
 
-                    link1.Code = ParseFormats.GetUploadSites()[0].GetUrl(img);
-                    link2.Code = ParseFormats.GetUploadSites()[2].GetUrl(img);
-                    link3.Code = ParseFormats.GetUploadSites()[3].GetUrl(img);
-                    link4.Code = ParseFormats.GetUploadSites()[1].GetUrl(img);
+                    hyperlinkCopy.Code = ParseFormats.GetUploadSites()[0].GetUrl(img);
+                    bbCodeCopy.Code = ParseFormats.GetUploadSites()[2].GetUrl(img);
+                    htmlCopy.Code = ParseFormats.GetUploadSites()[3].GetUrl(img);
+                    directLinkCopy.Code = ParseFormats.GetUploadSites()[1].GetUrl(img);
                 }
                 else
                 {
@@ -320,10 +320,10 @@ namespace ImageShackUpload
                     UploadedImage img = Settings.HostingData.ParseResponse(Settings.HostingData.UploadImage(image,
                         Settings.token));
 
-                    link1.Code = ParseFormats.GetUploadSites()[0].GetUrl(img);
-                    link2.Code = ParseFormats.GetUploadSites()[2].GetUrl(img);
-                    link3.Code = ParseFormats.GetUploadSites()[3].GetUrl(img);
-                    link4.Code = ParseFormats.GetUploadSites()[1].GetUrl(img);
+                    hyperlinkCopy.Code = ParseFormats.GetUploadSites()[0].GetUrl(img);
+                    bbCodeCopy.Code = ParseFormats.GetUploadSites()[2].GetUrl(img);
+                    htmlCopy.Code = ParseFormats.GetUploadSites()[3].GetUrl(img);
+                    directLinkCopy.Code = ParseFormats.GetUploadSites()[1].GetUrl(img);
                 }
             }
         }
