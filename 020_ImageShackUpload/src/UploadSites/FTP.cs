@@ -48,20 +48,20 @@ namespace ImageShackUpload.UploadSites
         string ISite.UploadImage(Image image, string token)
         {
             var parts = token.Split('|');
-            string s = parts[0];
-            string u = parts[1];
-            string p = parts[2];
-            string dp = parts[3];
+            string server = parts[0];
+            string username = parts[1];
+            string password = parts[2];
+            string serverPath = parts[3];
             string httpPath = parts[4];
 
             // Fix those url backslash issues
-            s = s.Replace("\\", "/");
-            dp = dp.Replace("\\", "/");
+            server = server.Replace("\\", "/");
+            serverPath = serverPath.Replace("\\", "/");
             httpPath = httpPath.Replace("\\", "/");
 
-            if (!s.StartsWith("ftp://"))
+            if (!server.StartsWith("ftp://"))
             {
-                s = "ftp://" + s;
+                server = "ftp://" + server;
             }
 
             if (!httpPath.StartsWith("http://"))
@@ -69,19 +69,19 @@ namespace ImageShackUpload.UploadSites
                 httpPath = "http://" + httpPath;
             }
 
-            if (dp.Length > 0 && dp[0] == '/')
+            if (serverPath.Length > 0 && serverPath[0] == '/')
             {
-                dp = dp.Substring(1);
+                serverPath = serverPath.Substring(1);
             }
 
-            if (s[s.Length - 1] != '/')
+            if (server[server.Length - 1] != '/')
             {
-                s += "/";
+                server += "/";
             }
 
-            if (dp.Length > 0 && dp[dp.Length - 1] != '/')
+            if (serverPath.Length > 0 && serverPath[serverPath.Length - 1] != '/')
             {
-                dp += "/";
+                serverPath += "/";
             }
 
             if (httpPath[httpPath.Length - 1] != '/')
@@ -91,10 +91,10 @@ namespace ImageShackUpload.UploadSites
 
             FTPLib lib = new FTPLib();
 
-            lib.ServerUrl = s;
-            lib.Username = u;
-            lib.Password = p;
-            lib.Path = dp;
+            lib.ServerUrl = server;
+            lib.Username = username;
+            lib.Password = password;
+            lib.Path = serverPath;
 
             // Convert the image to a MemoryStream
             MemoryStream stream = new MemoryStream();
