@@ -113,11 +113,11 @@ namespace ImageShackUpload
                 resizeTo.Items.Add(text);
             }
 
-            foreach (string selectedIndex in resizeTo.Items)
+            foreach (string item in resizeTo.Items)
             {
-                if (selectedIndex.Replace("{Width=", "").Replace(", Height=", "x").Replace("}", "") == Properties.Settings.Default.ResizeTo)
+                if (item.Replace("{Width=", "").Replace(", Height=", "x").Replace("}", "") == Properties.Settings.Default.ResizeTo)
                 {
-                    resizeTo.SelectedIndex = resizeTo.Items.IndexOf(selectedIndex);
+                    resizeTo.SelectedIndex = resizeTo.Items.IndexOf(item);
                 }
             }
 

@@ -89,11 +89,11 @@ namespace ImageShackUpload.UploadSites
             UserToken tok = new UserToken(tokSpl[0], tokSpl[1], tokSpl[2], tokSpl[3], tokSpl[4]);
             pbn.UserToken = tok;
             // Fixed temp file name, so concurrent uploads overwrite each other's file.
-            string img = Path.Combine(Path.GetTempPath(), "yhsjjie.png");
-            image.Save(img);
-            MediaItem item = pbn.UploadMediaItemToBaseAlbum(MediaItem.CreateFromFile(tok.Username, img, MediaType.Image));
+            string tempFile = Path.Combine(Path.GetTempPath(), "yhsjjie.png");
+            image.Save(tempFile);
+            MediaItem item = pbn.UploadMediaItemToBaseAlbum(MediaItem.CreateFromFile(tok.Username, tempFile, MediaType.Image));
             // A failed delete leaves the temp file and does not fail the upload.
-            try { File.Delete(img); } catch { }
+            try { File.Delete(tempFile); } catch { }
             // Hyperlink and direct link joined with '|' for ParseResponse; a response without '|'
             // throws there.
             return item.BrowserUrl + "|" + item.Url;

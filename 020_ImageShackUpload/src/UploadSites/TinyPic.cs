@@ -60,7 +60,7 @@ namespace ImageShackUpload.UploadSites
             string uploadKey = uploadkeynode.InnerText;
 
             string uploadMode = "upload";
-            string token2 = "";
+            string userKey = "";
 
             if (!String.IsNullOrEmpty(token))
             {
@@ -77,7 +77,7 @@ namespace ImageShackUpload.UploadSites
                 XmlNode rootNode = Helpers.FindChild(uathXml, "response");
                 XmlNode resultNode = Helpers.FindChild(rootNode, "result");
                 XmlNode shuk = Helpers.FindChild(resultNode, "shuk");
-                token2 = shuk.InnerText.Trim();
+                userKey = shuk.InnerText.Trim();
             }
 
             string postData = "action=" + uploadMode;
@@ -89,7 +89,7 @@ namespace ImageShackUpload.UploadSites
             postData += "&responsetype=xml";
             if (!String.IsNullOrEmpty(token))
             {
-                postData += "&shuk=" + token2;
+                postData += "&shuk=" + userKey;
             }
 
             ImageDataUploader imageManager = new ImageDataUploader();
@@ -123,11 +123,11 @@ namespace ImageShackUpload.UploadSites
             XmlNode result = Helpers.FindChild(rsp, "result");
             XmlNode links = Helpers.FindChild(result, "image");
 
-            UploadedImage result2 = new UploadedImage();
-            result2.Hyperlink = Helpers.FindChild(links, "emailimcode").InnerText;
-            result2.DirectLink = Helpers.FindChild(links, "fullsize").InnerText;
+            UploadedImage uploaded = new UploadedImage();
+            uploaded.Hyperlink = Helpers.FindChild(links, "emailimcode").InnerText;
+            uploaded.DirectLink = Helpers.FindChild(links, "fullsize").InnerText;
 
-            return result2;
+            return uploaded;
         }
     }
 }
