@@ -40,8 +40,7 @@ namespace ImageShackUpload
 
         public override EffectConfigDialog CreateConfigDialog()
         {
-            EffectForm form = new EffectForm();
-            return form;
+            return new EffectForm();
         }
 
         public override void Render(EffectConfigToken parameters, RenderArgs dstArgs, RenderArgs srcArgs, Rectangle[] rois, int startIndex, int length)

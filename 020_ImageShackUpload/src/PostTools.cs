@@ -41,9 +41,7 @@ namespace ImageShackUpload
 
         public static byte[] DoGetBytes(string url)
         {
-            var client = new WebClient();
-
-            return client.DownloadData(url);
+            return new WebClient().DownloadData(url);
         }
     }
 }

@@ -50,8 +50,7 @@ namespace ImageShackUpload.UploadSites
                 {
                     stream.WriteByte(data[current]);
                     decimal oneProcent = data.Length / (decimal)100;
-                    decimal current2 = current / oneProcent;
-                    GlobalData.UploadProgress = (int)current2;
+                    GlobalData.UploadProgress = (int)(current / oneProcent);
                 }
 
                 // Close all streams.

@@ -108,8 +108,7 @@ namespace ImageShackUpload.UploadSites
             {
                 imageManager.UploadByte();
                 decimal oneProcent = imageManager.StreamLength / (decimal)100;
-                decimal current2 = current / oneProcent;
-                GlobalData.UploadProgress = (int)current2;
+                GlobalData.UploadProgress = (int)(current / oneProcent);
             }
 
             return imageManager.EndUpload();
