@@ -46,15 +46,15 @@ namespace ImageShackUpload
         public static string md5(byte[] data)
         {
             var hasher = new MD5CryptoServiceProvider();
-            byte[] aBytes;
+            byte[] hashBytes;
 
-            aBytes = hasher.ComputeHash(data);
+            hashBytes = hasher.ComputeHash(data);
 
             string md5Hash = "";
 
-            for (int i = 0; i < aBytes.Length; i++)
+            for (int i = 0; i < hashBytes.Length; i++)
             {
-                md5Hash += aBytes[i].ToString("x2").ToLower();
+                md5Hash += hashBytes[i].ToString("x2").ToLower();
             }
             return md5Hash;
         }

@@ -61,18 +61,18 @@ namespace ImageShackUpload
             settingLayout.Enabled = cbAccount.Checked;
 
             var parts = res.Split('|');
-            var cs = CurrentSite.AccountSettings();
-            for (int i = 0; i < cs.Count; i++)
+            var accountSettings = CurrentSite.AccountSettings();
+            for (int i = 0; i < accountSettings.Count; i++)
             {
-                string loadValue = cs[i].Value;
+                string loadValue = accountSettings[i].Value;
                 if (parts.Length - 1 >= i)
                 {
                     loadValue = parts[i];
                 }
 
                 ImageShackUpload.Controls.AccountSetting acs = new ImageShackUpload.Controls.AccountSetting();
-                acs.SettingName = cs[i].Name;
-                acs.SettingUrl = cs[i].Url;
+                acs.SettingName = accountSettings[i].Name;
+                acs.SettingUrl = accountSettings[i].Url;
                 acs.SettingValue = loadValue;
                 acs.CurrentSite = CurrentSite;
 
