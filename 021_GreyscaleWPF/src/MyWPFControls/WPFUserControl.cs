@@ -73,7 +73,7 @@ namespace MyWPFControls {
 		}
 		
 		private void RenderThumbnail(ThumbnailRadioButton target) {
-			Surface Thumbnail2 = new Surface(originalThumbnail.Width, originalThumbnail.Height);
+			Surface greyThumbnail = new Surface(originalThumbnail.Width, originalThumbnail.Height);
 			Rectangle rectangle = originalThumbnail.Bounds;
 			ColorBgra mycolor;
 			int mygrey = 0;
@@ -88,19 +88,19 @@ namespace MyWPFControls {
 					mycolor.R = mypix;
 					mycolor.G = mypix;
 					mycolor.B = mypix;
-					Thumbnail2[mx, my] = mycolor;
+					greyThumbnail[mx, my] = mycolor;
 				}
 			
 			Bitmap bmp = null;
 			IntPtr hbitmap = IntPtr.Zero;
 			try {
-				bmp = new Bitmap(Thumbnail2.CreateAliasedBitmap());
+				bmp = new Bitmap(greyThumbnail.CreateAliasedBitmap());
 				hbitmap = bmp.GetHbitmap();
 				target.Thumbnail.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hbitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
 			} catch (System.Exception) { } finally {
 				DeleteObject(hbitmap);
 				if (bmp != null) bmp.Dispose();
-				Thumbnail2.Dispose();
+				greyThumbnail.Dispose();
 			}
 			
 			// Every thumbnail render also refreshes the canvas preview while Preview is checked.
@@ -147,34 +147,28 @@ namespace MyWPFControls {
 		
 		public double Red {
 			get {
-				ThumbnailRadioButton selected =  GetActiveRadioButton();
-				return selected.Red;
+				return GetActiveRadioButton().Red;
 			}
 			set {
-				ThumbnailRadioButton selected =  GetActiveRadioButton();
-				selected.Red = value;
+				GetActiveRadioButton().Red = value;
 			}
 		}
 		
 		public double Green {
 			get {
-				ThumbnailRadioButton selected =  GetActiveRadioButton();
-				return selected.Green;
+				return GetActiveRadioButton().Green;
 			}
 			set {
-				ThumbnailRadioButton selected =  GetActiveRadioButton();
-				selected.Green = value;
+				GetActiveRadioButton().Green = value;
 			}
 		}
 		
 		public double Blue {
 			get {
-				ThumbnailRadioButton selected =  GetActiveRadioButton();
-				return selected.Blue;
+				return GetActiveRadioButton().Blue;
 			}
 			set {
-				ThumbnailRadioButton selected =  GetActiveRadioButton();
-				selected.Blue = value;
+				GetActiveRadioButton().Blue = value;
 			}
 		}
 		
@@ -220,8 +214,7 @@ namespace MyWPFControls {
 		}
 		
 		private void UpdateImage() {
-			ThumbnailRadioButton selected =  GetActiveRadioButton();
-			RenderThumbnail(selected);
+			RenderThumbnail(GetActiveRadioButton());
 		}
 		
 		/// <summary>
