@@ -100,10 +100,10 @@ namespace Anaglyph
                 }
 
                 byte* PtrLeft = (byte*)dataLeft.Scan0.ToPointer();
-                int hPtrLeft = dataLeft.Stride;
+                int strideLeft = dataLeft.Stride;
 
                 byte* PtrRight = (byte*)dataRight.Scan0.ToPointer();
-                int hPtrRight = dataRight.Stride;
+                int strideRight = dataRight.Stride;
 
                 // Clamped so the factor below stays between 0 and 4.
                 double contrast = token.Contrast;
@@ -137,14 +137,14 @@ namespace Anaglyph
                                     // Rows are addressed through the stride, which can include
                                     // padding, not through width times three; 24bpp data is stored
                                     // blue, green, red, so +2 is red and +0 is blue.
-                                    byte RedLeft1 = *(PtrLeft + (3 * (x - token.X0)) + (y - token.Y0) * hPtrLeft + 2);
-                                    byte GreenLeft1 = *(PtrLeft + (3 * (x - token.X0)) + (y - token.Y0) * hPtrLeft + 1);
-                                    byte BlueLeft1 = *(PtrLeft + (3 * (x - token.X0)) + (y - token.Y0) * hPtrLeft + 0);
+                                    byte RedLeft1 = *(PtrLeft + (3 * (x - token.X0)) + (y - token.Y0) * strideLeft + 2);
+                                    byte GreenLeft1 = *(PtrLeft + (3 * (x - token.X0)) + (y - token.Y0) * strideLeft + 1);
+                                    byte BlueLeft1 = *(PtrLeft + (3 * (x - token.X0)) + (y - token.Y0) * strideLeft + 0);
                                     // The right picture is read without the offset, so only the left
                                     // one moves.
-                                    byte RedRight1 = *(PtrRight + (3 * x) + y * hPtrRight + 2);
-                                    byte GreenRight1 = *(PtrRight + (3 * x) + y * hPtrRight + 1);
-                                    byte BlueRight1 = *(PtrRight + (3 * x) + y * hPtrRight + 0);
+                                    byte RedRight1 = *(PtrRight + (3 * x) + y * strideRight + 2);
+                                    byte GreenRight1 = *(PtrRight + (3 * x) + y * strideRight + 1);
+                                    byte BlueRight1 = *(PtrRight + (3 * x) + y * strideRight + 0);
                                     if (!token.IsColor)
                                     {
                                         // The sum is at most 765, so dividing by three keeps it within
