@@ -263,7 +263,7 @@ namespace Anaglyph
         /// </summary>
         private byte fixContrast(double contrast, byte color)
         {
-            double Pixel = (double)color / 255.0;
+            double Pixel = color / 255.0;
             Pixel -= 0.5;
             Pixel *= contrast;
             Pixel += 0.5;
