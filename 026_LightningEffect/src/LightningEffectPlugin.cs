@@ -122,9 +122,9 @@ namespace LightningEffect
 			configUI.SetPropertyControlValue(PropertyNames.Amount5, ControlInfoPropertyNames.DisplayName, "Scale");
 			configUI.SetPropertyControlValue(PropertyNames.Amount6, ControlInfoPropertyNames.DisplayName, "Palette");
 			configUI.SetPropertyControlType(PropertyNames.Amount6, PropertyControlType.RadioButton);
-			PropertyControlInfo Amount1Control = configUI.FindControlForPropertyName(PropertyNames.Amount6);
-			Amount1Control.SetValueDisplayName(Amount6Options.Amount6Option1, "Color");
-			Amount1Control.SetValueDisplayName(Amount6Options.Amount6Option2, "Mono");
+			PropertyControlInfo Amount6Control = configUI.FindControlForPropertyName(PropertyNames.Amount6);
+			Amount6Control.SetValueDisplayName(Amount6Options.Amount6Option1, "Color");
+			Amount6Control.SetValueDisplayName(Amount6Options.Amount6Option2, "Mono");
 			configUI.SetPropertyControlValue(PropertyNames.Amount7, ControlInfoPropertyNames.DisplayName, String.Empty);
 			configUI.SetPropertyControlType(PropertyNames.Amount7, PropertyControlType.IncrementButton);
 			configUI.SetPropertyControlValue(PropertyNames.Amount7, ControlInfoPropertyNames.ButtonText, "Reseed");
