@@ -112,9 +112,9 @@ namespace ExtendBorder
 			double bottomValue = bottom / 100.0 * DstArgs.Height;
 			yMax = DstArgs.Height - (int)bottomValue;
 
-			for (int rect = startIndex; rect < (startIndex + length); ++rect)
+			for (int i = startIndex; i < (startIndex + length); ++i)
 			{
-				Rectangle roi = renderRects[rect];
+				Rectangle roi = renderRects[i];
 
 				for (int y = roi.Top; y < roi.Bottom; y++)
 				{
