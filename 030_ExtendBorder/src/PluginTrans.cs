@@ -117,13 +117,13 @@ namespace ExtendBorder
 		{
 			// The lookup key is the lower-case culture name, a colon, then the lower-case term,
 			// e.g. "de-de:left".
-			string lanCode = string.Format(
+			string transKey = string.Format(
 				"{0}:{1}",
 				plgLang,	// ISO language code
 				keyTerm.ToLower());
-			if (transTable != null && transTable.ContainsKey(lanCode))
+			if (transTable != null && transTable.ContainsKey(transKey))
 			{
-				return (string)transTable[lanCode];
+				return (string)transTable[transKey];
 			}
 
 			return defaultTerm;
