@@ -116,7 +116,7 @@ namespace GaussianBlurPlus
             PropertyBasedEffectConfigToken gct = new PropertyBasedEffectConfigToken(this.blurProps);
             // The wrapped blur receives one more than the chosen radius, so a radius of 0 here
             // still blurs with radius 1, and 200 becomes 201.
-            gct.SetPropertyValue(PaintDotNet.Effects.GaussianBlurEffect.PropertyNames.Radius, this.radius + (int)1);
+            gct.SetPropertyValue(PaintDotNet.Effects.GaussianBlurEffect.PropertyNames.Radius, this.radius + 1);
             this.blurEffect.SetRenderInfo(gct, dstArgs, srcArgs);
             // The cast turns the ChoiceList value into its position, which the switch in OnRender
             // relies on: ALL is 0, ALPHA 1, RED 2, GREEN 3, BLUE 4. Reordering the enum changes
