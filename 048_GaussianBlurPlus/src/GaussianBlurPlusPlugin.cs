@@ -119,8 +119,7 @@ namespace GaussianBlurPlus
             gct.SetPropertyValue(PaintDotNet.Effects.GaussianBlurEffect.PropertyNames.Radius, this.radius + 1);
             this.blurEffect.SetRenderInfo(gct, dstArgs, srcArgs);
             // The cast turns the ChoiceList value into its position, which the switch in OnRender
-            // relies on: ALL is 0, ALPHA 1, RED 2, GREEN 3, BLUE 4. Reordering the enum changes
-            // which branch runs.
+            // compares with the ChoiceList members.
             this.channel = (int)newToken.GetProperty<StaticListChoiceProperty>(PropertyNames.Channel).Value;
             this.useDarkestAlpha = newToken.GetProperty<BooleanProperty>(PropertyNames.UseDarkestAlpha).Value;
             Type blendOpType = (Type)(newToken.GetProperty<StaticListChoiceProperty>(PropertyNames.BlendOp).Value);
@@ -155,7 +154,7 @@ namespace GaussianBlurPlus
 
                         switch(channel)
                         {
-                            case 0:
+                            case (int)ChoiceList.ALL:
                                 // All channels keep their blurred values; with the option set,
                                 // alpha takes the more opaque of source and blurred.
                                 if (useDarkestAlpha && src.A > bg.A)
@@ -164,7 +163,7 @@ namespace GaussianBlurPlus
                                 }
                                 break;
                             // Only alpha stays blurred; colour comes back from the source pixel.
-                            case 1:
+                            case (int)ChoiceList.ALPHA:
                                 bg.R = src.R;
                                 bg.G = src.G;
                                 bg.B = src.B;
@@ -176,7 +175,7 @@ namespace GaussianBlurPlus
                             // Red and alpha stay blurred. Where the source is fully transparent,
                             // the other two channels are zeroed, and if blurred red is also 0 the
                             // pixel becomes fully transparent.
-                            case 2:
+                            case (int)ChoiceList.RED:
                                 if (src.A > 0)
                                 {
                                     bg.G = src.G;
@@ -194,7 +193,7 @@ namespace GaussianBlurPlus
                                 }
                                 break;
                             // Same rule as the red case, with green kept blurred.
-                            case 3:
+                            case (int)ChoiceList.GREEN:
                                 if (src.A > 0)
                                 {
                                     bg.R = src.R;
@@ -212,7 +211,7 @@ namespace GaussianBlurPlus
                                 }
                                 break;
                             // Same rule as the red case, with blue kept blurred.
-                            case 4:
+                            case (int)ChoiceList.BLUE:
                                 if (src.A > 0)
                                 {
                                     bg.R = src.R;
