@@ -93,11 +93,11 @@ namespace InputToOutputEffect
             Amount1MapControl.SetValueDisplayName(Amount1Options.Amount1Option3, "Blue");
             Amount1MapControl.SetValueDisplayName(Amount1Options.Amount1Option4, "Alpha");
             configUI.SetPropertyControlValue(PropertyNames.Amount2, ControlInfoPropertyNames.DisplayName, "Input");
-            PropertyControlInfo RGBAmountControl = configUI.FindControlForPropertyName(PropertyNames.Amount2);
-            RGBAmountControl.SetValueDisplayName(Amount2Options.Amount2Option1, "Red");
-            RGBAmountControl.SetValueDisplayName(Amount2Options.Amount2Option2, "Green");
-            RGBAmountControl.SetValueDisplayName(Amount2Options.Amount2Option3, "Blue");
-            RGBAmountControl.SetValueDisplayName(Amount2Options.Amount2Option4, "Alpha");
+            PropertyControlInfo Amount2MapControl = configUI.FindControlForPropertyName(PropertyNames.Amount2);
+            Amount2MapControl.SetValueDisplayName(Amount2Options.Amount2Option1, "Red");
+            Amount2MapControl.SetValueDisplayName(Amount2Options.Amount2Option2, "Green");
+            Amount2MapControl.SetValueDisplayName(Amount2Options.Amount2Option3, "Blue");
+            Amount2MapControl.SetValueDisplayName(Amount2Options.Amount2Option4, "Alpha");
             return configUI;
         }
         
