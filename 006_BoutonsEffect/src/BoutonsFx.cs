@@ -159,12 +159,12 @@ namespace BoutonsEffect
             configUI.SetPropertyControlValue(PropertyNames.Offset, ControlInfoPropertyNames.StaticImageUnderlay, source);
             
             // Pas plus fins pour rendre le curseur de position plus facile à manier
-            configUI.SetPropertyControlValue(PropertyNames.Offset, ControlInfoPropertyNames.SliderSmallChangeX, (Double) 0.05);
-            configUI.SetPropertyControlValue(PropertyNames.Offset, ControlInfoPropertyNames.SliderLargeChangeX,(Double)0.25);
-            configUI.SetPropertyControlValue(PropertyNames.Offset, ControlInfoPropertyNames.UpDownIncrementX,(Double)0.01);
-            configUI.SetPropertyControlValue(PropertyNames.Offset, ControlInfoPropertyNames.SliderSmallChangeY, (Double)0.05);
-            configUI.SetPropertyControlValue(PropertyNames.Offset, ControlInfoPropertyNames.SliderLargeChangeY, (Double)0.25);
-            configUI.SetPropertyControlValue(PropertyNames.Offset, ControlInfoPropertyNames.UpDownIncrementY, (Double)0.01);
+            configUI.SetPropertyControlValue(PropertyNames.Offset, ControlInfoPropertyNames.SliderSmallChangeX, 0.05);
+            configUI.SetPropertyControlValue(PropertyNames.Offset, ControlInfoPropertyNames.SliderLargeChangeX,0.25);
+            configUI.SetPropertyControlValue(PropertyNames.Offset, ControlInfoPropertyNames.UpDownIncrementX,0.01);
+            configUI.SetPropertyControlValue(PropertyNames.Offset, ControlInfoPropertyNames.SliderSmallChangeY, 0.05);
+            configUI.SetPropertyControlValue(PropertyNames.Offset, ControlInfoPropertyNames.SliderLargeChangeY, 0.25);
+            configUI.SetPropertyControlValue(PropertyNames.Offset, ControlInfoPropertyNames.UpDownIncrementY, 0.01);
 
            configUI.SetPropertyControlType(PropertyNames.tfond, PropertyControlType.ColorWheel);
             configUI.SetPropertyControlType(PropertyNames.tcontour, PropertyControlType.ColorWheel);
@@ -292,8 +292,8 @@ namespace BoutonsEffect
                     // button's width, starts just below the top edge, and is 1/3.5 of the button's
                     // height. TailleXBouton / 4 is integer division, so for 102 it gives 25. The
                     // brush rectangle is one pixel taller than the ellipse it fills.
-                    using LinearGradientBrush highlight = new LinearGradientBrush(new RectangleF((float)(xo + xr - TailleXBouton / 4), (float)(yo + yr - TailleYBouton / 2f + Marge + 2 * widthgradient), (float)(TailleXBouton / 2f), (float)TailleYBouton / 3.5f + 1), Color.White, Color.Transparent, LinearGradientMode.Vertical);
-                    Rg.FillEllipse(highlight, new RectangleF((float)(xo + xr - TailleXBouton / 4), (float)(yo + yr - TailleYBouton / 2f + Marge + 2 * widthgradient), (float)(TailleXBouton / 2f), (float)TailleYBouton / 3.5f));
+                    using LinearGradientBrush highlight = new LinearGradientBrush(new RectangleF((float)(xo + xr - TailleXBouton / 4), (float)(yo + yr - TailleYBouton / 2f + Marge + 2 * widthgradient), TailleXBouton / 2f, (float)TailleYBouton / 3.5f + 1), Color.White, Color.Transparent, LinearGradientMode.Vertical);
+                    Rg.FillEllipse(highlight, new RectangleF((float)(xo + xr - TailleXBouton / 4), (float)(yo + yr - TailleYBouton / 2f + Marge + 2 * widthgradient), TailleXBouton / 2f, (float)TailleYBouton / 3.5f));
 
 
                 }
