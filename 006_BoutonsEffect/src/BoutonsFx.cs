@@ -171,13 +171,13 @@ namespace BoutonsEffect
             configUI.SetPropertyControlType(PropertyNames.tcouleurTexte, PropertyControlType.ColorWheel);
             // The font list stores FontFamily objects, so each entry is given its family name as
             // its display text. The filter matches the one used when the list was built.
-            PropertyControlInfo IC = configUI.FindControlForPropertyName(PropertyNames.tpolice);
+            PropertyControlInfo policeControl = configUI.FindControlForPropertyName(PropertyNames.tpolice);
             InstalledFontCollection iifc = new InstalledFontCollection();
             for (int i = 0; i < iifc.Families.Length; ++i)
             {
                 if (iifc.Families[i].IsStyleAvailable(FontStyle.Regular))
                 {
-                    IC.SetValueDisplayName(iifc.Families[i], iifc.Families[i].Name);
+                    policeControl.SetValueDisplayName(iifc.Families[i], iifc.Families[i].Name);
                 }
 
             }
