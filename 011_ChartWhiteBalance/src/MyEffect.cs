@@ -63,7 +63,7 @@ public class MyEffect : PaintDotNet.Effects.PropertyBasedEffect
 
     private void Render(PaintDotNet.Surface dst, PaintDotNet.Surface src, Rectangle rect)
     {
-        double[] in_Renamed = {
+        double[] white_in = {
             InverseGammaCorrection(white.R / 255d),
             InverseGammaCorrection(white.G / 255d),
             InverseGammaCorrection(white.B / 255d)
@@ -133,16 +133,16 @@ public class MyEffect : PaintDotNet.Effects.PropertyBasedEffect
             {
                 // If white and black are equal in a channel, the two-point slope would divide by
                 // zero. That channel then falls back to the white-only scale.
-                if (in_Renamed[c] != black_in[c])
+                if (white_in[c] != black_in[c])
                 {
                     // This maps measured black to the chart's black target and measured white to
                     // its white target. For example, with white at 0.8, black at 0.05 and the MBCC
                     // red targets: (0.8926 - 0.0317) / 0.75 = 1.148.
-                    slopes[c] = (out_P201[c] - in_P201[c]) / (in_Renamed[c] - black_in[c]);
+                    slopes[c] = (out_P201[c] - in_P201[c]) / (white_in[c] - black_in[c]);
                 }
                 else
                 {
-                    slopes[c] = out_P201[c] / in_Renamed[c];
+                    slopes[c] = out_P201[c] / white_in[c];
                 }
             }
 
@@ -157,7 +157,7 @@ public class MyEffect : PaintDotNet.Effects.PropertyBasedEffect
         {
             var slopes = new double[3];
             for (int c_mp_slopes = 0, c_mp_slopes_end = slopes.Length - 1, c = c_mp_slopes; c <= c_mp_slopes_end; c++)
-                slopes[c] = out_P201[c] / in_Renamed[c];
+                slopes[c] = out_P201[c] / white_in[c];
             for (int col_mp_lookup = 0, col_mp_lookup_end = 255, col = col_mp_lookup; col <= col_mp_lookup_end; col++)
             {
                 double src_pix = InverseGammaCorrection(col / 255d);
