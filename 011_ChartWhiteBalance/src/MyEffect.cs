@@ -129,7 +129,7 @@ public class MyEffect : PaintDotNet.Effects.PropertyBasedEffect
         if (useBlack)
         {
             var slopes = new double[3];
-            for (int c_mp_slopes = 0, c_mp_slopes_end = slopes.Length - 1, c = c_mp_slopes; c <= c_mp_slopes_end; c++)
+            for (int c = 0, c_end = slopes.Length - 1; c <= c_end; c++)
             {
                 // If white and black are equal in a channel, the two-point slope would divide by
                 // zero. That channel then falls back to the white-only scale.
@@ -146,22 +146,22 @@ public class MyEffect : PaintDotNet.Effects.PropertyBasedEffect
                 }
             }
 
-            for (int col_mp_lookup = 0, col_mp_lookup_end = 255, col = col_mp_lookup; col <= col_mp_lookup_end; col++)
+            for (int col = 0, col_end = 255; col <= col_end; col++)
             {
                 double src_pix = InverseGammaCorrection(col / 255d);
-                for (int c_mp_lookup = 0, c_mp_lookup_end = 2, c = c_mp_lookup; c <= c_mp_lookup_end; c++)
+                for (int c = 0, c_end = 2; c <= c_end; c++)
                     lookup[c][col] = (byte)Math.Round(Math.Min(Math.Round(GammaCorrection((src_pix - black_in[c]) * slopes[c] + in_P201[c]) * 255d), 255d));
             }
         }
         else
         {
             var slopes = new double[3];
-            for (int c_mp_slopes = 0, c_mp_slopes_end = slopes.Length - 1, c = c_mp_slopes; c <= c_mp_slopes_end; c++)
+            for (int c = 0, c_end = slopes.Length - 1; c <= c_end; c++)
                 slopes[c] = out_P201[c] / white_in[c];
-            for (int col_mp_lookup = 0, col_mp_lookup_end = 255, col = col_mp_lookup; col <= col_mp_lookup_end; col++)
+            for (int col = 0, col_end = 255; col <= col_end; col++)
             {
                 double src_pix = InverseGammaCorrection(col / 255d);
-                for (int c_mp_lookup = 0, c_mp_lookup_end = 2, c = c_mp_lookup; c <= c_mp_lookup_end; c++)
+                for (int c = 0, c_end = 2; c <= c_end; c++)
                     lookup[c][col] = (byte)Math.Round(Math.Min(Math.Round(GammaCorrection(src_pix * slopes[c]) * 255d), 255d));
             }
         }
@@ -187,7 +187,7 @@ public class MyEffect : PaintDotNet.Effects.PropertyBasedEffect
     {
         if (length == 0)
             return;
-        for (int i = startIndex, i_mp_length = startIndex + length - 1; i <= i_mp_length; i++)
+        for (int i = startIndex, i_end = startIndex + length - 1; i <= i_end; i++)
             Render(DstArgs.Surface, SrcArgs.Surface, rois[i]);
     }
     /// <summary>
