@@ -159,9 +159,9 @@ namespace HighPassEffect
             // blurred output straight into dst.
             GaussianBlurEffect blur = new GaussianBlurEffect();
             PropertyCollection bprops = blur.CreatePropertyCollection();
-            PropertyBasedEffectConfigToken bblurcp = new PropertyBasedEffectConfigToken(bprops);
-            bblurcp.SetPropertyValue(GaussianBlurEffect.PropertyNames.Radius, Amount1);
-            blur.SetRenderInfo(bblurcp, new RenderArgs(dst), new RenderArgs(src));
+            PropertyBasedEffectConfigToken blurToken = new PropertyBasedEffectConfigToken(bprops);
+            blurToken.SetPropertyValue(GaussianBlurEffect.PropertyNames.Radius, Amount1);
+            blur.SetRenderInfo(blurToken, new RenderArgs(dst), new RenderArgs(src));
             blur.Render(new Rectangle[] { rect }, 0, 1);
             // The blur has already filled dst for this rect; each pixel's blurred value is read
             // back from dst before dst is overwritten, and rois are processed one at a time.
