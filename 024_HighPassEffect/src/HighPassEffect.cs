@@ -203,12 +203,12 @@ namespace HighPassEffect
                     {
                         // The high-pass result is overlaid onto the untouched source pixel, so
                         // sharpening works on the original image.
-                        ColorBgra dsd = src[x, y];
+                        ColorBgra original = src[x, y];
                         // Image Sharpen lowers the overlay alpha by 255 minus its value, clamped
                         // at 0; at 0 a fully opaque layer becomes invisible, and at 255 the alpha
                         // is unchanged.
                         srcPixel.A = Int32Util.ClampToByte(srcPixel.A - (255 - Amount4));
-                        srcPixel = overlay.Apply(dsd, srcPixel);
+                        srcPixel = overlay.Apply(original, srcPixel);
                     }
                     if (Amount5 == true)
                     {
