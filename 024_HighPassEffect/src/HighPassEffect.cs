@@ -194,8 +194,7 @@ namespace HighPassEffect
                         foreground.A = 255;
                         // Above 255, the first pass is fully opaque and the remainder drives a
                         // second pass, e.g. 400 gives 255 then 145.
-                        int i = Amount2 - 255;
-                        foreground2.A = Int32Util.ClampToByte(i);
+                        foreground2.A = Int32Util.ClampToByte(Amount2 - 255);
                         srcPixel = overlay.Apply(background, foreground);
                         srcPixel = overlay.Apply(srcPixel, foreground2);
                     }
