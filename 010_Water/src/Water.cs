@@ -45,7 +45,7 @@ namespace Water
 
             // Added for speed.  Unfortunately I never figured how to use 
             // SurfaceUtilities.ExpandStride to further speed up the render.
-            float o = (float) 2.0;
+            float two = (float) 2.0;
 
             // One loop for each ROI rectangle
             for (int i = startIndex; i < startIndex + length; i++) 
@@ -101,12 +101,12 @@ namespace Water
                                     // Horizontal ripple. Its period grows with A, and A grows with
                                     // the distance below the waterline. Where A is 0 (the waterline
                                     // row, or an image less tall than Amount2) there is no ripple.
-                                    S = A == 0 ? 0 : (float)(o * Math.Sin(i1 / A));
+                                    S = A == 0 ? 0 : (float)(two * Math.Sin(i1 / A));
                                     T = A == 0 ? 0 : (float)(S + A * Math.Sin(j / A));
 
                                     // The term 2 * level - j mirrors row j about the waterline, so
                                     // with level 250, row 300 samples row 200 plus the ripple T.
-                                    u = (float)(o * level - j + T);
+                                    u = (float)(two * level - j + T);
                                     if (u < 0)
                                     {
                                         // Rows that fall outside the image are wrapped back by
@@ -135,7 +135,7 @@ namespace Water
                             }
 
                             // Diminish bright reflections at top of water
-                            float mult = (float) ((o * level - y) * 256.0f / level);
+                            float mult = (float) ((two * level - y) * 256.0f / level);
                             // The sum is not used for alpha, because Accum keeps only the last
                             // sample's alpha. It is scaled linearly: almost 256/256 just below the
                             // waterline, 0 at y = 2 * level, and negative further down, which
