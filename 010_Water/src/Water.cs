@@ -106,7 +106,7 @@ namespace Water
 
                                     // The term 2 * level - j mirrors row j about the waterline, so
                                     // with level 250, row 300 samples row 200 plus the ripple T.
-                                    u = (float)(two * level - j + T);
+                                    u = two * level - j + T;
                                     if (u < 0)
                                     {
                                         // Rows that fall outside the image are wrapped back by
@@ -135,7 +135,7 @@ namespace Water
                             }
 
                             // Diminish bright reflections at top of water
-                            float mult = (float) ((two * level - y) * 256.0f / level);
+                            float mult = (two * level - y) * 256.0f / level;
                             // The sum is not used for alpha, because Accum keeps only the last
                             // sample's alpha. It is scaled linearly: almost 256/256 just below the
                             // waterline, 0 at y = 2 * level, and negative further down, which
