@@ -159,9 +159,9 @@ namespace HighPassEffect
             // blurred output straight into dst.
             GaussianBlurEffect blur = new GaussianBlurEffect();
             PropertyCollection bprops = blur.CreatePropertyCollection();
-            PropertyBasedEffectConfigToken bblurcp = new PropertyBasedEffectConfigToken(bprops);
-            bblurcp.SetPropertyValue(GaussianBlurEffect.PropertyNames.Radius, Amount1);
-            blur.SetRenderInfo(bblurcp, new RenderArgs(dst), new RenderArgs(src));
+            PropertyBasedEffectConfigToken blurToken = new PropertyBasedEffectConfigToken(bprops);
+            blurToken.SetPropertyValue(GaussianBlurEffect.PropertyNames.Radius, Amount1);
+            blur.SetRenderInfo(blurToken, new RenderArgs(dst), new RenderArgs(src));
             blur.Render(new Rectangle[] { rect }, 0, 1);
             // The blur has already filled dst for this rect; each pixel's blurred value is read
             // back from dst before dst is overwritten, and rois are processed one at a time.
@@ -194,8 +194,7 @@ namespace HighPassEffect
                         foreground.A = 255;
                         // Above 255, the first pass is fully opaque and the remainder drives a
                         // second pass, e.g. 400 gives 255 then 145.
-                        int i = Amount2 - 255;
-                        foreground2.A = Int32Util.ClampToByte(i);
+                        foreground2.A = Int32Util.ClampToByte(Amount2 - 255);
                         srcPixel = overlay.Apply(background, foreground);
                         srcPixel = overlay.Apply(srcPixel, foreground2);
                     }
@@ -203,12 +202,12 @@ namespace HighPassEffect
                     {
                         // The high-pass result is overlaid onto the untouched source pixel, so
                         // sharpening works on the original image.
-                        ColorBgra dsd = src[x, y];
+                        ColorBgra original = src[x, y];
                         // Image Sharpen lowers the overlay alpha by 255 minus its value, clamped
                         // at 0; at 0 a fully opaque layer becomes invisible, and at 255 the alpha
                         // is unchanged.
                         srcPixel.A = Int32Util.ClampToByte(srcPixel.A - (255 - Amount4));
-                        srcPixel = overlay.Apply(dsd, srcPixel);
+                        srcPixel = overlay.Apply(original, srcPixel);
                     }
                     if (Amount5 == true)
                     {
