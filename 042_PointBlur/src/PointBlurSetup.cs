@@ -1,6 +1,0 @@
-using PaintDotNet;
-using PaintDotNet.Effects;
-
-namespace PointBlur
-{
-}
