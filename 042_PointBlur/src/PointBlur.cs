@@ -20,7 +20,7 @@ namespace PointBlur
 
         Point point;
         int length;
-        double quality;
+        double step;
 
         public static string StaticName
         {
@@ -77,7 +77,7 @@ namespace PointBlur
             length = (int)newToken.GetProperty(PropertyNames.Length).Value;
             // Quality 1..5 becomes a step of 1, 0.5, … 0.2 pixels. For example, length 10 with
             // quality 3 steps by 1/3 from f = 1, giving about 27 samples.
-            quality = 1d / (int)newToken.GetProperty(PropertyNames.Quality).Value;
+            step = 1d / (int)newToken.GetProperty(PropertyNames.Quality).Value;
 
             base.OnSetRenderInfo(newToken, dstArgs, srcArgs);
         }
@@ -132,7 +132,7 @@ namespace PointBlur
                         rgba[3] += src[ptX, ptY].G;
 
                         count += 1;
-                        f+= quality;
+                        f+= step;
                     }
 
                     if (count == 0)
