@@ -176,30 +176,30 @@ namespace Pastel
                 // branch always applies.
                 if (H >= 360) { H = AngleConstrain(H); }
                 //sector 0 to 5
-                double Hi = V;
-                double Hidden = V;
-                double Himust = V;
+                double outR = V;
+                double outG = V;
+                double outB = V;
                 double HS = Math.Floor(H / 60);
                 double f = ((H / 60) - HS);
                 double p = V * (1 - S);
                 double q = V * (1 - f * S);
                 double t = V * (1 - (1 - f) * S);
 
-                if(HS == 0) { Hi = V; Hidden = t; Himust = p; }
-                else if(HS == 1) { Hi = q; Hidden = V; Himust = p; }
-                else if(HS == 2) { Hi = p; Hidden = V; Himust = t; }
-                else if(HS == 3) { Hi = p; Hidden = q; Himust = V; }
-                else if(HS == 4) { Hi = t; Hidden = p; Himust = V; }
-                else if(HS == 5) { Hi = V; Hidden = p; Himust = q; }
+                if(HS == 0) { outR = V; outG = t; outB = p; }
+                else if(HS == 1) { outR = q; outG = V; outB = p; }
+                else if(HS == 2) { outR = p; outG = V; outB = t; }
+                else if(HS == 3) { outR = p; outG = q; outB = V; }
+                else if(HS == 4) { outR = t; outG = p; outB = V; }
+                else if(HS == 5) { outR = V; outG = p; outB = q; }
 
                 //scale each to 255
-                int fH = (int)(Hi * 255);
-                int fHidden = (int)(Hidden * 255);
-                int fHimust = (int)(Himust * 255);
+                int outRi = (int)(outR * 255);
+                int outGi = (int)(outG * 255);
+                int outBi = (int)(outB * 255);
 
-                bR = (byte)fH;
-                bG = (byte)fHidden;
-                bB = (byte)fHimust;
+                bR = (byte)outRi;
+                bG = (byte)outGi;
+                bB = (byte)outBi;
             }
         }
 
