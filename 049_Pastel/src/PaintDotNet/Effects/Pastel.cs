@@ -41,15 +41,15 @@ namespace PaintDotNet.Effects
 
 				// Rounds the hue to the nearest multiple of divide. For example, 357.6 becomes
 				// 360, which the HSV to RGB conversion wraps back to 0.
-				H = (double)(Math.Round ((double) (H / divide)) * divide);
+				H = Math.Round (H / divide) * divide;
 
 				// This maps S from (0.15, 1] onto (0.15, 0.5], so full saturation 1.0 becomes 0.5.
 				// Lower values are kept as they are.
 				if (S > 0.15)
-					S = (double) 0.35 * (S - 0.15) / (0.85) + 0.15;
+					S = 0.35 * (S - 0.15) / (0.85) + 0.15;
 				// This maps V from (0.05, 1] onto (0.85, 1.0], so 0.5 becomes about 0.92.
 				if (V > 0.05)
-					V = (double) 0.15 * (V - 0.05) / (0.95) + 0.85;
+					V = 0.15 * (V - 0.05) / (0.95) + 0.85;
 				else {
 					// Dark pixels lose their colour and become grey. A V of at most 0.05 ends at
 					// most 0.80, so they come out light grey.
