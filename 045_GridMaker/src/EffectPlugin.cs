@@ -127,7 +127,7 @@ namespace GridMaker
                     for (int x = rect.Left; x < rect.Right; ++x)
                     {
                         int modX = 0;
-                        int modY = 0;
+                        int dotModX = 0;
 
 
 
@@ -137,17 +137,17 @@ namespace GridMaker
 
                             case 0: 
                                 modX = -(int)(dx - lineWidth - stepX); 
-                                modY = -(int)(dx - stepX); 
+                                dotModX = -(int)(dx - stepX); 
                                 break;
 
                             case 1: 
                                 modX = -(int)(midX - (float)lineWidth/2); 
-                                modY = -(int)midX; 
+                                dotModX = -(int)midX; 
                                 break;
 
                             case 2: 
                                 modX = -(int)(midX - (float)lineWidth/2 - stepX/2f); 
-                                modY = -(int)(midX - stepX/2f); 
+                                dotModX = -(int)(midX - stepX/2f); 
                                 break; 
 
                             case 3: 
@@ -225,14 +225,14 @@ namespace GridMaker
                                 // Distance of the pixel from its cell's dot centre. The centre
                                 // sits one radius into each cell, offset by the start-position
                                 // shift.
-                                float distance1 = (float)((maxX + x + modY) % stepX - myCircleR);
+                                float distance1 = (float)((maxX + x + dotModX) % stepX - myCircleR);
                                 float distance2 = (float)((maxY + y + addy2) % stepY - myCircleR2);
                                 // Rounded to the nearest whole pixel before comparing with the
                                 // radius.
-                                int output = (int)(0.5 + Math.Sqrt(distance1 * distance1 + distance2 * distance2));
+                                int roundedDistance = (int)(0.5 + Math.Sqrt(distance1 * distance1 + distance2 * distance2));
                                 // The line width is taken off the radius, so a wider brush makes
                                 // smaller dots. The pixel must lie inside both the X and Y radii.
-                                if (output < (myCircleR - (float)lineWidth / 2) && output < (myCircleR2 - (float)lineWidth / 2)) 
+                                if (roundedDistance < (myCircleR - (float)lineWidth / 2) && roundedDistance < (myCircleR2 - (float)lineWidth / 2)) 
                                 {
                                     LineOrNot = true;
                                 }
