@@ -109,14 +109,14 @@ namespace GridMaker
                             // height, cases 1 and 2 to its middle row, with case 2 shifted by half
                             // a step. Case 3 leaves the offset at zero.
                             addy = (int)(-(dy - lineWidth - stepY)); 
-                            addy2 = (int)(-(dy - stepY));
+                            addy2 = -(dy - stepY);
                             break;
                         case 1: 
-                            addy = -(int)(midY - (float)lineWidth/2); 
-                            addy2 = -(int)midY;
+                            addy = -(int)(midY - lineWidth/2); 
+                            addy2 = -midY;
                             break;
                         case 2: 
-                            addy = -(int)(midY - (float)lineWidth/2 - stepY/2f); 
+                            addy = -(int)(midY - lineWidth/2 - stepY/2f); 
                             addy2 = -(int)(midY - stepY/2f);
                             break;
                         case 3: 
@@ -137,16 +137,16 @@ namespace GridMaker
 
                             case 0: 
                                 modX = -(int)(dx - lineWidth - stepX); 
-                                dotModX = -(int)(dx - stepX); 
+                                dotModX = -(dx - stepX); 
                                 break;
 
                             case 1: 
-                                modX = -(int)(midX - (float)lineWidth/2); 
-                                dotModX = -(int)midX; 
+                                modX = -(int)(midX - lineWidth/2); 
+                                dotModX = -midX; 
                                 break;
 
                             case 2: 
-                                modX = -(int)(midX - (float)lineWidth/2 - stepX/2f); 
+                                modX = -(int)(midX - lineWidth/2 - stepX/2f); 
                                 dotModX = -(int)(midX - stepX/2f); 
                                 break; 
 
@@ -159,8 +159,8 @@ namespace GridMaker
 
                         // Offsets so the checkerboard and dot sums stay positive. With dx 95 and
                         // stepX 10 this is (9+2)*10 = 110, two steps past the selection width.
-                        int maxX = ((int)(dx / stepX) + 2) * stepX;
-                        int maxY = ((int)(dy / stepY) + 2) * stepY;
+                        int maxX = (dx / stepX + 2) * stepX;
+                        int maxY = (dy / stepY + 2) * stepY;
                         RGBA = RGBB;
                         RGBB = RGBC;
                         // Shifts a three-sample window along the row: RGBA is two pixels back,
@@ -225,14 +225,14 @@ namespace GridMaker
                                 // Distance of the pixel from its cell's dot centre. The centre
                                 // sits one radius into each cell, offset by the start-position
                                 // shift.
-                                float distance1 = (float)((maxX + x + dotModX) % stepX - myCircleR);
-                                float distance2 = (float)((maxY + y + addy2) % stepY - myCircleR2);
+                                float distance1 = (maxX + x + dotModX) % stepX - myCircleR;
+                                float distance2 = (maxY + y + addy2) % stepY - myCircleR2;
                                 // Rounded to the nearest whole pixel before comparing with the
                                 // radius.
                                 int roundedDistance = (int)(0.5 + Math.Sqrt(distance1 * distance1 + distance2 * distance2));
                                 // The line width is taken off the radius, so a wider brush makes
                                 // smaller dots. The pixel must lie inside both the X and Y radii.
-                                if (roundedDistance < (myCircleR - (float)lineWidth / 2) && roundedDistance < (myCircleR2 - (float)lineWidth / 2)) 
+                                if (roundedDistance < (myCircleR - lineWidth / 2) && roundedDistance < (myCircleR2 - lineWidth / 2)) 
                                 {
                                     LineOrNot = true;
                                 }
