@@ -67,7 +67,7 @@ namespace Kaleidoscope
 			int color;
 			// vertex definitions
 			Point vertexP1, vertexP2, vertexP3;
-			Point[] myArray;
+			Point[] triangle;
 
 			//Get selected region from paint.net
 			PdnRegion sel = this.EnvironmentParameters.GetSelection(srcArgs.Bounds);
@@ -122,7 +122,7 @@ namespace Kaleidoscope
 						color = (byte)(j * colAdj);
 						// Red and green carry a fixed marker that the second pass uses to
 						// recognise wedge pixels.
-						SolidBrush ab = new SolidBrush(Color.FromArgb(255, 254 - colAdj, 253 - colAdj, color));
+						SolidBrush brush = new SolidBrush(Color.FromArgb(255, 254 - colAdj, 253 - colAdj, color));
 
 						// triangle slice starting at the centre
 						angle = (float)(angleRot + slice * ((j) - 0.5));
@@ -135,8 +135,8 @@ namespace Kaleidoscope
 						vertexP1 = new Point((int)xc, (int)yc);
 						vertexP2 = new Point((int)u1, (int)v1);
 						vertexP3 = new Point((int)u2, (int)v2);
-						myArray = new Point[3] {vertexP1, vertexP2, vertexP3 };
-						dstArgs.Graphics.FillPolygon(ab, myArray);
+						triangle = new Point[3] {vertexP1, vertexP2, vertexP3 };
+						dstArgs.Graphics.FillPolygon(brush, triangle);
 					}
 					
 					// In helper mode the coloured wedges are left visible as a preview of the
@@ -147,12 +147,12 @@ namespace Kaleidoscope
 						{
 							for (int x = roi.Left; x < roi.Right; x++)
 							{
-								ColorBgra BlueList = dstArgs.Surface.GetPoint(x, y);
+								ColorBgra pixel = dstArgs.Surface.GetPoint(x, y);
 								// only mirror the pixels of the selected area
-								if (BlueList.A == 255 && BlueList.R == (byte)(254 - colAdj) && BlueList.G == (byte)(253 - colAdj))
+								if (pixel.A == 255 && pixel.R == (byte)(254 - colAdj) && pixel.G == (byte)(253 - colAdj))
 								{
 									// compute the position to mirror the selected area
-									color = BlueList.B / colAdj;
+									color = pixel.B / colAdj;
 									// check the opt type
 									if (opt != 1 && (color != (int)(color / 2) * 2 || opt == 3))
 									{
