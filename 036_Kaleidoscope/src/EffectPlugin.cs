@@ -83,7 +83,7 @@ namespace Kaleidoscope
 			// The radius is the smaller of the selection's half width and half height, then scaled
 			// by RadAdj percent in integer arithmetic, e.g. 50 * 80 / 100 = 40.
 			if (radius > yc - selection.Top) radius = yc - selection.Top;
-			radius = (long)(radius * radAdj / 100);
+			radius = radius * radAdj / 100;
 
 			// Main loop.
 			lock (dstArgs.Graphics)
@@ -154,7 +154,7 @@ namespace Kaleidoscope
 									// compute the position to mirror the selected area
 									color = pixel.B / colAdj;
 									// check the opt type
-									if (opt != 1 && (color != (int)(color / 2) * 2 || opt == 3))
+									if (opt != 1 && (color != color / 2 * 2 || opt == 3))
 									{
 										angle = (float)(-angleRot - slice*(color - selPce));
 										u = (float)((x - xc) * Math.Cos(angle) - (y - yc) * Math.Sin(angle));

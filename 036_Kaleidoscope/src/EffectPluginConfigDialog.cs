@@ -87,8 +87,8 @@ namespace Kaleidoscope
             // The box only accepts -180 to 180, so a token angle outside that range makes the
             // assignment to angleUpDown throw.
             angleChooserControl.Value = (int)token.AngleRot;
-            angleChooserControl.ValueDouble = (double)token.AngleRot;
-            angleUpDown.Value = (decimal)(float)token.AngleRot;
+            angleChooserControl.ValueDouble = token.AngleRot;
+            angleUpDown.Value = (decimal)token.AngleRot;
 
             // Any DisplayOption other than 1, 2 or 3 leaves whichever radio button was already
             // checked.
@@ -572,11 +572,11 @@ namespace Kaleidoscope
         {
             // The inequality guard ends the echo. Setting the box raises its ValueChanged, which
             // finds both values equal and returns without a second token update.
-            if ((decimal)tb_NbPce.Value != nud_NbPce.Value)
+            if (tb_NbPce.Value != nud_NbPce.Value)
             {
                 // Each slider and its box must share the same range, or assigning one to the other
                 // throws. Pieces are 1..100, selector 0..100, colour 1..250 and radius 1..200.
-                nud_NbPce.Value = (decimal)tb_NbPce.Value;
+                nud_NbPce.Value = tb_NbPce.Value;
                 // Repaints the dialog now, so the new slider and box positions show before the
                 // preview is recomputed.
                 Update();
@@ -586,9 +586,9 @@ namespace Kaleidoscope
 
         private void tb_SelPce_Scroll(object sender, EventArgs e)
         {
-            if ((decimal)tb_SelPce.Value != nud_SelPce.Value)
+            if (tb_SelPce.Value != nud_SelPce.Value)
             {
-                nud_SelPce.Value = (decimal)tb_SelPce.Value;
+                nud_SelPce.Value = tb_SelPce.Value;
                 Update();
                 FinishTokenUpdate();
             }
@@ -596,7 +596,7 @@ namespace Kaleidoscope
 
         private void nud_NbPce_ValueChanged(object sender, EventArgs e)
         {
-            if ((decimal)tb_NbPce.Value != nud_NbPce.Value)
+            if (tb_NbPce.Value != nud_NbPce.Value)
             {
                 tb_NbPce.Value = (int)nud_NbPce.Value;
                 Update();
@@ -607,7 +607,7 @@ namespace Kaleidoscope
 
         private void nud_SelPce_ValueChanged(object sender, EventArgs e)
         {
-            if ((decimal)tb_SelPce.Value != nud_SelPce.Value)
+            if (tb_SelPce.Value != nud_SelPce.Value)
             {
                 tb_SelPce.Value = (int)nud_SelPce.Value;
                 Update();
@@ -617,9 +617,9 @@ namespace Kaleidoscope
 
         private void tb_ColorAdj_Scroll(object sender, EventArgs e)
         {
-            if ((decimal)tb_ColorAdj.Value != nud_ColorAdj.Value)
+            if (tb_ColorAdj.Value != nud_ColorAdj.Value)
             {
-                nud_ColorAdj.Value = (decimal)tb_ColorAdj.Value;
+                nud_ColorAdj.Value = tb_ColorAdj.Value;
                 Update();
                 FinishTokenUpdate();
             }
@@ -627,7 +627,7 @@ namespace Kaleidoscope
 
         private void nud_ColorAdj_ValueChanged(object sender, EventArgs e)
         {
-            if ((decimal)tb_ColorAdj.Value != nud_ColorAdj.Value)
+            if (tb_ColorAdj.Value != nud_ColorAdj.Value)
             {
                 tb_ColorAdj.Value = (int)nud_ColorAdj.Value;
                 Update();
@@ -637,9 +637,9 @@ namespace Kaleidoscope
 
         private void tb_RadAdj_Scroll(object sender, EventArgs e)
         {
-            if ((decimal)tb_RadAdj.Value != nud_RadAdj.Value)
+            if (tb_RadAdj.Value != nud_RadAdj.Value)
             {
-                nud_RadAdj.Value = (decimal)tb_RadAdj.Value;
+                nud_RadAdj.Value = tb_RadAdj.Value;
                 Update();
                 FinishTokenUpdate();
             }
@@ -647,7 +647,7 @@ namespace Kaleidoscope
 
         private void nud_RadAdj_ValueChanged(object sender, EventArgs e)
         {
-            if ((decimal)tb_RadAdj.Value != nud_RadAdj.Value)
+            if (tb_RadAdj.Value != nud_RadAdj.Value)
             {
                 tb_RadAdj.Value = (int)nud_RadAdj.Value;
                 Update();
