@@ -194,7 +194,7 @@ namespace hsv_kill_colorEffect
 					int width = srcArgs.Width + 1;
 
 					ColorBgra cur;
-					double lll, ccc, hhh;
+					double l, a, b;
 					for (int y = 0, y_max = base.SrcArgs.Height + 1; y < y_max; y++)
 					{
 						for (int x = 0; x < width; x++)
@@ -203,12 +203,12 @@ namespace hsv_kill_colorEffect
 							// filling the padding with edge pixels.
 							cur = srcArgs.Surface[x < width - 1 ? x : width - 2, y < y_max - 1 ? y : y_max - 2];
 
-							rgbtolab(cur, out lll, out ccc, out hhh);
+							rgbtolab(cur, out l, out a, out b);
 
 							cache_alpha[width * y + x] = cur.A;
-							cache_l[width * y + x] = (float)lll;
-							cache_a[width * y + x] = (float)ccc;
-							cache_b[width * y + x] = (float)hhh;
+							cache_l[width * y + x] = (float)l;
+							cache_a[width * y + x] = (float)a;
+							cache_b[width * y + x] = (float)b;
 						}
 					}
 				}
