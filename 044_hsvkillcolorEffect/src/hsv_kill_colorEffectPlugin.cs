@@ -451,7 +451,7 @@ namespace hsv_kill_colorEffect
 			double[] col = new double[3];
 			double[] col2 = new double[3];
 			rgbtolab(nq, out col[0], out col[1], out col[2]);
-			double dist, diff_lum, diff_chroma, diff_hue;
+			double dist, diff_lum, diff_a, diff_b;
 			for (int y = rect.Top; y < rect.Bottom; y++)
 			{
 				for (int x = rect.Left; x < rect.Right; x++)
@@ -465,10 +465,10 @@ namespace hsv_kill_colorEffect
 					ColorBgra oq = src[x, y]; // original pixel
 					getlab(src, x, y, out qcol[0], out qcol[1], out qcol[2]);
 					diff_lum = qcol[0] - col[0];
-					diff_chroma = qcol[1] - col[1];
-					diff_hue = qcol[2] - col[2];
+					diff_a = qcol[1] - col[1];
+					diff_b = qcol[2] - col[2];
 					// Distance blends luminance and chroma by weight_sel and is clamped to 0..1.
-					dist = Math.Max(0, Math.Min(1, iweightnorm * Math.Sqrt(diff_lum * diff_lum * (1 - weight_sel) + (diff_chroma*diff_chroma + diff_hue*diff_hue)*weight_sel)));
+					dist = Math.Max(0, Math.Min(1, iweightnorm * Math.Sqrt(diff_lum * diff_lum * (1 - weight_sel) + (diff_a*diff_a + diff_b*diff_b)*weight_sel)));
 
 					// Within tolerance, strength falls off linearly with distance over ToneAmount:
 					// dist 0 gives full replacement; with ToneAmount 0.09, dist 0.045 gives 0.5.
@@ -485,7 +485,7 @@ namespace hsv_kill_colorEffect
 					float xx, yy;
 					double LL, AA, BB;
 					byte aa;
-					double x_rand, y_rand;
+					double x_sample, y_sample;
 					if (dist != 0)
 					{
 						// Samples rings at radius 1..rng around the pixel; each ring contributes
@@ -514,42 +514,42 @@ namespace hsv_kill_colorEffect
 								if (precision < prec || !coscached)
 								{
 									result = Math.PI * o / precision;
-									x_rand = x + i * Math.Cos(result);
-									y_rand = y + i * Math.Sin(result);
+									x_sample = x + i * Math.Cos(result);
+									y_sample = y + i * Math.Sin(result);
 								}
 								else
 								{
-									x_rand = x + i * cache_cos[o];
-									y_rand = y + i * cache_sin[o];
+									x_sample = x + i * cache_cos[o];
+									y_sample = y + i * cache_sin[o];
 								}
 
-								xx = (float)x_rand;
-								yy = (float)y_rand;
+								xx = (float)x_sample;
+								yy = (float)y_sample;
 
 								// Samples outside the image are skipped and not counted, so edge
 								// rings average fewer points.
-								if (x_rand >= 0 && x_rand <= sx - 1 && y_rand >= 0 && y_rand <= sy - 1)
+								if (x_sample >= 0 && x_sample <= sx - 1 && y_sample >= 0 && y_sample <= sy - 1)
 								{
 									count++;
 									getLabAlphasample(src, xx, yy, out col2[0], out col2[1], out col2[2], out aa);
 									diff_lum = col2[0] - col[0];
-									diff_chroma = col2[1] - col[1];
-									diff_hue = col2[2] - col[2];
+									diff_a = col2[1] - col[1];
+									diff_b = col2[2] - col[2];
 									// Sample weight grows with its difference from the removed
 									// colour, so colours near it barely contribute; fully
 									// transparent samples weigh zero.
-									sum2 = Math.Pow((diff_chroma * diff_chroma + diff_hue * diff_hue) * weight + diff_lum * diff_lum * (1 - weight), exponent);
+									sum2 = Math.Pow((diff_a * diff_a + diff_b * diff_b) * weight + diff_lum * diff_lum * (1 - weight), exponent);
 									sum2 *= conv;
 									sum2 *= aa;
 									// Pushes each sample further from the removed colour by
 									// reduction Lab units, leaving any residual tint away from it.
-									OO = Math.Sqrt(diff_lum * diff_lum + diff_chroma * diff_chroma + diff_hue * diff_hue);
+									OO = Math.Sqrt(diff_lum * diff_lum + diff_a * diff_a + diff_b * diff_b);
 									if (OO > 0)
 									{
 										OO = 1 / OO;
 										col2[0] += diff_lum * OO * reduction;
-										col2[1] += diff_chroma * OO * reduction;
-										col2[2] += diff_hue * OO * reduction;
+										col2[1] += diff_a * OO * reduction;
+										col2[2] += diff_b * OO * reduction;
 									}
 									sum += sum2;
 									LL2 += sum2 * col2[0];
