@@ -481,7 +481,7 @@ namespace hsv_kill_colorEffect
 					else
 						dist = 0;
 
-					double sumx = 0, suml = 0, suma = 0, sumb = 0;
+					double suml = 0, sumw = 0, suma = 0, sumb = 0;
 					float xx, yy;
 					double LL, AA, BB;
 					byte aa;
@@ -562,24 +562,24 @@ namespace hsv_kill_colorEffect
 								// Each ring is divided by its own sample count so rings with many
 								// points do not dominate.
 								result = 1.0 / count;
-								suml += sum * result;
+								sumw += sum * result;
 								suma += AA2 * result;
 								sumb += BB2 * result;
 
-								// sumx carries lightness and suml the total weight; the final
+								// suml carries lightness and sumw the total weight; the final
 								// colour is the weight-normalised mean.
-								sumx += LL2 * result;
+								suml += LL2 * result;
 							}
 						}
 					}
 					// When nothing usable was sampled, or the pixel is outside tolerance, the
 					// source pixel is kept; otherwise the ring average is mixed with the pixel's own
 					// Lab by the strength dist.
-					if (suml > 0)
+					if (sumw > 0)
 					{
-						LL = qcol[0] + (sumx / suml - qcol[0]) * dist;
-						AA = qcol[1] + (suma / suml - qcol[1]) * dist;
-						BB = qcol[2] + (sumb / suml - qcol[2]) * dist;
+						LL = qcol[0] + (suml / sumw - qcol[0]) * dist;
+						AA = qcol[1] + (suma / sumw - qcol[1]) * dist;
+						BB = qcol[2] + (sumb / sumw - qcol[2]) * dist;
 						// Only RGB is replaced; the original alpha stays.
 						labtorgb(LL, AA, BB, out oq.R, out oq.G, out oq.B);
 						dst[x, y] = oq;
