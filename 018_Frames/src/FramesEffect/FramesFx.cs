@@ -365,7 +365,7 @@ namespace FramesEffect
                             ColorBgra CurrentPixel = src[x, y];
 
                             // FR1 splits each band's side strips along a diagonal, giving the
-                            // two-tone bevel. The inner band (369 to 372) uses the opposite
+                            // two-tone bevel. The inner band uses the opposite
                             // colours, so the two rings look reversed against each other.
                             if (x >= lx2 && x < lx3 && y >= ty2 && y < by2) { if (x - lx1 <= y - ty1) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
                             // The right and bottom strips mirror the diagonal test by measuring
@@ -446,11 +446,11 @@ namespace FramesEffect
                             ColorBgra CurrentPixel = src[x, y];
 
                             // FR3 uses three rings. The outer and inner rings are bevelled, and
-                            // the middle ring (435 to 438) is a flat band of the averaged colour.
+                            // the middle ring is a flat band of the averaged colour.
                             if (x >= lx2 && x < lx3 && y >= ty2 && y < by2) { if (x - lx1 > y - ty1 || x - lx1 < by1 - y) { CurrentPixel = SecondaryColor; } else { CurrentPixel = PrimaryColor; } }
                             if (x >= rx3 && x < rx2 && y >= ty2 && y < by2) { if (rx1 - x > by1 - y || rx1 - x - 1 <= y - ty1) { CurrentPixel = PrimaryColor; } else { CurrentPixel = SecondaryColor; } }
                             // In FR3 the outer top strip is secondary and the outer bottom strip
-                            // is primary. The inner ring at 441 and 442 swaps these.
+                            // is primary. The inner ring swaps these.
                             if (x >= lx3 && x < rx3 && y >= ty2 && y < ty3) CurrentPixel = SecondaryColor;
                             if (x >= lx3 && x < rx3 && y >= by3 && y < by2) CurrentPixel = PrimaryColor;
                             // The middle band spans lx3 to lx4 and rx4 to rx3 on the sides, and
