@@ -48,7 +48,7 @@ namespace Waves
                         // 2*amplitude pixels, which is 12 at the defaults. Wrapped bilinear
                         // sampling takes positions past an edge from the opposite side instead of
                         // failing.
-                        dst[x, y] = src.GetBilinearSampleWrapped(x + amplitude * (float)(Math.Sin((double)((float)x + (float)y / sinPeriod) / (sinPeriod * 10f)) - Math.Cos((double)((float)y - (float)x / cosPeriod) / (cosPeriod * 10f))), y - (float)(Math.Sin((double)((float)x + (float)y / sinPeriod) / (sinPeriod * 10f)) + Math.Cos((double)((float)y - (float)x / cosPeriod) / (cosPeriod * 10f))) * amplitude);
+                        dst[x, y] = src.GetBilinearSampleWrapped(x + amplitude * (float)(Math.Sin((double)(x + y / sinPeriod) / (sinPeriod * 10f)) - Math.Cos((double)(y - x / cosPeriod) / (cosPeriod * 10f))), y - (float)(Math.Sin((double)(x + y / sinPeriod) / (sinPeriod * 10f)) + Math.Cos((double)(y - x / cosPeriod) / (cosPeriod * 10f))) * amplitude);
                     }
                 }
             }
