@@ -12,9 +12,9 @@ namespace Twistz
 		private BlurEffect blurEffect;
 		private BrightnessAndContrastAdjustment bcAdjustment;
 		private PaintDotNet.UserBlendOps.ScreenBlendOp screenBlendOp;
-		private int Value1;
-		private int Value2;
-		private int Value3;
+		private int amount;
+		private int size;
+		private int antialias;
 
 		public override EffectConfigDialog CreateConfigDialog()
 		{
@@ -44,25 +44,25 @@ namespace Twistz
 		}
 
 		/// <summary>
-		/// Turns each pixel about the selection's centre: the angle is Value1 hundredths of a full turn at the
-		/// centre and falls to nothing at the edge of a circle of Value2 percent of the selection's half size.
-		/// Each pixel averages (Value3 + 1) x (Value3 + 1) samples; a sample outside the circle takes the pixel as it is.
+		/// Turns each pixel about the selection's centre: the angle is amount hundredths of a full turn at the
+		/// centre and falls to nothing at the edge of a circle of size percent of the selection's half size.
+		/// Each pixel averages (antialias + 1) x (antialias + 1) samples; a sample outside the circle takes the pixel as it is.
 		/// </summary>
 		public override void Render(EffectConfigToken parameters, RenderArgs dstArgs, RenderArgs srcArgs, Rectangle[] rois, int startIndex, int length)
 		{
 			ThreeAmountsConfigToken token = (ThreeAmountsConfigToken)parameters;
-			this.Value1 = token.Amount1;
-			this.Value2 = token.Amount2;
-			this.Value3 = token.Amount3;
+			this.amount = token.Amount1;
+			this.size = token.Amount2;
+			this.antialias = token.Amount3;
 
 			Surface dst = dstArgs.Surface;
 			Surface src = srcArgs.Surface;
 			Rectangle selection = EnvironmentParameters.GetSelection(srcArgs.Bounds).GetBoundsInt();
 			double cx = selection.Left + (selection.Width - 1) / 2.0;
 			double cy = selection.Top + (selection.Height - 1) / 2.0;
-			double radius = Math.Min(selection.Width, selection.Height) / 2.0 * this.Value2 / 100.0;
-			double twist = this.Value1 / 100.0 * 2 * Math.PI;
-			int steps = this.Value3 + 1;
+			double radius = Math.Min(selection.Width, selection.Height) / 2.0 * this.size / 100.0;
+			double twist = this.amount / 100.0 * 2 * Math.PI;
+			int steps = this.antialias + 1;
 			int samples = steps * steps;
 
 			for (int i = startIndex; i < startIndex + length; ++i)
