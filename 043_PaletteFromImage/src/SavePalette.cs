@@ -55,7 +55,7 @@ namespace PaletteFromImage
         public ColorPalette ReduceColours(Surface SourceSurface)
         {
             // Asks for at most 96 colours and returns only the resulting palette.
-            return base.Quantize(SourceSurface, ((int)(0)), ((int)(96)), true, null).Palette;
+            return base.Quantize(SourceSurface, 0, 96, true, null).Palette;
         }
     }
 }
