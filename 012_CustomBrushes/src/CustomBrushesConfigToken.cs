@@ -24,8 +24,7 @@ namespace CustomBrushes
 
         public override object Clone()
         {
-            CustomBrushesConfigToken type = new CustomBrushesConfigToken(this);
-            return type;
+            return new CustomBrushesConfigToken(this);
         }
     }
 }

@@ -12,8 +12,7 @@ namespace CustomBrushes
         {
             get
             {
-                string st = "Draw With Custom Brush";
-                return st;
+                return "Draw With Custom Brush";
             }
         }
 
