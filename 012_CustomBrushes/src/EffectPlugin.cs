@@ -58,7 +58,7 @@ namespace CustomBrushes
             // already held.
             if (token.TheImage != null)
             {
-                UserBlendOp tcb = new UserBlendOps.NormalBlendOp();
+                UserBlendOp blendOp = new UserBlendOps.NormalBlendOp();
 
                 for (int rind = startIndex; rind < startIndex + length; ++rind)
                 {
@@ -78,7 +78,7 @@ namespace CustomBrushes
                         {
                             // Normal blend puts the layer pixel over the source pixel by its alpha
                             // and writes one pixel to dst.
-                            tcb.Apply(dst, src, cbsrc, 1);
+                            blendOp.Apply(dst, src, cbsrc, 1);
                             src++;
                             dst++;
                             cbsrc++;
