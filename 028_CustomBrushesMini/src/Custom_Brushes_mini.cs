@@ -759,9 +759,9 @@ namespace CustomBrushesMini
                         // Assigning Bgra overwrites all four channels, alpha included, so the
                         // source alpha is saved first and put back; a pixel of any colour at alpha
                         // 128 becomes the primary colour at alpha 128.
-                        byte in_alpha = ((ColorBgra*)src)->A;
-                        ((ColorBgra*)src)->Bgra = drawingColour.Bgra;
-                        ((ColorBgra*)src)->A = in_alpha;
+                        byte in_alpha = src->A;
+                        src->Bgra = drawingColour.Bgra;
+                        src->A = in_alpha;
                         src++;
                     }
                 }
