@@ -8,15 +8,13 @@ namespace CustomBrushesMini
         {
             // Extensions carry the leading dot and match the image patterns in
             // SupportedImageFormats.
-            string[] arr = { ".png", ".gif", ".jpg", ".jpeg", ".bmp" };
-            return arr;
+            return new string[] { ".png", ".gif", ".jpg", ".jpeg", ".bmp" };
         }
 
         Bitmap PBrushFormat.ReadBrush(string path)
         {
             // The loaded image is copied into a new Bitmap, which is returned.
-            Bitmap result = new Bitmap(Image.FromFile(path));
-            return result;
+            return new Bitmap(Image.FromFile(path));
         }
 
     }
