@@ -738,9 +738,9 @@ namespace CustomBrushesMini
         /// </summary>
         public static Size GetSize2d(Size bsize, int size)
         {
-            double foo = Math.Max(bsize.Width, bsize.Height);
+            double longerSide = Math.Max(bsize.Width, bsize.Height);
             double srs = size;
-            double scaleFactor = srs/foo;
+            double scaleFactor = srs/longerSide;
             double width = bsize.Width*scaleFactor;
             double height = bsize.Height*scaleFactor;
             return new Size((int) width, (int) height);
