@@ -739,8 +739,7 @@ namespace CustomBrushesMini
         public static Size GetSize2d(Size bsize, int size)
         {
             double longerSide = Math.Max(bsize.Width, bsize.Height);
-            double srs = size;
-            double scaleFactor = srs/longerSide;
+            double scaleFactor = size/longerSide;
             double width = bsize.Width*scaleFactor;
             double height = bsize.Height*scaleFactor;
             return new Size((int) width, (int) height);
