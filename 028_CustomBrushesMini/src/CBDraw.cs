@@ -513,19 +513,19 @@ namespace CustomBrushesMini
             // Toolbar buttons are matched back to their items by the tooltip text, so item Text
             // values must be unique; if several match, the last one wins.
             string s = ((ToolStripItem) sender).ToolTipText;
-            PMenuItem thebrush = null;
+            PMenuItem item = null;
             for (int i = 0; i < ItemDirectory.GetItems().Length; i++)
             {
                 if (ItemDirectory.GetItems()[i].Text() == s)
                 {
-                    thebrush = ItemDirectory.GetItems()[i];
+                    item = ItemDirectory.GetItems()[i];
                 }
             }
-            if (thebrush == null)
+            if (item == null)
             {
                 return;
             }
-            thebrush.Run();
+            item.Run();
         }
 
         private void pictureBox1_Paint(object sender, PaintEventArgs e)
