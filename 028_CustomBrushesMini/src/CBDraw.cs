@@ -513,19 +513,19 @@ namespace CustomBrushesMini
             // Toolbar buttons are matched back to their items by the tooltip text, so item Text
             // values must be unique; if several match, the last one wins.
             string s = ((ToolStripItem) sender).ToolTipText;
-            PMenuItem thebrush = null;
+            PMenuItem item = null;
             for (int i = 0; i < ItemDirectory.GetItems().Length; i++)
             {
                 if (ItemDirectory.GetItems()[i].Text() == s)
                 {
-                    thebrush = ItemDirectory.GetItems()[i];
+                    item = ItemDirectory.GetItems()[i];
                 }
             }
-            if (thebrush == null)
+            if (item == null)
             {
                 return;
             }
-            thebrush.Run();
+            item.Run();
         }
 
         private void pictureBox1_Paint(object sender, PaintEventArgs e)
@@ -738,9 +738,8 @@ namespace CustomBrushesMini
         /// </summary>
         public static Size GetSize2d(Size bsize, int size)
         {
-            double foo = Math.Max(bsize.Width, bsize.Height);
-            double srs = size;
-            double scaleFactor = srs/foo;
+            double longerSide = Math.Max(bsize.Width, bsize.Height);
+            double scaleFactor = size/longerSide;
             double width = bsize.Width*scaleFactor;
             double height = bsize.Height*scaleFactor;
             return new Size((int) width, (int) height);
