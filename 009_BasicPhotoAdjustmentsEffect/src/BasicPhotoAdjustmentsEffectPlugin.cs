@@ -118,7 +118,7 @@ namespace BasicPhotoAdjustmentsEffect
             double Balance = Amount5;
             double Balance2 = Amount6;
             double Tone = Amount7;
-            double Gamma = Amount8;
+            double Contrast = Amount8;
             bool colorBalance = Amount2;
             bool colorAsGrayTarget = Amount3;
             bool keepHighlightsNeutral = Amount4;
@@ -171,7 +171,7 @@ namespace BasicPhotoAdjustmentsEffect
             int[] _lut = new int[2551];
             for (int index = 0; index < 2551; ++index)
             {
-                #region RGB LUT (Tone, Gamma)
+                #region RGB LUT (Tone, Contrast)
                 // Positive tone gives an exponent below 1, lifting mids; negative tone gives
                 // 1/(1-t), darkening them. Tone 50 gives exponent 0.5, so entry 637 maps to about
                 // 1275.
@@ -188,12 +188,12 @@ namespace BasicPhotoAdjustmentsEffect
 
                 // Contrast bends each half of the range around the midpoint 1275 separately, so
                 // the ends 0 and 2550 stay fixed.
-                double zone2 = 1 / (1 - Gamma / 100);
-                if (Gamma < 0)
+                double zone2 = 1 / (1 - Contrast / 100);
+                if (Contrast < 0)
                 {
-                    zone2 = 1 - -Gamma / 100;
+                    zone2 = 1 - -Contrast / 100;
                 }
-                if ((Gamma < 0) || (Gamma > 0))
+                if ((Contrast < 0) || (Contrast > 0))
                 {
                     if (level < 1275)
                     {
