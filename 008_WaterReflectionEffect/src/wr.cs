@@ -205,7 +205,7 @@ List<Property> props = new List<Property>();
             double mw = 0.0;
             // Base wave period in pixels: image height divided by Scale, so a larger Scale value
             // gives shorter waves.
-            double PI_2 = dst.Height / iScale;
+            double period = dst.Height / iScale;
 
             for (int y = rect.Top; y < rect.Bottom; ++y)
             {
@@ -251,24 +251,24 @@ List<Property> props = new List<Property>();
                     int xx = 0;
                     for (int z = miny; z <= maxy; z++)
                     {
-                    double PI_2z = 0.0; 
+                    double periodZ = 0.0; 
                     // The wave period grows with distance from the waterline. With height 400,
-                    // scale 10 and mw 200, PI_2 is 40, so at z = 300 the period is 40 * 100 / 200
+                    // scale 10 and mw 200, period is 40, so at z = 300 the period is 40 * 100 / 200
                     // = 20. A waterline at row 0 (Distance 0) is divided as if at row 1, not by zero.
-                    PI_2z = PI_2 * (z - mw) / (mw == 0.0 ? 1.0 : mw);
+                    periodZ = period * (z - mw) / (mw == 0.0 ? 1.0 : mw);
                     // A row exactly on the waterline gives zero, which would divide by zero in
                     // both sine terms below, so it is replaced by a tiny nonzero value.
-                    if (PI_2z == 0.0)
+                    if (periodZ == 0.0)
                     {
-                        PI_2z = 0.00001;
+                        periodZ = 0.00001;
                         }
                         for (int zz = minx; zz <= maxx; zz++)
                     {
                         
                         float xa = 0.0f;
                         float ya = 0.0f;
-                        xa = (float)(xRI * Math.Sin((zz + dRI) / PI_2z));
-                        ya = (float)(xa + PI_2z * Math.Sin(iRad + iWindX * z / PI_2z));
+                        xa = (float)(xRI * Math.Sin((zz + dRI) / periodZ));
+                        ya = (float)(xa + periodZ * Math.Sin(iRad + iWindX * z / periodZ));
                         // The source row mirrors z about the waterline: with mRI = 2 and mw = 200,
                         // row 250 reads near row 150, shifted by the wave offset ya.
                         float aaa = (float)(mRI * mw - z + ya);
