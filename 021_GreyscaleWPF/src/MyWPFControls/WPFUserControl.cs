@@ -228,33 +228,33 @@ namespace MyWPFControls {
 			double otherColor1 = otherSliderColor1.Value / 100;
 			double otherColor2 = otherSliderColor2.Value / 100;
 			double diff = (changedColor + otherColor1 + otherColor2 - 1)/2;
-			double Original1 = 0;
-			double Original2 = 0;
+			double Adjusted1 = 0;
+			double Adjusted2 = 0;
 			double Overflow1 = 0;
 			double Overflow2 = 0;
-			Original1 = otherColor1 - diff;
-			Original2 = otherColor2 - diff;
+			Adjusted1 = otherColor1 - diff;
+			Adjusted2 = otherColor2 - diff;
 			Overflow1 = 0;
 			Overflow2 = 0;
-			if (Original1 < otherSliderColor1.Minimum) {
-				Overflow1 = Original1;
-				Original1 = otherSliderColor1.Minimum;
-			} else if (Original1 > otherSliderColor1.Maximum) {
-				Overflow1 = Original1 - otherSliderColor1.Maximum;
-				Original1 = otherSliderColor1.Maximum;
+			if (Adjusted1 < otherSliderColor1.Minimum) {
+				Overflow1 = Adjusted1;
+				Adjusted1 = otherSliderColor1.Minimum;
+			} else if (Adjusted1 > otherSliderColor1.Maximum) {
+				Overflow1 = Adjusted1 - otherSliderColor1.Maximum;
+				Adjusted1 = otherSliderColor1.Maximum;
 			}
 			// A share below zero is clamped, and its shortfall is taken from the other channel.
 			// Example: red 30→100 gives diff 0.35, green 0.24 and blue −0.24, so blue is clamped
 			// to 0 and green ends at 0.24 − 0.24 = 0.
-			if (Original2 < otherSliderColor2.Minimum) {
-				Overflow2 = Original2;
-				Original2 = otherSliderColor2.Minimum;
-			} else if (Original2 > otherSliderColor2.Maximum) {
-				Overflow1 = Original2 - otherSliderColor2.Maximum;
-				Original2 = otherSliderColor2.Maximum;
+			if (Adjusted2 < otherSliderColor2.Minimum) {
+				Overflow2 = Adjusted2;
+				Adjusted2 = otherSliderColor2.Minimum;
+			} else if (Adjusted2 > otherSliderColor2.Maximum) {
+				Overflow1 = Adjusted2 - otherSliderColor2.Maximum;
+				Adjusted2 = otherSliderColor2.Maximum;
 			}
-			otherSliderColor1.Value = (Original1 + Overflow2) * 100;
-			otherSliderColor2.Value = (Original2 + Overflow1) * 100;
+			otherSliderColor1.Value = (Adjusted1 + Overflow2) * 100;
+			otherSliderColor2.Value = (Adjusted2 + Overflow1) * 100;
 		}
 	}
 }
