@@ -39,7 +39,7 @@ namespace LowColor
         {
             // Bytes skipped in the memory stream after the kept palette part: for 16 colours, 768
             // minus 48 equals 720.
-            int OriginalByteStreamPosition = 720;
+            int SkippedBytes = 720;
             int PaletteSize = 48;
 
             LowColorFileTypeFactory.TokenSettings Settings = LowColorFileTypeFactory.ReadToken(token);
@@ -66,7 +66,7 @@ namespace LowColor
             {
                 // 768 bytes is a full 256 entry palette of 3 bytes each, so nothing is skipped.
                 PaletteSize = 768;
-                OriginalByteStreamPosition = 0;
+                SkippedBytes = 0;
             }
             
             // 2 colours require a *smaller* palette, and skip further along in the stream
@@ -74,7 +74,7 @@ namespace LowColor
             {
                 PaletteSize = 6;
                 // 720 + 42 = 762 skipped, which with the 6 kept bytes again makes 768.
-                OriginalByteStreamPosition += 42;
+                SkippedBytes += 42;
             }
 
             // Save the amended colour data into a MemoryStream object that we'll process before writing it to the real output stream.
@@ -115,7 +115,7 @@ namespace LowColor
             for (int i = 0; i < PaletteSize; i++) { b = GifStream.ReadByte(); Wr.Write((byte)b); }
 
             // There's some white space now until the end of the colour megastream data. 
-            GifStream.Position += OriginalByteStreamPosition;
+            GifStream.Position += SkippedBytes;
 
             // There's a small number of bytes here. Just write these out unchanged.
             for (int i = 0; i < 3; i++) { b = GifStream.ReadByte(); Wr.Write((byte)b); }

@@ -152,9 +152,9 @@ namespace LowColor
                             int OldByte = *outpbyte;
                             // Bit 7 is the leftmost pixel; for example x = 10 gives 2^(7-2) = 32.
                             int BitValue = Convert.ToByte(Math.Pow(2, 7 - x % 8));
-                            int ShiftSize = 0; if (*inpbyte == 0) { ShiftSize = 0; } else { ShiftSize = 1; }
+                            int BitSet = 0; if (*inpbyte == 0) { BitSet = 0; } else { BitSet = 1; }
 
-                            *outpbyte = Convert.ToByte(OldByte | (BitValue * ShiftSize));
+                            *outpbyte = Convert.ToByte(OldByte | (BitValue * BitSet));
 
                         }
                         else
