@@ -268,10 +268,10 @@ namespace SpeechBubbleEffect
 
             // The primary colour is used for the outline and the text, and the secondary colour
             // fills the bubble.
-            System.Drawing.SolidBrush brush1 = new System.Drawing.SolidBrush(Color.FromArgb(PrimaryColor.A, PrimaryColor.R, PrimaryColor.G, PrimaryColor.B));
-            System.Drawing.SolidBrush brush2 = new System.Drawing.SolidBrush(Color.FromArgb(SecondaryColor.A, SecondaryColor.R, SecondaryColor.G, SecondaryColor.B));
+            System.Drawing.SolidBrush primaryBrush = new System.Drawing.SolidBrush(Color.FromArgb(PrimaryColor.A, PrimaryColor.R, PrimaryColor.G, PrimaryColor.B));
+            System.Drawing.SolidBrush secondaryBrush = new System.Drawing.SolidBrush(Color.FromArgb(SecondaryColor.A, SecondaryColor.R, SecondaryColor.G, SecondaryColor.B));
             // The pen width is the outline width from the UI, in the range 0..5.
-            System.Drawing.Pen pen1 = new Pen(brush1, Width);
+            System.Drawing.Pen outlinePen = new Pen(primaryBrush, Width);
 
 
             // Copies the source tile into the destination first, so the bubble is drawn on top and
@@ -362,7 +362,7 @@ namespace SpeechBubbleEffect
                 // The rounded rectangle is built from overlapping pieces. At scale 1, this band
                 // covers x 0..80 and y 10..50, the polygon covers x 10..70 and y 0..60 plus the
                 // tail, and the four 20x20 ellipses round the corners.
-                g.FillRectangle(brush2, Left, Top2, Right, TopHalf);
+                g.FillRectangle(secondaryBrush, Left, Top2, Right, TopHalf);
 
 
                 Point[] vertices = {
@@ -371,14 +371,14 @@ namespace SpeechBubbleEffect
                                     new Point(RightBlock,Bottom)
                 };
 
-                g.FillPolygon(brush2, vertices);
+                g.FillPolygon(secondaryBrush, vertices);
 
                 // The corner ellipses sit at (0,0), (60,0), (60,40) and (0,40) at scale 1. Each
                 // one fills the gap the band and the polygon leave at a corner.
-                g.FillEllipse(brush2, Left, Bottom, StripWidth, StripHight);
-                g.FillEllipse(brush2, RightHalf, Bottom, StripWidth, StripHight);
-                g.FillEllipse(brush2, RightHalf, TopHalf, StripWidth, StripHight);
-                g.FillEllipse(brush2, Left, TopHalf, StripWidth, StripHight);
+                g.FillEllipse(secondaryBrush, Left, Bottom, StripWidth, StripHight);
+                g.FillEllipse(secondaryBrush, RightHalf, Bottom, StripWidth, StripHight);
+                g.FillEllipse(secondaryBrush, RightHalf, TopHalf, StripWidth, StripHight);
+                g.FillEllipse(secondaryBrush, Left, TopHalf, StripWidth, StripHight);
 
                 // An outline width of 0 skips the outline entirely, because a GDI+ pen of width 0
                 // still draws a one-pixel line.
@@ -386,23 +386,23 @@ namespace SpeechBubbleEffect
                 {
                     // The straight edges are extended by one pixel at each end so they overlap the
                     // corner arcs and leave no gap at the joins.
-                    g.DrawLine(pen1, LeftBlock - 1, Bottom, RightBlock + 1, Bottom);
-                    g.DrawLine(pen1, Left, Top2 - 1, Left, TopEnd2 + 1);
-                    g.DrawLine(pen1, Right, Top2 - 1, Right, TopEnd2 + 1);
+                    g.DrawLine(outlinePen, LeftBlock - 1, Bottom, RightBlock + 1, Bottom);
+                    g.DrawLine(outlinePen, Left, Top2 - 1, Left, TopEnd2 + 1);
+                    g.DrawLine(outlinePen, Right, Top2 - 1, Right, TopEnd2 + 1);
 
                     Point[] outlineVertices = {  
 						new Point(LeftBlock - 1,BottomStart2),   new Point(TailLeft,BottomStart2),  new Point(TailMiddle,Bottom2),   
                         new Point(TailRight,BottomStart2), new Point(RightBlock + 1,BottomStart2)
 					};
 
-                    g.DrawLines(pen1, outlineVertices);
+                    g.DrawLines(outlinePen, outlineVertices);
                     // GDI+ measures arc angles clockwise from the positive x-axis. So 180..270 is
                     // the top-left quarter, 270..360 the top-right, 0..90 the bottom-right and
                     // 90..180 the bottom-left.
-                    g.DrawArc(pen1, Left, Bottom, StripWidth, StripHight, 180, 90);
-                    g.DrawArc(pen1, RightHalf, Bottom, StripWidth, StripHight, 270, 90);
-                    g.DrawArc(pen1, RightHalf, TopHalf, StripWidth, StripHight, 0, 90);
-                    g.DrawArc(pen1, Left, TopHalf, StripWidth, StripHight, 90, 90);
+                    g.DrawArc(outlinePen, Left, Bottom, StripWidth, StripHight, 180, 90);
+                    g.DrawArc(outlinePen, RightHalf, Bottom, StripWidth, StripHight, 270, 90);
+                    g.DrawArc(outlinePen, RightHalf, TopHalf, StripWidth, StripHight, 0, 90);
+                    g.DrawArc(outlinePen, Left, TopHalf, StripWidth, StripHight, 90, 90);
                 }
             }
 
@@ -410,11 +410,11 @@ namespace SpeechBubbleEffect
             if (Amount1 == (int)Amount1Options.Amount1Option2)
             {
                 // The oval's bounding box is Right wide and BottomStart2 high, 80x60 at scale 1.
-                g.FillEllipse(brush2, Left, Bottom, Right, BottomStart2);
+                g.FillEllipse(secondaryBrush, Left, Bottom, Right, BottomStart2);
 
                 if (Amount5 != 0)
                 {
-                    g.DrawEllipse(pen1, Left, Bottom, Right, BottomStart2);
+                    g.DrawEllipse(outlinePen, Left, Bottom, Right, BottomStart2);
                 }
 
                 // The tail's base points lie inside the oval at y = TopHalf, so the triangle
@@ -423,21 +423,21 @@ namespace SpeechBubbleEffect
 						new Point(LeftRoundEnd,TopHalf),   new Point(TailMiddle,Bottom2),  new Point(RightRoundStart,TopHalf)                    
 					};
 
-                g.FillPolygon(brush2, vertices);
+                g.FillPolygon(secondaryBrush, vertices);
 
                 if (Amount5 != 0)
                 {
                     Point[] outlineVertices = {  
 						new Point(LeftRoundEnd,TopHalf),   new Point(TailMiddle,Bottom2),  new Point(RightRoundStart,TopHalf)
 					};
-                    g.DrawLines(pen1, outlineVertices);
+                    g.DrawLines(outlinePen, outlineVertices);
                 }
 
                 // This refills the oval's interior, inset by half the pen width, so the parts of
                 // the tail outline that cross into the body are painted over. The oval outline and
                 // the outer tail edges stay visible. With Width = 3 the inset is 1 (integer
                 // division) and the box is 77x57 at scale 1.
-                g.FillEllipse(brush2, Left + (Width / 2), Bottom + (Width / 2), Right - Width, BottomStart2 - Width);
+                g.FillEllipse(secondaryBrush, Left + (Width / 2), Bottom + (Width / 2), Right - Width, BottomStart2 - Width);
 
             }
 
@@ -449,12 +449,12 @@ namespace SpeechBubbleEffect
 
             // The text starts 10 px inside the bubble origin, shifted by the X and Y text offsets
             // (0..100).
-            g.DrawString(Amount6, drawFont, brush1, (10 + Amount9), (10 + Amount10));
+            g.DrawString(Amount6, drawFont, primaryBrush, (10 + Amount9), (10 + Amount10));
             drawFont.Dispose();
             renderArgs.Dispose();
-            pen1.Dispose();
-            brush1.Dispose();
-            brush2.Dispose();
+            outlinePen.Dispose();
+            primaryBrush.Dispose();
+            secondaryBrush.Dispose();
        }
     }
 }
