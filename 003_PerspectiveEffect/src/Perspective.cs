@@ -196,8 +196,8 @@ namespace PerspectiveEffect
             double dx;
             double fx;
             double fy;
-            double fxy;
-            double fxy1;
+            double fxyR;
+            double fxy1R;
             double fxyG;
             double fxy1G;
             double fxyB;
@@ -334,11 +334,11 @@ namespace PerspectiveEffect
 
                             // Each channel is interpolated along x on both rows, then along y.
                             // With dx=0.25, pc.R=100 and pcx1.R=200, the first step gives 125.
-                            fxy = (pc.R * fx) + (pcx1.R * dx);
-                            fxy1 = (pcy1.R * fx) + (pcx1y1.R * dx);
+                            fxyR = (pc.R * fx) + (pcx1.R * dx);
+                            fxy1R = (pcy1.R * fx) + (pcx1y1.R * dx);
                             // Because the weights sum to 1, the result stays within 0..255. The
                             // byte cast truncates rather than rounds.
-                            oc.R = (byte)((fxy * fy) + (fxy1 * dy));
+                            oc.R = (byte)((fxyR * fy) + (fxy1R * dy));
 
                             fxyG = (pc.G * fx) + (pcx1.G * dx);
                             fxy1G = (pcy1.G * fx) + (pcx1y1.G * dx);
