@@ -41,7 +41,7 @@ namespace GridMaker
             int stepY = token.GridStepY;
             bool keepAlpha = token.Alpha;
             bool keepBG = token.KeepBG;
-            bool colorPrimary = token.Invert;
+            bool invert = token.Invert;
             bool useWidth = token.UseBrushWidth;
             bool useVariation = token.UseVariation;
             bool linked = token.Linked;
@@ -65,7 +65,7 @@ namespace GridMaker
             // A checkerboard has no lines, so the width is zeroed and does not move its start
             // offsets.
             if (type == 1) lineWidth = 0;
-            if (colorPrimary == true) 
+            if (invert == true) 
             {
                 lineColor = env.SecondaryColor;
                 backColor = env.PrimaryColor;
