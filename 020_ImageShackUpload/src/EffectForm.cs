@@ -309,10 +309,10 @@ namespace ImageShackUpload
 
                     UploadedImage img = Settings.HostingData.ParseResponse(Settings.HostingData.UploadImage(image, Settings.token));
 
-                    hyperlinkCopy.Code = ParseFormats.GetUploadSites()[0].GetUrl(img);
-                    bbCodeCopy.Code = ParseFormats.GetUploadSites()[2].GetUrl(img);
-                    htmlCopy.Code = ParseFormats.GetUploadSites()[3].GetUrl(img);
-                    directLinkCopy.Code = ParseFormats.GetUploadSites()[1].GetUrl(img);
+                    hyperlinkCopy.Code = ParseFormats.GetFormats()[0].GetUrl(img);
+                    bbCodeCopy.Code = ParseFormats.GetFormats()[2].GetUrl(img);
+                    htmlCopy.Code = ParseFormats.GetFormats()[3].GetUrl(img);
+                    directLinkCopy.Code = ParseFormats.GetFormats()[1].GetUrl(img);
                 }
                 else
                 {
@@ -320,10 +320,10 @@ namespace ImageShackUpload
                     UploadedImage img = Settings.HostingData.ParseResponse(Settings.HostingData.UploadImage(image,
                         Settings.token));
 
-                    hyperlinkCopy.Code = ParseFormats.GetUploadSites()[0].GetUrl(img);
-                    bbCodeCopy.Code = ParseFormats.GetUploadSites()[2].GetUrl(img);
-                    htmlCopy.Code = ParseFormats.GetUploadSites()[3].GetUrl(img);
-                    directLinkCopy.Code = ParseFormats.GetUploadSites()[1].GetUrl(img);
+                    hyperlinkCopy.Code = ParseFormats.GetFormats()[0].GetUrl(img);
+                    bbCodeCopy.Code = ParseFormats.GetFormats()[2].GetUrl(img);
+                    htmlCopy.Code = ParseFormats.GetFormats()[3].GetUrl(img);
+                    directLinkCopy.Code = ParseFormats.GetFormats()[1].GetUrl(img);
                 }
             }
         }

@@ -6,7 +6,7 @@ namespace ImageShackUpload
 {
     public class ParseFormats
     {
-        public static IFormat[] GetUploadSites()
+        public static IFormat[] GetFormats()
         {
             IFormat[] formats = new IFormat[4];
             formats[0] = new HyperLink();
